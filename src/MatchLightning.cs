@@ -1,0 +1,11 @@
+using UnityEngine;
+using System;
+using Random = UnityEngine.Random;
+using DG.Tweening;
+
+/// <summary>
+/// Adds no members; all behaviour is inherited from Lightning.
+/// </summary>
+public class MatchLightning : Lightning
+{
+}

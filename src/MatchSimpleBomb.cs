@@ -1,0 +1,13 @@
+using UnityEngine;
+using System;
+using UnityEngine.Assertions;
+using Random = UnityEngine.Random;
+using DG.Tweening;
+
+/// <summary>
+/// Needs a Chip on the same object; adds no members.
+/// </summary>
+[RequireComponent(typeof(Chip))]
+public class MatchSimpleBomb : SimpleBomb
+{
+}

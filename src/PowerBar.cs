@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Stores the power bar background on GameManager the first time, if it is not set yet.
+/// </summary>
+public class PowerBar : MonoBehaviour 
+{
+    void OnEnable()
+    {
+        if (GameManager.Instance.UIGameBottomBarBack == null)
+        {
+
+            // GameObject.Find returns null if the path is missing, and calling GetComponent on
+            // that null would throw.
+            Image a = GameObject.Find("GameUI/Powerbar/Background").GetComponent<Image>();
+            if (a != null)
+            {
+                GameManager.Instance.UIGameBottomBarBack = GameObject.Find("GameUI/Powerbar/Background").GetComponent<Image>();
+            }
+        }
+    }
+}

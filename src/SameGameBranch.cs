@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Same-game Branch variant; adds nothing, so Branch behaviour applies.
+/// </summary>
+public class SameGameBranch : Branch {} 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Same-game SlotTeleport variant; all behaviour is inherited unchanged.
+/// </summary>
+public class SameGameSlotTeleport : SlotTeleport {}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Same-game Weed variant; all behaviour comes from Weed.
+/// </summary>
+public class SameGameWeed : Weed {}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Slide-mode branch, behaviour inherited unchanged.
+/// </summary>
+public class SlideBranch : Branch {
+}

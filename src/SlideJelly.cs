@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Slide-mode jelly, behaviour inherited unchanged.
+/// </summary>
+public class SlideJelly : Jelly {
+}

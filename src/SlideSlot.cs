@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Slide-mode slot, behaviour inherited unchanged.
+/// </summary>
+public class SlideSlot : Slot {
+}

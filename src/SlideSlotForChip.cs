@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Slide-mode chip holder; needs a Slot on the object.
+/// </summary>
+[RequireComponent(typeof(Slot))]
+public class SlideSlotForChip : SlotForChip {
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Slide-mode teleport, behaviour inherited unchanged.
+/// </summary>
+public class SlideSlotTeleport : SlotTeleport
+{
+	
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Slide-mode weed, behaviour inherited unchanged.
+/// </summary>
+public class SlideWeed : Weed {
+}
