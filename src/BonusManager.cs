@@ -417,7 +417,7 @@ public class BonusManager : Cloud.DataBehaviour
             // listed types.
             if (GameTypeManager.Instance.isLinkGame())
             {
-                if (GameTypeManager.Instance._skintype == GameTypeManager.GameSkinType.Standard)
+                if (GameTypeManager.Instance._skintype == GameTypeManager.GameSkinType.Normal)
                 {
                     return false;
                 }
@@ -452,7 +452,7 @@ public class BonusManager : Cloud.DataBehaviour
         {
             if (GameTypeManager.Instance.isLinkGame())
             {
-                if (GameTypeManager.Instance._skintype == GameTypeManager.GameSkinType.Standard)
+                if (GameTypeManager.Instance._skintype == GameTypeManager.GameSkinType.Normal)
                 {
                     return false;
                 }
@@ -507,7 +507,7 @@ public class BonusManager : Cloud.DataBehaviour
         else if (GameTypeManager.Instance.isLinkGame())
         {
             // A link game whose skin is none of these three initializes nothing.
-            if (GameTypeManager.Instance._skintype == GameTypeManager.GameSkinType.Standard)
+            if (GameTypeManager.Instance._skintype == GameTypeManager.GameSkinType.Normal)
             {
                 Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID_LINK", Android_TestMode); //LinkMode
             }

@@ -297,8 +297,8 @@ public class SameGameSessionAssistant : SessionAssistant {
 		if ( BadAssBot.ins.isBotActive ) {
 			List<SameGameMove> moves = new List<SameGameMove>();
 			moves.AddRange( movesrr );
-			// Descending by score. The comparator never returns 0.
-			moves.Sort( ( a , b ) => ( ( b.score > a.score ) ? 1 : -1 ) );
+			// Descending by score.
+			moves.Sort( ( a , b ) => b.score.CompareTo( a.score ) );
 			SelectBestBotPlay( moves );
 		} else {
 			if( tutorialSameMove == null ){
@@ -493,7 +493,7 @@ public class SameGameSessionAssistant : SessionAssistant {
 
 	public SameGameMove GetTutorialMoveSame(){
 		List<SameGameMove> mvs = new List<SameGameMove>( FindMovesSame( true ));
-		mvs.Sort( ( a , b ) => ( ( b.score > a.score  ) ? 1 : -1 ) );
+		mvs.Sort( ( a , b ) => b.score.CompareTo( a.score ) );
 		return SameGameBot.Select( mvs);
 	}
 }

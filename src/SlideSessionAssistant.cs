@@ -403,9 +403,9 @@ public class SlideSessionAssistant : SessionAssistant
 		if(BadAssBot.ins.isBotActive){
 			List<SlideMove> moves = new List<SlideMove>();
 			moves.AddRange(watcher);
-			// Descending by score; ties return -1 both ways, so their order is not fixed.
+			// Descending by score; ties compare equal, so their order is not fixed.
 			moves.Sort(delegate(SlideMove a, SlideMove b) {
-				return b.score > a.score ? 1 : -1;
+				return b.score.CompareTo(a.score);
 			});
 			SelectBestBotPlay(moves);
 		}
@@ -609,7 +609,7 @@ public class SlideSessionAssistant : SessionAssistant
 	public SlideMove GetTutorialMoveSlide(){
 		List<SlideMove> moves = new List<SlideMove> (FindMovesSlide (true));
 		moves.Sort (delegate(SlideMove a, SlideMove b) {
-			return b.score > a.score ? 1 : -1;
+			return b.score.CompareTo(a.score);
 		});
 		return SlideBot.Select (moves);
 	}

@@ -111,7 +111,7 @@ public class TutoPopupManager : MonoBehaviour
     {
         AudioAssistant.Shot("nextPage");
 
-        GameManager.Instance.goBackToPreviousPageIfAvailable();
+        Common.goBackToPreviousPageIfAvailable();
     }
 
     public void displayRightTuto()

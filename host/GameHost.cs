@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Does the engine's part for the game: the build's options, the frame loop and the typed commands.
+/// </summary>
+public static class GameHost
+{
+	/// <summary>
+	/// The build's settings: GameTypeManager's inspector values, the random seed and the prefs file.
+	/// </summary>
+	public class Options
+	{
+		public GameTypeManager.GameEngineType type = GameTypeManager.GameEngineType.Match;
+		public GameTypeManager.GameSkinType skin = GameTypeManager.GameSkinType.Normal;
+		public int seed = 1;
+		public string prefs = "game.prefs";
+		public string scene;
+
+		public static Options Parse(string[] args)
+		{
+			Options o = new Options();
+			for (int i = 0; i + 1 < args.Length; i += 2) {
+				string v = args[i + 1];
+				switch (args[i]) {
+				case "--type": o.type = (GameTypeManager.GameEngineType)Enum.Parse(typeof(GameTypeManager.GameEngineType), v, true); break;
+				case "--skin": o.skin = (GameTypeManager.GameSkinType)Enum.Parse(typeof(GameTypeManager.GameSkinType), v, true); break;
+				case "--seed": o.seed = int.Parse(v); break;
+				case "--prefs": o.prefs = v; break;
+				case "--scene": o.scene = v; break;
+				default: throw new ArgumentException("unknown option " + args[i]);
+				}
+			}
+			return o;
+		}
+	}
+
+	public static Options options;
+
+	/// <summary>
+	/// Resets the engine, registers the scenes and loads the launch scene (or the one asked for).
+	/// </summary>
+	public static void Start(Options o)
+	{
+		options = o;
+		EngineHost.Reset(o.prefs);
+		UnityEngine.Random.InitState(o.seed);
+		Scenes.Register();
+		if (o.scene != null) Application.LoadLevel(o.scene);
+		else Application.LoadLevel(0);
+		EngineHost.Step();
+		EngineHost.Step();
+	}
+
+	public static void Stop()
+	{
+		PlayerPrefs.Save();
+	}
+
+	/// <summary>
+	/// Runs one typed command and returns what it prints; null ends the run.
+	/// </summary>
+	public static string Do(string line)
+	{
+		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return "";
+		string answer = "";
+		switch (w[0]) {
+		case "quit": return null;
+		case "click": answer = Click(line.Trim().Substring(6).Trim()); break;
+		case "tap": Mouse(Slot(w), true); EngineHost.Step(); Mouse(Slot(w), false); break;
+		case "press": Mouse(Slot(w), true); break;
+		case "move": Mouse(Slot(w), true); break;
+		case "release": Input.SetMouse(Input.mousePosition, false); break;
+		case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break;
+		case "wait": EngineHost.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); return "";
+		case "screen": return ScreenText();
+		case "set": answer = Set(w); break;
+		default: return "unknown command " + w[0];
+		}
+		EngineHost.Step();
+		return answer;
+	}
+
+	static void Mouse(Vector3 p, bool held)
+	{
+		Input.SetMouse(p, held);
+	}
+
+	/// <summary>
+	/// The screen position of board slot X,Y.
+	/// </summary>
+	static Vector3 Slot(string[] w)
+	{
+		GameObject s = GameObject.Find("Slot_" + w[1] + "x" + w[2]);
+		if (s == null) return new Vector3(-1, -1, 0);
+		return Camera.main.WorldToScreenPoint(s.transform.position);
+	}
+
+	/// <summary>
+	/// Presses the Button on the active object named NAME (or at path NAME).
+	/// </summary>
+	static string Click(string name)
+	{
+		foreach (GameObject go in Active())
+			if (go.name == name || PathOf(go).EndsWith("/" + name) || PathOf(go) == name) {
+				Button b = go.GetComponent<Button>();
+				if (b == null) continue;
+				if (!b.interactable) return "button " + name + " is not interactable";
+				b.Press();
+				return "";
+			}
+		return "no active button " + name;
+	}
+
+	/// <summary>
+	/// Sets a component's field as the engine's inspector would: set OBJECT COMPONENT FIELD VALUE.
+	/// </summary>
+	static string Set(string[] w)
+	{
+		if (w.Length < 5) return "usage: set OBJECT COMPONENT FIELD VALUE";
+		foreach (GameObject go in EngineHost.All().Where(g => g.name == w[1])) {
+			Component c = go.GetComponents<Component>().FirstOrDefault(k => k.GetType().Name == w[2]);
+			if (c == null) continue;
+			FieldInfo f = c.GetType().GetField(w[3], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f == null) return "no field " + w[3];
+			f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, w[4]) : Convert.ChangeType(w[4], f.FieldType, CultureInfo.InvariantCulture));
+			return "";
+		}
+		return "no " + w[2] + " on " + w[1];
+	}
+
+	static IEnumerable<GameObject> Active()
+	{
+		return EngineHost.All().Where(g => g.activeInHierarchy);
+	}
+
+	static string PathOf(GameObject go)
+	{
+		string p = go.name;
+		for (Transform t = go.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
+		return p;
+	}
+
+	/// <summary>
+	/// The printed screen: scene, page, the active texts and buttons, and the board.
+	/// </summary>
+	public static string ScreenText()
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.Append("scene " + Application.loadedLevelName);
+		if (UIServerNix.main != null) sb.Append(" | page " + UIServerNix.main._currentPage);
+		sb.AppendLine();
+		foreach (GameObject go in Active()) {
+			Text t = go.GetComponent<Text>();
+			if (t != null && t.enabled && !string.IsNullOrEmpty(t.text)) sb.AppendLine("  text " + PathOf(go) + ": " + t.text.Replace("\n", " / "));
+			Button b = go.GetComponent<Button>();
+			if (b != null && b.enabled) sb.AppendLine("  button " + PathOf(go) + (b.interactable ? "" : " (off)"));
+		}
+		Board(sb);
+		return sb.ToString().TrimEnd();
+	}
+
+	/// <summary>
+	/// Prints each slot: chip type and colour, block and jelly.
+	/// </summary>
+	static void Board(StringBuilder sb)
+	{
+		if (FieldAssistant.main == null || LevelProfile.main == null || GameObject.Find("Slot_0x0") == null && GameObject.FindObjectOfType<Slot>() == null) return;
+		sb.AppendLine("  board");
+		for (int y = 0; y < LevelProfile.main.height; y++) {
+			sb.Append("   ");
+			for (int x = 0; x < LevelProfile.main.width; x++) {
+				Slot s = FieldAssistant.main.GetSlot(x, y);
+				if (s == null) { sb.Append(" ."); continue; }
+				Chip c = s.GetChip();
+				string cell = c == null ? "_" : Short(c);
+				if (s.GetBlock() != null) cell = "[" + cell + "]";
+				if (s.GetJelly() != null) cell += "~";
+				sb.Append(" " + cell);
+			}
+			sb.AppendLine();
+		}
+	}
+
+	static string Short(Chip c)
+	{
+		string t = c.chipType ?? c.GetType().Name;
+		string kind = t.Contains("Sugar") ? "S" : t.Contains("Stone") ? "O" : t.Contains("Cross") || t.Contains("Horizontal") || t.Contains("Vertical") ? "+" : t.Contains("ColorBomb") ? "*" : t.Contains("Bomb") ? "B" : "";
+		return kind + (c.id >= 0 ? c.id.ToString() : "");
+	}
+}

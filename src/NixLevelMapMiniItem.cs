@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A decoration inside a map piece, hidden while off screen.
+/// </summary>
+public class NixLevelMapMiniItem : MonoBehaviour {
+}

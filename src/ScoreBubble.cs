@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The points a chip scored, rising from it for a moment (the "ScoreBubble" prefab when the content
+/// assistant has one). The text takes the chip's colour.
+/// </summary>
+public class ScoreBubble : MonoBehaviour {
+
+	public int score;
+	public float lifetime = 0.8f;
+	public Color[] colors = new Color[0];
+
+	public static void Bubbling(int score, Transform parent, int id) {
+		GameObject go;
+		if (ContentAssistant.main != null && ContentAssistant.main.prefabs.Exists(p => p != null && p.name == "ScoreBubble"))
+			go = ContentAssistant.main.GetItem("ScoreBubble", parent.position);
+		else {
+			go = new GameObject("ScoreBubble");
+			go.transform.position = parent.position;
+		}
+		ScoreBubble b = go.GetComponent<ScoreBubble>();
+		if (b == null) b = go.AddComponent<ScoreBubble>();
+		b.score = score;
+		Text t = go.GetComponentInChildren<Text>();
+		if (t != null) {
+			t.text = score.ToString();
+			if (id >= 0 && id < b.colors.Length) t.color = b.colors[id];
+		}
+	}
+
+	void Update() {
+		transform.position += Vector3.up * Time.deltaTime;
+		lifetime -= Time.deltaTime;
+		if (lifetime <= 0) Destroy(gameObject);
+	}
+}
