@@ -82,6 +82,7 @@ public static class GameHost
 		case "wait": EngineHost.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); return "";
 		case "screen": return ScreenText();
 		case "set": answer = Set(w); break;
+		case "call": answer = CallMethod(w); break;
 		default: return "unknown command " + w[0];
 		}
 		EngineHost.Step();
@@ -136,6 +137,25 @@ public static class GameHost
 		return "no " + w[2] + " on " + w[1];
 	}
 
+	/// <summary>
+	/// Calls a component's public method as an inspector event would: call OBJECT COMPONENT METHOD [ARG...].
+	/// </summary>
+	static string CallMethod(string[] w)
+	{
+		if (w.Length < 4) return "usage: call OBJECT COMPONENT METHOD [ARG...]";
+		string[] a = w.Skip(4).ToArray();
+		foreach (GameObject go in EngineHost.All().Where(g => g.name == w[1])) {
+			Component c = go.GetComponents<Component>().FirstOrDefault(k => k.GetType().Name == w[2]);
+			if (c == null) continue;
+			MethodInfo m = c.GetType().GetMethods().FirstOrDefault(k => k.Name == w[3] && k.GetParameters().Length == a.Length);
+			if (m == null) return "no method " + w[3] + " with " + a.Length + " arguments";
+			ParameterInfo[] ps = m.GetParameters();
+			object r = m.Invoke(c, ps.Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, a[i]) : Convert.ChangeType(a[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+			return m.ReturnType == typeof(void) ? "" : "-> " + r;
+		}
+		return "no " + w[2] + " on " + w[1];
+	}
+
 	static IEnumerable<GameObject> Active()
 	{
 		return EngineHost.All().Where(g => g.activeInHierarchy);
@@ -161,10 +181,20 @@ public static class GameHost
 			Text t = go.GetComponent<Text>();
 			if (t != null && t.enabled && !string.IsNullOrEmpty(t.text)) sb.AppendLine("  text " + PathOf(go) + ": " + t.text.Replace("\n", " / "));
 			Button b = go.GetComponent<Button>();
-			if (b != null && b.enabled) sb.AppendLine("  button " + PathOf(go) + (b.interactable ? "" : " (off)"));
+			if (b != null && b.enabled) sb.AppendLine("  button " + PathOf(go) + (b.interactable ? "" : " (off)") + SpriteName(go));
+			else if (SpriteName(go) != "") sb.AppendLine("  image " + PathOf(go) + SpriteName(go));
 		}
 		Board(sb);
 		return sb.ToString().TrimEnd();
+	}
+
+	/// <summary>
+	/// " [name]" of the object's Image sprite when the sprite is named art (not the blank placeholder).
+	/// </summary>
+	static string SpriteName(GameObject go)
+	{
+		Image i = go.GetComponent<Image>();
+		return i != null && i.enabled && i.sprite != null && !string.IsNullOrEmpty(i.sprite.name) ? " [" + i.sprite.name + "]" : "";
 	}
 
 	/// <summary>
@@ -174,7 +204,7 @@ public static class GameHost
 	{
 		if (FieldAssistant.main == null || LevelProfile.main == null || GameObject.Find("Slot_0x0") == null && GameObject.FindObjectOfType<Slot>() == null) return;
 		sb.AppendLine("  board");
-		for (int y = 0; y < LevelProfile.main.height; y++) {
+		for (int y = LevelProfile.main.height - 1; y >= 0; y--) {
 			sb.Append("   ");
 			for (int x = 0; x < LevelProfile.main.width; x++) {
 				Slot s = FieldAssistant.main.GetSlot(x, y);

@@ -208,6 +208,7 @@ public class ControlAssistant : MonoBehaviour {
 	/// Shows the next tutorial move (Match or Same).
 	/// </summary>
 	public virtual void nextTutoStep () {
+		if (!SessionAssistant.main.isPlaying) return;
 		if (SessionAssistant.main is SameGameSessionAssistant)
 			SameGameSessionAssistant.mainSame.BlockAllButMove(SameGameSessionAssistant.mainSame.GetTutorialMoveSame());
 		else

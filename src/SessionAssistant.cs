@@ -26,11 +26,10 @@ public class SessionAssistant : MonoBehaviour {
 	int quietFrames;
 
 	/// <summary>
-	/// A row (h) or column of three or more chips of one colour.
+	/// A row or column of three or more chips of one colour.
 	/// </summary>
 	public class Solution {
 		public List<Chip> chips = new List<Chip>();
-		public bool h;
 	}
 
 	/// <summary>
@@ -136,7 +135,6 @@ public class SessionAssistant : MonoBehaviour {
 					while (id >= 0 && j < inner && (h ? MatchId(j, o) : MatchId(o, j)) == id) j++;
 					if (id >= 0 && j - i >= 3) {
 						Solution s = new Solution();
-						s.h = h;
 						for (int k = i; k < j; k++) s.chips.Add((h ? fa.GetSlot(k, o) : fa.GetSlot(o, k)).GetChip());
 						list.Add(s);
 					}
@@ -248,7 +246,7 @@ public class SessionAssistant : MonoBehaviour {
 	}
 
 	bool HasMove () {
-		if (GameTypeManager.Instance.isLinkGame()) return BestLink() != null;
+		if (GameTypeManager.Instance.isLinkGame()) return LinkChip.tas().Exists(t => t.Count >= 3 && t[0].id >= 0);
 		return FindMoves().Count > 0;
 	}
 	#endregion
@@ -478,10 +476,10 @@ public class SessionAssistant : MonoBehaviour {
 
 	#region Tutorial
 	/// <summary>
-	/// The best swap on the board before the first move, else null.
+	/// The best swap on the board before the first move of a running session, else null.
 	/// </summary>
 	public Move GetTutorialMove () {
-		if (swapEvent > 0) return null;
+		if (swapEvent > 0 || !isPlaying) return null;
 		Move best = null;
 		foreach (Move m in FindMoves()) if (best == null || m.score > best.score) best = m;
 		return best;

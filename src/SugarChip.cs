@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// A chip that cannot match; reaching the bottom slot of its column it drops out of the board and
-/// counts towards the SugarDrop target.
+/// A chip that neither matches nor breaks; reaching the bottom slot of its column it drops out of
+/// the board and counts towards the SugarDrop target.
 /// </summary>
 public class SugarChip : MonoBehaviour {
 
@@ -12,6 +12,7 @@ public class SugarChip : MonoBehaviour {
 	protected virtual void Awake () {
 		chip = GetComponent<Chip>();
 		chip.chipType = "SugarChip";
+		chip.destroyable = false;
 	}
 
 	protected virtual void Update () {

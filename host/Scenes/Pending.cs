@@ -2,8 +2,6 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static void LevelSelector() { Managers(); Ui.Camera(); }
 	static void Main2() { Managers(); Ui.Camera(); }
-	static void LevelSelectorEaster2016() { Managers(); Ui.Camera(); }
 	static void Main2Easter2016() { Managers(); Ui.Camera(); }
 }

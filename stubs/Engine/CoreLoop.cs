@@ -23,14 +23,14 @@ namespace UnityEngine
 		static readonly List<Action> sceneBuilds = new List<Action>();
 		static readonly List<KeyValuePair<int, AsyncOperation>> loads = new List<KeyValuePair<int, AsyncOperation>>();
 
-		/// <summary>Destroys every object, clears timers, input and loads; loads prefs from that file (null: none).</summary>
+		/// <summary>Destroys every object, clears timers, input, loads and crash reports; loads prefs from that file (null: none).</summary>
 		public static void Reset(string prefsPath)
 		{
 			loads.Clear();
 			foreach (GameObject go in objects.ToArray()) if (go.tr.p == null) DestroyNow(go);
 			objects.Clear(); comps.Clear(); pending.Clear(); doomed.Clear(); defer = 0;
 			Coroutines.list.Clear(); Timers.list.Clear();
-			Time.Reset(); Input.Reset();
+			Time.Reset(); Input.Reset(); CrashReport.RemoveAll();
 			Application.loadedLevel = -1; Application.loadedLevelName = ""; Application.quitRequested = false;
 			PlayerPrefs.Load(prefsPath);
 		}

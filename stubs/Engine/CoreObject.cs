@@ -369,7 +369,8 @@ namespace UnityEngine
 		{
 			MethodInfo m = Find(target.GetType(), name, value);
 			if (m == null) return false;
-			Invoke(target, m, m.GetParameters().Length == 0 ? null : new object[] { value });
+			IEnumerator e = Invoke(target, m, m.GetParameters().Length == 0 ? null : new object[] { value }) as IEnumerator;
+			if (e != null && target is MonoBehaviour) Coroutines.Start((MonoBehaviour)target, e, name);
 			return true;
 		}
 
