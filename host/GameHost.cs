@@ -22,6 +22,8 @@ public static class GameHost
 		public int seed = 1;
 		public string prefs = "game.prefs";
 		public string scene;
+		/// <summary>File where the plug-in stand-in keeps the cloud copy across runs.</summary>
+		public string cloud;
 
 		public static Options Parse(string[] args)
 		{
@@ -34,6 +36,8 @@ public static class GameHost
 				case "--seed": o.seed = int.Parse(v); break;
 				case "--prefs": o.prefs = v; break;
 				case "--scene": o.scene = v; break;
+				case "--amazon": AndroidPlugin.Core.Amazon = bool.Parse(v); break;
+				case "--cloud": o.cloud = v; break;
 				default: throw new ArgumentException("unknown option " + args[i]);
 				}
 			}
@@ -61,6 +65,8 @@ public static class GameHost
 	public static void Stop()
 	{
 		PlayerPrefs.Save();
+		byte[] kept;
+		if (options.cloud != null && AndroidPlugin.GameServices.AppState.Data.TryGetValue(0, out kept)) System.IO.File.WriteAllBytes(options.cloud, kept);
 	}
 
 	/// <summary>
@@ -83,6 +89,10 @@ public static class GameHost
 		case "screen": return ScreenText();
 		case "set": answer = Set(w); break;
 		case "call": answer = CallMethod(w); break;
+		case "get": return Get(w);
+		case "send": answer = Send(w); break;
+		case "ads": answer = Ads(w[1]); break;
+		case "cloud": answer = Cloud(); break;
 		default: return "unknown command " + w[0];
 		}
 		EngineHost.Step();
@@ -150,8 +160,57 @@ public static class GameHost
 			MethodInfo m = c.GetType().GetMethods().FirstOrDefault(k => k.Name == w[3] && k.GetParameters().Length == a.Length);
 			if (m == null) return "no method " + w[3] + " with " + a.Length + " arguments";
 			ParameterInfo[] ps = m.GetParameters();
-			object r = m.Invoke(c, ps.Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, a[i]) : Convert.ChangeType(a[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+			object r = m.Invoke(c, ps.Select((p, i) => a[i] == "null" ? null : p.ParameterType == typeof(GameObject) ? GameObject.Find(a[i]) : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, a[i]) : Convert.ChangeType(a[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
 			return m.ReturnType == typeof(void) ? "" : "-> " + r;
+		}
+		return "no " + w[2] + " on " + w[1];
+	}
+
+	/// <summary>
+	/// The plug-in hands back the cloud copy kept in the --cloud file (as after signing in).
+	/// </summary>
+	static string Cloud()
+	{
+		if (options.cloud == null || !System.IO.File.Exists(options.cloud)) return "no cloud copy";
+		PluginScript.Instance.DataCloud(Convert.ToBase64String(System.IO.File.ReadAllBytes(options.cloud)));
+		return "";
+	}
+
+	/// <summary>
+	/// The ad service's next answer (Finished, Skipped, Failed), its videos on or off, or "mediation": a VideoReward joins.
+	/// </summary>
+	static string Ads(string a)
+	{
+		if (a == "on" || a == "off") UnityEngine.Advertisements.Advertisement.Ready = a == "on";
+		else if (a == "mediation") UnityEngine.Object.DontDestroyOnLoad(new GameObject("VideoReward").AddComponent<VideoReward>().gameObject);
+		else UnityEngine.Advertisements.Advertisement.NextResult = (UnityEngine.Advertisements.ShowResult)Enum.Parse(typeof(UnityEngine.Advertisements.ShowResult), a, true);
+		return "";
+	}
+
+	/// <summary>
+	/// Sends a message to an object as the native side does: send OBJECT METHOD [ARG].
+	/// </summary>
+	static string Send(string[] w)
+	{
+		if (w.Length < 3) return "usage: send OBJECT METHOD [ARG]";
+		GameObject go = GameObject.Find(w[1]);
+		if (go == null) return "no " + w[1];
+		go.SendMessage(w[2], w.Length > 3 ? w[3] : null);
+		return "";
+	}
+
+	/// <summary>
+	/// Prints a component's field or property: get OBJECT COMPONENT MEMBER.
+	/// </summary>
+	static string Get(string[] w)
+	{
+		if (w.Length < 4) return "usage: get OBJECT COMPONENT MEMBER";
+		foreach (GameObject go in EngineHost.All().Where(g => g.name == w[1])) {
+			Component c = go.GetComponents<Component>().FirstOrDefault(k => k.GetType().Name == w[2]);
+			if (c == null) continue;
+			FieldInfo f = c.GetType().GetField(w[3]);
+			PropertyInfo p = c.GetType().GetProperty(w[3]);
+			return f != null ? w[3] + " = " + f.GetValue(c) : p != null ? w[3] + " = " + p.GetValue(c) : "no member " + w[3];
 		}
 		return "no " + w[2] + " on " + w[1];
 	}
@@ -222,7 +281,7 @@ public static class GameHost
 	static string Short(Chip c)
 	{
 		string t = c.chipType ?? c.GetType().Name;
-		string kind = t.Contains("Sugar") ? "S" : t.Contains("Stone") ? "O" : t.Contains("Cross") || t.Contains("Horizontal") || t.Contains("Vertical") ? "+" : t.Contains("ColorBomb") ? "*" : t.Contains("Bomb") ? "B" : "";
+		string kind = t.Contains("Sugar") ? "S" : c.GetComponent<StoneChip>() ? "O" : t.Contains("Cross") || t.Contains("Horizontal") || t.Contains("Vertical") ? "+" : t.Contains("ColorBomb") ? "*" : t.Contains("Bomb") ? "B" : "";
 		return kind + (c.id >= 0 ? c.id.ToString() : "");
 	}
 }

@@ -8,16 +8,14 @@ public class ABTesting : MonoBehaviour {
 	public int ngroups;
 	public int[] repartitions;
 
-	int group_ = 0;
+	int group_ = -1;
 	public int group
 	{
 		get {
-			// The value 0 also means not yet loaded, so whoever gets group 0 is looked up and
-			// drawn again on each access.
-			if (group_ == 0)
+			if (group_ == -1)
 			{
-				group_ = PlayerPrefs.GetInt("abtesting_group");
-				if (group_ == 0)
+				group_ = PlayerPrefs.GetInt("abtesting_group", -1);
+				if (group_ == -1)
 				{
 					int total = 0;
 					foreach (int r in repartitions) total += r;

@@ -128,9 +128,8 @@ public class BotAnalyzer
 
 		// Calcul Ideal move count
 		float tmpIdealPercent = 0f;
-		// Sums win shares per move count, as fractions of all rows, until idealPercent is reached;
-		// the move count equal to maxMovesCount is never checked.
-		for(int i = 0; i < this.maxMovesCount; i++) {
+		// Sums win shares per move count, as fractions of all rows, until idealPercent is reached.
+		for(int i = 0; i <= this.maxMovesCount; i++) {
 
 			if(movesCountWonDistribution.ContainsKey(i)) {
 

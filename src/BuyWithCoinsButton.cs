@@ -29,6 +29,7 @@ public class BuyWithCoinsButton : MonoBehaviour {
 		if ((Time.time - Prefs.Instance.lastClick) >= 0.35f)
 		{
 			Prefs.Instance.lastClick = Time.time;
+			if (BonusManager.coinsLeft < BonusManager.GetBonusPrice(bonusToBuy)) { AudioAssistant.Shot("blocked"); return; }
 			switch (bonusToBuy)
 			{
 			case BonusManager.enumBonusType.MoreMoves:

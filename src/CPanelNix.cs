@@ -15,6 +15,7 @@ public class CPanelNix : MonoBehaviour {
 		if (active) {
 			// A panel already shown stays as it is; one hidden or on its way out comes back in.
 			if (gameObject.activeSelf && !hiding) return;
+			StopAllCoroutines();
 			hiding = false;
 			gameObject.SetActive(true);
 			restartAnim(true);

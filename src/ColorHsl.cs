@@ -152,9 +152,8 @@ public class ColorHsl
     public Color getRGBColor()
     {
         float c = _s * (1 - Mathf.Abs(2*_l - 1));
-        // A hue of 360 gives h1 = 6, which no branch matches, so the colour becomes grey at
-        // lightness l.
-        float h1 = _h/60f;
+        // A hue of 360 is the same as 0.
+        float h1 = (_h % 360)/60f;
         float x = c * (1 - Mathf.Abs(h1 % 2 - 1));
         float r1 = 0, g1 = 0, b1 = 0;
         if (h1 < 1)

@@ -63,7 +63,8 @@ public class EscapeButton : MonoBehaviour {
             }
 		}
 
-        if (Input.GetKeyUp(KeyCode.Escape) && !clicked)
+        // The key waits out the same 0.5 s as a click, so the press that opened this popup can't close it.
+        if (Input.GetKeyUp(KeyCode.Escape) && !clicked && elaspedTime >= timeBeforAllowedClick)
         {
             clicked = true;
             GetComponent<Button>().OnSubmit(null); 

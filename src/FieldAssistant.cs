@@ -109,9 +109,9 @@ public class FieldAssistant : MonoBehaviour {
 				else if (c >= '1' && c <= '6') GetNewSimpleChip(x, y, pos, c - '1');
 				else if (c == 's') GetNewSugarChip(x, y, pos);
 				else if (c == 'o') GetNewStone(x, y, pos);
-				else if (c == 'b') GetNewBomb(x, y, pos, RandomColor());
-				else if (c == 'x') GetNewCrossBomb(x, y, pos, RandomColor());
-				else if (c == 'c') GetNewColorBomb(x, y, pos, RandomColor());
+				else if (c == 'b') GetNewBomb(x, y, pos, RandomColorWithoutMatch(x, y));
+				else if (c == 'x') GetNewCrossBomb(x, y, pos, RandomColorWithoutMatch(x, y));
+				else if (c == 'c') GetNewColorBomb(x, y, pos, RandomColorWithoutMatch(x, y));
 			}
 	}
 

@@ -26,7 +26,8 @@ public class HomeManager : MonoBehaviour {
 		if (Time.time - Prefs.Instance.lastClick < 0.35f) return;
 		Prefs.Instance.lastClick = Time.time;
 		AudioAssistant.Shot("nextPage");
-		LoadingManager.LoadLevel(LoadingManager.enumSceneToLoad.LevelSelector);
+		LoadingManager.LoadLevel(GameTypeManager.Instance.IsBlobPartyEaster2016
+			? LoadingManager.enumSceneToLoad.BlobPartyEaster2016LevelSelector : LoadingManager.enumSceneToLoad.LevelSelector);
 	}
 
 	public void RefreshSettings() {

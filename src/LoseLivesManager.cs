@@ -21,8 +21,9 @@ public class LoseLivesManager : MonoBehaviour
     void OnEnable()
     {
 		// A full stock is lowered to maxLives - 1 so the lost life shows. With max 5 and 5 left,
-		// lives become 4 and heart 4 animates out.
-		if (BonusManager.livesLeft >= BonusManager.Instance.maxLives)
+		// lives become 4 and heart 4 animates out. Only on the popup's first showing, so a life
+		// bought from it is kept.
+		if (BonusManager.livesLeft >= BonusManager.Instance.maxLives && !shown)
 		{
 			BonusManager.setItemValueByForce("lives", BonusManager.Instance.maxLives - 1);
 			LivesManager.checkLife();
@@ -100,6 +101,7 @@ public class LoseLivesManager : MonoBehaviour
 
 		// The flag is cleared here so it only affects this one display.
 		GameManager.Instance.DoNotDisplayHeartHideAtNextDisplay = false;
+		shown = true;
 		
     }
 
@@ -120,4 +122,5 @@ public class LoseLivesManager : MonoBehaviour
 	}
 
 	public bool displayReplayButtonAtZeroLife = false;
+	bool shown;
 }

@@ -42,10 +42,12 @@ public class NixLevelButton : MonoBehaviour {
 	/// </summary>
 	public void OnClick() {
 		if (isLocked) return;
+		if (BonusManager.livesLeft <= 0) { UIServerNix.main.ShowPage("BuyLives"); return; }
 		if (Time.time - Prefs.Instance.lastClick < 0.35f) return;
 		Prefs.Instance.lastClick = Time.time;
 		AudioAssistant.Shot("nextPage");
 		LevelProfile.main = LevelProfile.Load(levelIdx + 1);
+		Debug.Log("Play level " + (levelIdx + 1));
 		LoadingManager.LoadLevel(GameTypeManager.Instance.IsBlobPartyEaster2016
 			? LoadingManager.enumSceneToLoad.BlobPartyEaster2016Game : LoadingManager.enumSceneToLoad.Game);
 	}

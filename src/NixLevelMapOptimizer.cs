@@ -157,7 +157,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 							// Level point positions are local to the piece, so the piece's own y
 							// is added to place the button in map space.
 							tmpLvlGO.GetComponent<RectTransform>().anchoredPosition = new Vector2(mapItem.levelPoints[j].GetComponent<RectTransform>().anchoredPosition.x, tmpBackGO.GetComponent<RectTransform>().anchoredPosition.y + mapItem.levelPoints[j].GetComponent<RectTransform>().anchoredPosition.y);
-							tmpLvlGO.GetComponent<NixLevelButton>().setLevel(levelIdxStart + levelIdxCounter, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Unlocked, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Stars, levelIdxStart + levelIdxCounter == lockedIdx);
+							tmpLvlGO.GetComponent<NixLevelButton>().setLevel(levelIdxStart + levelIdxCounter, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Unlocked, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Stars, levelIdxStart + levelIdxCounter == lockedIdx && !LevelsManagerPrefab.Instance.getLevelInfo(lockedIdx + 1).Unlocked);
 
 							tmpLvlGO.GetComponent<NixLevelButton>().setType(LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).target);
 						}

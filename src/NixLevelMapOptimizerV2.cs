@@ -243,6 +243,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 		// Sentinel below any level index; only the button whose index equals the highest unlocked
 		// one gets the last flag.
 		int maxUnlocked = -10;
+		levelUnlockedCounter = 0;
 		for (int i = 0; i < levels.Count; i++) 
 		{			
 			int levelIdx = levelIdxStart + levelUnlockedCounter;

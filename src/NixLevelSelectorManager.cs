@@ -130,7 +130,7 @@ public class NixLevelSelectorManager : MonoBehaviour
         this.map.selectorType = item.selectorType ;
         
         this.btnHome.SetActive(true);
-        this.btnBack.SetActive(false);
+        this.btnBack.SetActive(item.selectorType != NixItemsForManager.enumSelectorType.Packs);
         
         this.map.maxItemsAmount = LevelsManagerPrefab.Instance.levelByPack; 
         this.map.topMargin = item.topMargin;

@@ -1,8 +1,8 @@
 // Stand-in for the native Android plug-in (AndroidPlugin) and its event hub (CollectionEventManager): no
 // device behind it; each call prints "[AndroidPlugin] <what> <args>". Answers go, as the device side sends
 // them, to the "Plugin" object through the EventHandler, or through CollectionEventManager. Billing answers
-// unpaid unless a test sets Inapp.TestPaid; game services keep sign-in, events, achievements, scores and
-// cloud bytes in memory.
+// unpaid unless a test sets Inapp.TestPaid; prices come from Inapp.Prices; game services keep sign-in, events
+// (those the console defines, in Events.Counts), achievements, scores and cloud bytes in memory.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -131,12 +131,17 @@ namespace AndroidPlugin
 		public static bool TestPaid;
 		/// <summary>The store's record of paid products, answered on restore.</summary>
 		public static readonly List<string> Owned = new List<string>();
+		/// <summary>Setting: the store's price per product; an added product with a price gets it sent back.</summary>
+		public static readonly Dictionary<string, string> Prices = new Dictionary<string, string>();
 		internal static readonly List<string> products = new List<string>();
 
 		public static void addProduct(string id)
 		{
 			Log("Inapp.addProduct " + id);
 			products.Add(id);
+			string price;
+			if (Prices.TryGetValue(id, out price))
+				Later.Post(delegate { Core.Answer("retrievePrice", id + "/" + price); });
 		}
 
 		public static void purchaseItem(string id, string payload)

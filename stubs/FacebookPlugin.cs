@@ -1,6 +1,7 @@
 // Stand-in for the Facebook plug-in wrapper (FacebookPlugin and its callback types): a local sign-in that
-// always succeeds, invites answered as sent, the user's own submitted score as the only app score, and
-// blank profile pictures. Callbacks are called at once.
+// always succeeds, invites answered as sent, the user's own submitted score and the friends set in `friends`
+// as the app scores, and blank profile pictures. Callbacks are called at once.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class FacebookAction
@@ -53,6 +54,8 @@ public class FacebookPlugin : MonoBehaviour
 	public string UserName = "Me";
 	/// <summary>The score last submitted, kept as the app's score for the user.</summary>
 	public int score;
+	/// <summary>Setting: the friends who play the game, "id:name:score" items separated by commas.</summary>
+	public string friends = "";
 
 	void Log(string s) { Debug.Log("[FacebookPlugin] " + s); }
 
@@ -84,7 +87,13 @@ public class FacebookPlugin : MonoBehaviour
 			fail("not connected");
 			return;
 		}
-		success(new string[] { UserID }, new string[] { UserName }, new int[] { score });
+		List<string> ids = new List<string> { UserID }, names = new List<string> { UserName };
+		List<int> scores = new List<int> { score };
+		foreach (string f in friends.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries)) {
+			string[] p = f.Split(':');
+			ids.Add(p[0]); names.Add(p[1]); scores.Add(int.Parse(p[2]));
+		}
+		success(ids.ToArray(), names.ToArray(), scores.ToArray());
 	}
 
 	public void submitScore(int value, SubmitScore.SubmitScoreSuccess success, FacebookAction.ErrorCallack fail)

@@ -31,13 +31,7 @@ public static partial class Scenes
 		g._type = GameHost.options.type;
 		g._skintype = GameHost.options.skin;
 		Ui.Obj("GlobalManager", root.transform).AddComponent<GlobalManager>();
-		PluginScript p = Ui.Obj("Plugin", root.transform).AddComponent<PluginScript>();
-		p.eventHandler = "AndroidPlugin.DefaultEventHandler";
-		p.cloud = true;
-		p.inAppAndroid = true;
-		p.pub = true;
-		p.listAds.Add(new PluginProps.AdConfig { identifierAndroid = "banner" });
-		p.listVideoAds.Add(new PluginProps.AdVideoConfig());
+		PluginSettings(Ui.Obj("Plugin", root.transform).AddComponent<PluginScript>());
 		GameObject data = Ui.Obj("Data", root.transform);
 		switch (g._type) {
 		case GameTypeManager.GameEngineType.Link: data.AddComponent<FruityPrefs>(); break;
@@ -46,6 +40,7 @@ public static partial class Scenes
 		default: data.AddComponent<BlobPrefs>(); break;
 		}
 		data.AddComponent<BonusManager>();
+		QuestsAndGroups(root.transform);
 		FacebookManager fb = Ui.Obj("Facebook", root.transform).AddComponent<FacebookManager>();
 		PlayerPreference.InitFields(fb);
 		fb.friendPrefab = FriendPrefab();
@@ -56,7 +51,7 @@ public static partial class Scenes
 	{
 		GameObject f = EngineHost.Prefab("Friend");
 		f.AddComponent<RectTransform>();
-		Ui.Image("Image", f.transform);
+		Ui.Image("Image", f.transform).sprite = Art("Friend");
 		return f;
 	}
 
@@ -71,6 +66,7 @@ public static partial class Scenes
 		MagmaLoading m = c.AddComponent<MagmaLoading>();
 		m.back = Ui.Rect("Back", c.transform).AddComponent<RawImage>();
 		m.mainLogo = Ui.Image("Logo", c.transform);
+		m.mainLogo.sprite = Art("Logo");
 	}
 
 	/// <summary>
@@ -112,7 +108,9 @@ public static partial class Scenes
 		Ui.Button("ButtonNo", quit.transform, () => UIServerNix.main.ShowPage("Home")).gameObject.AddComponent<EscapeButton>();
 		Ui.Button("ButtonOtherGames", quit.transform, () => PluginScript.Instance.showOtherGames());
 
-		Ui.Pages(c, "Home", "Home:Home", "Settings:Settings", "GameServices:GameServicesPopup", "Quit:Home,QuitPopup");
+		Ui.Pages(c, "Home", "Home:Home", "Settings:Settings", "GameServices:GameServicesPopup", "Quit:QuitPopup");
+		MenuPages(c);
+		MenuServices(c);
 	}
 
 	/// <summary>
@@ -130,6 +128,7 @@ public static partial class Scenes
 		TutoPopupManager t = tuto.AddComponent<TutoPopupManager>();
 		t.tutoImgs = new System.Collections.Generic.List<Image>();
 		for (int i = 0; i < 3; i++) t.tutoImgs.Add(Ui.Image("Tuto" + i, tuto.transform));
+		for (int i = 0; i < 3; i++) t.tutoImgs[i].sprite = Art("Tuto" + (i + 1));
 		t.itemToRemoveInLoadingMode = new System.Collections.Generic.List<GameObject>();
 		lm.tutoPopupManager = t;
 	}
