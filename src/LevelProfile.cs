@@ -38,6 +38,7 @@ public class LevelProfile {
 		string path = Path.Combine(Folder, level + ".txt");
 		if (!File.Exists(path)) return null;
 		LevelProfile p = new LevelProfile();
+		p.level = level;
 		List<string[]> rows = new List<string[]>();
 		bool grid = false;
 		foreach (string raw in File.ReadAllLines(path)) {

@@ -207,7 +207,7 @@ public class SameGameSessionAssistant : SessionAssistant {
 
 		HashSet<Chip> history = new HashSet<Chip>();
 
-		for ( int x = 0; x < mx - 1; x++ ) {
+		for ( int x = 0; x < mx; x++ ) {
 			for ( int y = 0; y < my; y++ ) {
 				Slot s = FieldAssistant.main.GetSlot( x, y );
 				if ( s == null ) continue;

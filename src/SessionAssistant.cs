@@ -72,6 +72,8 @@ public class SessionAssistant : MonoBehaviour {
 		StartCoroutine(LevelRoutine());
 		StartCoroutine(HintRoutine());
 		StartCoroutine(ShuffleRoutine());
+		if (TutorialManager.Instance.HasTuto()) GameManager.Instance.BottomBarButtonGrayNow();
+		else GameManager.Instance.BottomBarButtonUNGrayNow();
 	}
 
 	void Update () {

@@ -33,6 +33,8 @@ public class SimpleChip : MonoBehaviour {
 		matching = true;
 		AudioAssistant.Shot("ChipCrush");
 		yield return StartCoroutine(Shrink(transform, 0.15f));
+		// A Link super bomb stays until its BoomDatSuperBomb has struck.
+		if (chip.BombC || chip.BombH > 0 || chip.BombV > 0 || chip.BombS > 0) yield return new WaitForSeconds(0.3f);
 		matching = false;
 		chip.ParentRemove();
 		Destroy(gameObject);

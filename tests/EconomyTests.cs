@@ -79,11 +79,13 @@ public class EconomyTests
 	[Fact]
 	public void BoosterBarFollowsTheLevelsLimitAndRefusesWithoutItems()
 	{
-		string[] s = Map(Prefs(3, "s bonusPref cut;0"), With(Play(3), "screen", "click ButtonCut", "wait 1", "screen"));
+		string[] s = Map(Prefs(3, "s bonusPref cut;0"), With(Play(3), "screen", "click ButtonCut", "wait 1", "screen", "click ButtonFinger", "wait 1", "screen"));
 		Assert.Contains("Boosters/ButtonFinger", s[0]);
 		Assert.DoesNotContain("ButtonSwitch", s[0]);
 		Assert.Contains("page GameUI", s[1]);
 		Assert.Contains("Boosters/ButtonCut/Count: 0", s[1]);
+		Assert.Contains("page BoosterFinger", s[2]);
+		Assert.Contains("BoosterFinger/Title: Tap a fruit to turn it into a bomb", s[2]);
 	}
 
 	[Fact]
@@ -214,17 +216,33 @@ public class EconomyTests
 	}
 
 	/// <summary>
-	/// In process: saved data with these lives and the next life due at that many intervals from now.
+	/// In process: saved data holding this item text under that key, the next life due at that many intervals from now.
 	/// </summary>
-	static void Lives(int lives, double intervals)
+	static void Data(string key, string items, double intervals = 1)
 	{
 		EngineHost.Reset(Host.NewPrefs());
-		PlayerPrefs.SetString("bonusPref", "lives;" + lives);
+		PlayerPrefs.SetString(key, items);
 		PlayerPrefs.SetString("nextLifeTime", DateTime.Now.AddSeconds(intervals * LivesManager.secondsPerLife).Ticks.ToString());
 		GameObject go = new GameObject("Data");
 		go.AddComponent<GameTypeManager>();
 		go.AddComponent<BlobPrefs>();
 		go.AddComponent<BonusManager>();
+	}
+
+	static void Lives(int lives, double intervals)
+	{
+		Data("bonusPref", "lives;" + lives, intervals);
+	}
+
+	[Fact]
+	public void InventoryReadsTheSecureCopyWhenTheCloudTextIsEmpty()
+	{
+		Data("bonus", "coins;42\ncut;-3");
+		Assert.Equal(42, BonusManager.coinsLeft);
+		Assert.Equal(0, BonusManager.GetItemBalance("cut"));
+		Assert.Equal(3, BonusManager.GetItemBalance("finger"));
+		Assert.Equal(5, BonusManager.livesLeft);
+		Assert.Contains("coins;42", PlayerPrefs.GetString("bonusPref"));
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -137,11 +136,9 @@ public static partial class Scenes
 	/// <summary>
 	/// The countdown to the next life (TimeLeftNextLife) in its box "NextLife".
 	/// </summary>
-	static RectTransform NextLife(Transform parent)
+	static void NextLife(Transform parent)
 	{
-		Text t = Boxed("NextLife", "Time", parent);
-		t.gameObject.AddComponent<TimeLeftNextLife>();
-		return (RectTransform)t.transform.parent;
+		Boxed("NextLife", "Time", parent).gameObject.AddComponent<TimeLeftNextLife>();
 	}
 
 	/// <summary>

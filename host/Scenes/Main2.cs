@@ -47,14 +47,14 @@ public static partial class Scenes
 		TutorialManager tm = Ui.Obj("TutorialManager", null).AddComponent<TutorialManager>();
 		tm.tutoHand = Ui.Rect("TutoHand", tm.transform).transform;
 		tm.tutoHand.gameObject.AddComponent<Image>().sprite = Art("Hand");
-		GameCanvas(g);
+		GameCanvas();
 	}
 
 	/// <summary>
 	/// The game's pages: the top bar and power bar (GameUI), the goal, shuffle, game over, win, lose,
 	/// pause, dialog message and tutorial pages.
 	/// </summary>
-	static void GameCanvas(GameManager g)
+	static void GameCanvas()
 	{
 		GameObject c = Ui.Canvas();
 		UIServer ui = c.AddComponent<MatchUIServer>();
@@ -98,7 +98,7 @@ public static partial class Scenes
 		shuffle.AddComponent<DialogMessagePopup>().text = Ui.Text("Text", shuffle.transform);
 
 		GameObject over = Hidden("GameOver", c);
-		Ui.Text("Text", over.transform, "OUT OF MOVES");
+		Ui.Text("Text", over.transform, "GAME OVER");
 		Ui.Button("ButtonClose", over.transform, () => GameManager.Instance.showLosePopup(true), "X");
 
 		GameObject win = Hidden("YouWin", c);
@@ -243,7 +243,8 @@ public static partial class Scenes
 		Animation an = p.AddComponent<Animation>();
 		foreach (string clip in new[] { "Minimizing", "Flashing", "SugarJump", "HorizontalBump" })
 			an.AddClip(new AnimationClip { name = clip, length = 0.2f }, clip);
-		p.AddComponent(chip);
+		// The colour id the inspector holds on each prefab (Link's bombs keep it).
+		((global::Chip)p.AddComponent(chip)).id = Array.FindIndex(new[] { "Red", "Green", "Blue", "Yellow", "Purple", "Orange" }, c => name.EndsWith(c));
 		p.AddComponent(piece);
 		return p;
 	}
