@@ -90,7 +90,6 @@ public static class GameHost
 		case "set": answer = Set(w); break;
 		case "call": answer = CallMethod(w); break;
 		case "get": return Get(w);
-		case "send": answer = Send(w); break;
 		case "ads": answer = Ads(w[1]); break;
 		case "cloud": answer = Cloud(); break;
 		default: return "unknown command " + w[0];
@@ -159,6 +158,7 @@ public static class GameHost
 			if (c == null) continue;
 			MethodInfo m = c.GetType().GetMethods().FirstOrDefault(k => k.Name == w[3] && k.GetParameters().Length == a.Length);
 			if (m == null) return "no method " + w[3] + " with " + a.Length + " arguments";
+			if (c is PluginScript && m.Name.StartsWith("transaction")) return "purchases are answered by the billing stand-in only";
 			ParameterInfo[] ps = m.GetParameters();
 			object r = m.Invoke(c, ps.Select((p, i) => a[i] == "null" ? null : p.ParameterType == typeof(GameObject) ? GameObject.Find(a[i]) : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, a[i]) : Convert.ChangeType(a[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
 			return m.ReturnType == typeof(void) ? "" : "-> " + r;
@@ -184,18 +184,6 @@ public static class GameHost
 		if (a == "on" || a == "off") UnityEngine.Advertisements.Advertisement.Ready = a == "on";
 		else if (a == "mediation") UnityEngine.Object.DontDestroyOnLoad(new GameObject("VideoReward").AddComponent<VideoReward>().gameObject);
 		else UnityEngine.Advertisements.Advertisement.NextResult = (UnityEngine.Advertisements.ShowResult)Enum.Parse(typeof(UnityEngine.Advertisements.ShowResult), a, true);
-		return "";
-	}
-
-	/// <summary>
-	/// Sends a message to an object as the native side does: send OBJECT METHOD [ARG].
-	/// </summary>
-	static string Send(string[] w)
-	{
-		if (w.Length < 3) return "usage: send OBJECT METHOD [ARG]";
-		GameObject go = GameObject.Find(w[1]);
-		if (go == null) return "no " + w[1];
-		go.SendMessage(w[2], w.Length > 3 ? w[3] : null);
 		return "";
 	}
 

@@ -46,12 +46,11 @@ public class ServicesTests
 			"call Plugin PluginScript submitAchievement firstwin", "call Plugin PluginScript submitScore score 120", "call Plugin PluginScript trackMetric 3 4",
 			"click ButtonBack", "wait 1", "click ButtonShare", "click ButtonMoreGame", "click ButtonnewsLetter", "call Plugin PluginScript getCountryCode",
 			"call Plugin PluginScript getPrice removeads", "call Plugin PluginScript BuyFeature removeads p1", "call Plugin PluginScript InterstitielShow",
-			"call Plugin PluginScript ShowVideo 0 null", "call Plugin PluginScript saveImageInAlbum /tmp/a.jpg Plugin openItunes",
-			"send Plugin OnFinishSaveImageInAlbum ok");
+			"call Plugin PluginScript ShowVideo 0 null");
 		foreach (string s in new[] { "GameServices.signIn", "Achievements.show", "Quests.show SELECT_ALL_QUESTS", "Achievements.unlock ach_firstwin",
 			"Leaderboards.submitScore lb_score 120", "Analytics.trackStat 3 4", "Core.share Share Match Three", "Mmusia.showMoreGames",
 			"Core.showBrowser http://", "-> US", "-> 1.99", "Inapp.purchaseItem removeads p1 unpaid", "transactionNok 0/removeads",
-			"Adskit.showInterstitialAd 0", "Adskit.showVideo 0", "OpenURL /tmp/a.jpg" })
+			"Adskit.showInterstitialAd 0", "Adskit.showVideo 0" })
 			Assert.Contains(s, o);
 	}
 

@@ -152,13 +152,13 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The game scene's economy: booster bar and pages, "Shop" and "BuyLives" (reached from the pause and lose popups),
+	/// The game scene's economy: booster bar (greyed by GameManager in tutorials) and pages, "Shop" and "BuyLives" (reached from the pause and lose popups),
 	/// the continue offers of "GameOver", the next life's countdown and the hearts' art on "YouLose".
 	/// </summary>
 	static void GameEconomy(GameObject canvas)
 	{
 		EconomyPages(canvas, true, "Shop", "BuyLives");
-		Boosters(canvas, canvas.transform.Find("GameUI"));
+		GameObject.Find("GameManager").GetComponent<GameManager>().bottomBar = Boosters(canvas, canvas.transform.Find("GameUI"));
 		ContinueOffers(canvas.transform.Find("GameOver"));
 		canvas.transform.Find("YouLose/Counter").gameObject.AddComponent<TimeLeftNextLife>();
 		foreach (LifeInLosePopup l in canvas.GetComponentsInChildren<LifeInLosePopup>(true)) l.Heart.sprite = Art("Heart");
@@ -168,7 +168,7 @@ public static partial class Scenes
 	/// The booster bar (MatchBoosterList: one button a booster with its count, shown for the limits in its mask) and
 	/// the pages of the boosters that wait for a pick, over the game: "BoosterCut", "BoosterFinger", "BoosterSwitch".
 	/// </summary>
-	static void Boosters(GameObject canvas, Transform game)
+	static GameObject Boosters(GameObject canvas, Transform game)
 	{
 		GameObject list = Ui.Rect("Boosters", game);
 		list.AddComponent<GridLayoutGroup>();
@@ -184,6 +184,7 @@ public static partial class Scenes
 		t.gameObject.AddComponent<FingerBoosterTittle>().title = t;
 		t = BoosterPage(canvas, "BoosterSwitch", typeof(MatchBoosterSwitch));
 		t.gameObject.AddComponent<SwitchBoosterTittle>().title = t;
+		return list;
 	}
 
 	static GameObject Booster(Transform list, BonusManager.enumBonusType item, string page, params Limitation[] mask)
