@@ -245,7 +245,7 @@ public static class GameHost
 	}
 
 	/// <summary>
-	/// Prints each slot: chip type and colour, block and jelly.
+	/// Prints each slot, top row first: chip type and colour (in brackets when greyed), block and jelly.
 	/// </summary>
 	static void Board(StringBuilder sb)
 	{
@@ -270,6 +270,8 @@ public static class GameHost
 	{
 		string t = c.chipType ?? c.GetType().Name;
 		string kind = t.Contains("Sugar") ? "S" : c.GetComponent<StoneChip>() ? "O" : t.Contains("Cross") || t.Contains("Horizontal") || t.Contains("Vertical") ? "+" : t.Contains("ColorBomb") ? "*" : t.Contains("Bomb") ? "B" : "";
-		return kind + (c.id >= 0 ? c.id.ToString() : "");
+		SpriteRenderer r = c.GetComponent<SpriteRenderer>();
+		string cell = kind + (c.id >= 0 ? c.id.ToString() : "");
+		return r != null && r.color != Color.white ? "(" + cell + ")" : cell;
 	}
 }
