@@ -105,7 +105,8 @@ public class GameManager : MonoBehaviour {
 
 	/// <summary>
 	/// Gives one star, a second and third from their scores, keeps the best score and stars, unlocks
-	/// the next level, saves and shows the win popup.
+	/// the next level, saves, submits the level reached to Facebook and shows the win popup, with the
+	/// rate popup over it until the player asks never to be asked again.
 	/// </summary>
 	public void showWinPopup() {
 		canMoveChip = false;
@@ -119,7 +120,9 @@ public class GameManager : MonoBehaviour {
 		info.Stars = Mathf.Max(info.Stars, stars);
 		LevelsManagerPrefab.Instance.getLevelInfo(currentLevelIdx + 1).Unlocked = true;
 		GamePrefs.Instance.saveLevelsPrefs(true);
+		if (FacebookPlugin.Instance.isConnected) FacebookManager.Instance.SetFacebookScore(currentLevelIdx + 1);
 		UIServerNix.main.ShowPage("YouWin");
+		if (!Prefs.Instance.neverRateClicked.val) UIServerNix.main.ShowPage("AskForRate", "YouWin");
 	}
 
 	/// <summary>

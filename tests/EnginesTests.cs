@@ -132,7 +132,7 @@ public class EnginesTests
 			Level(type);
 			Do("set BadAssBot BadAssBot isBotActive True");
 			for (int i = 0; i < 60 && Page == "GameUI"; i++) Do("wait 2");
-			Assert.True(Page == "YouWin", type + " ended on " + Page);
+			Assert.True(Page == "AskForRate" && UIServerNix.main.goBackToPage == "YouWin", type + " ended on " + Page);
 			Assert.True(S.score >= LevelProfile.main.firstStarScore);
 		}
 	}

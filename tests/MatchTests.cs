@@ -70,7 +70,8 @@ public class MatchTests
 		Assert.Equal(14, S.movesCount);
 		Assert.True(S.score >= 30);
 		PlayToTheEnd();
-		Assert.Equal("YouWin", Page);
+		Assert.Equal("AskForRate", Page);
+		Assert.Equal("YouWin", UIServerNix.main.goBackToPage);
 		int stars = S.score >= 2500 ? 3 : S.score >= 1500 ? 2 : 1;
 		Assert.Equal(stars, Object.FindObjectsOfType<WinPopup>()[0].GetComponentsInChildren<UnityEngine.UI.Image>().Count(i => i.name.StartsWith("Star")));
 		GameHost.Stop();
@@ -277,7 +278,7 @@ public class MatchTests
 		Do("click ButtonPlay", "wait 1");
 		S.jelliesLeft = 0;
 		Do("wait 25");
-		Assert.Equal("YouWin", Page);
+		Assert.Equal("YouWin", UIServerNix.main.goBackToPage);
 		Assert.Equal(20, S.MoveLeftBeforeParty);
 		Assert.Equal(0, S.movesCount);
 
@@ -288,7 +289,7 @@ public class MatchTests
 		Assert.Equal("GameUI", Page);
 		S.movesCount = 0;
 		Do("wait 3");
-		Assert.Equal("YouWin", Page);
+		Assert.Equal("YouWin", UIServerNix.main.goBackToPage);
 		Assert.Equal(3, GlobalManager.Instance.tmpLastYouWinStars);
 
 		Level(8);
