@@ -80,9 +80,8 @@ public static class GameHost
 		switch (w[0]) {
 		case "quit": return null;
 		case "click": answer = Click(line.Trim().Substring(6).Trim()); break;
-		case "tap": Mouse(Slot(w), true); EngineHost.Step(); Mouse(Slot(w), false); break;
-		case "press": Mouse(Slot(w), true); break;
-		case "move": Mouse(Slot(w), true); break;
+		case "tap": Input.SetMouse(Slot(w), true); EngineHost.Step(); Input.SetMouse(Slot(w), false); break;
+		case "press": case "move": Input.SetMouse(Slot(w), true); break;
 		case "release": Input.SetMouse(Input.mousePosition, false); break;
 		case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break;
 		case "wait": EngineHost.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); return "";
@@ -96,11 +95,6 @@ public static class GameHost
 		}
 		EngineHost.Step();
 		return answer;
-	}
-
-	static void Mouse(Vector3 p, bool held)
-	{
-		Input.SetMouse(p, held);
 	}
 
 	/// <summary>

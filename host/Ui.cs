@@ -47,9 +47,9 @@ public static class Ui
 	public static GameObject Canvas(string name = "Canvas")
 	{
 		GameObject go = Rect(name, null);
-		((RectTransform)go.transform).sizeDelta = new Vector2(720, 1280);
+		((RectTransform)go.transform).sizeDelta = new Vector2(480, 800);
 		go.AddComponent<Canvas>();
-		go.AddComponent<CanvasScaler>().referenceResolution = new Vector2(720, 1280);
+		go.AddComponent<CanvasScaler>().referenceResolution = new Vector2(480, 800);
 		return go;
 	}
 
@@ -118,7 +118,6 @@ public static class Ui
 		go.tag = "MainCamera";
 		go.transform.position = new Vector3(0, 0, -10);
 		Camera c = go.AddComponent<Camera>();
-		c.orthographic = true;
 		c.orthographicSize = 5;
 		return c;
 	}

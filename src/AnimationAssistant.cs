@@ -52,12 +52,8 @@ public class AnimationAssistant : MonoBehaviour {
 		if (matched || bomb || forceSwap) {
 			session.movesCount--;
 			session.swapEvent++;
-			session.firstChipGeneration = false;
 			session.EventCounter();
-			if (session.tutorialMove != null) {
-				session.UnblockAll();
-				if (TutorialManager.Instance.tutoHand) TutorialManager.Instance.tutoHand.gameObject.SetActive(false);
-			}
+			if (session.tutorialMove != null) ControlAssistant.main.StopMatchTutorial();
 			if (!matched && bomb) {
 				if (a.chipType == "ColorBomb") a.id = b.id;
 				if (b.chipType == "ColorBomb") b.id = a.id;

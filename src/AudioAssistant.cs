@@ -27,7 +27,6 @@ public class AudioAssistant : MonoBehaviour {
 	public bool muteMusic;
 	public bool muteSound;
 	public string currentMusic = string.Empty;
-	public string lastShot = string.Empty;
 
 	AudioSource music;
 	AudioSource effects;
@@ -53,7 +52,6 @@ public class AudioAssistant : MonoBehaviour {
 	/// </summary>
 	public static void Shot(string clip) {
 		if (main == null || main.muteSound) return;
-		main.lastShot = clip;
 		AudioClip[] clips = clip == "click" ? main.click : main.Clips(main.sounds, clip);
 		if (clips.Length > 0) main.effects.PlayOneShot(clips[Random.Range(0, clips.Length)]);
 	}

@@ -413,7 +413,7 @@ public class BonusManager : Cloud.DataBehaviour
         get
         {
             // Both test-mode properties share the same logic. They are true only for a link game
-            // with a skin other than Standard, Valentine or Easter, or for a game of none of the
+            // with a skin other than Normal, Valentine or Easter, or for a game of none of the
             // listed types.
             if (GameTypeManager.Instance.isLinkGame())
             {

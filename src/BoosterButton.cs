@@ -20,7 +20,7 @@ public class BoosterButton : MonoBehaviour {
 	}
 
 	public void OnClickMe() {
-		if (GameManager.Instance == null || !GameManager.Instance.canMoveChip || BonusManager.GetItemBalance(itemName) <= 0) {
+		if (!GameManager.Instance.canMoveChip || BonusManager.GetItemBalance(itemName) <= 0) {
 			AudioAssistant.Shot("blocked");
 			return;
 		}

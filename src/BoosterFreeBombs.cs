@@ -7,7 +7,8 @@ using System.Collections;
 public class BoosterFreeBombs : MonoBehaviour {
 
 	/// <summary>
-	/// Static, so a second press anywhere waits until the bombs are placed.
+	/// Static, so a second press anywhere waits until the bombs are placed; cleared when the booster
+	/// goes (its wait stops with it).
 	/// </summary>
 	public static bool busy = false;
 	public int bombsCount = 3;
@@ -15,6 +16,10 @@ public class BoosterFreeBombs : MonoBehaviour {
 	public virtual void BoosterActivate() {
 		if (busy) return;
 		this.StartCoroutine(CreatingBombs());
+	}
+
+	void OnDisable() {
+		busy = false;
 	}
 
 	protected virtual IEnumerator CreatingBombs() {

@@ -13,6 +13,8 @@ public class BoosterShake : MonoBehaviour {
 		this.StartCoroutine(CreatingBombs());
 	}
 
+	void OnDisable() { busy = false; }
+
 	protected virtual IEnumerator CreatingBombs() {
 		busy = true;
 

@@ -90,13 +90,8 @@ public class ControlAssistant : MonoBehaviour {
 		same.EventCounter();
 		same.swapEvent++;
 		same.movesCount--;
-		same.firstChipGeneration = false;
 		m.apply();
-		if (same.tutorialSameMove != null) {
-			same.tutorialSameMove = null;
-			same.UnblockAll();
-			if (TutorialManager.Instance.tutoHand) TutorialManager.Instance.tutoHand.gameObject.SetActive(false);
-		}
+		if (same.tutorialSameMove != null) StopMatchTutorial();
 	}
 
 	/// <summary>
@@ -155,7 +150,6 @@ public class ControlAssistant : MonoBehaviour {
 		session.EventCounter();
 		session.movesCount--;
 		session.swapEvent++;
-		session.firstChipGeneration = false;
 		LinkChip last = chain[chain.Count - 1];
 		Slot ls = last.parentSlot.slot;
 		int nh = 0, nv = 0;
@@ -201,17 +195,13 @@ public class ControlAssistant : MonoBehaviour {
 	public virtual void StopMatchTutorial () {
 		if (SessionAssistant.main is SameGameSessionAssistant) SameGameSessionAssistant.mainSame.tutorialSameMove = null;
 		SessionAssistant.main.UnblockAll();
-		if (TutorialManager.Instance.tutoHand) TutorialManager.Instance.tutoHand.gameObject.SetActive(false);
+		TutorialManager.Instance.tutoHand.gameObject.SetActive(false);
 	}
 
 	/// <summary>
-	/// Shows the next tutorial move (Match or Same).
+	/// Shows the next tutorial move of Same (Match's goes straight from GoalPopup).
 	/// </summary>
 	public virtual void nextTutoStep () {
-		if (!SessionAssistant.main.isPlaying) return;
-		if (SessionAssistant.main is SameGameSessionAssistant)
-			SameGameSessionAssistant.mainSame.BlockAllButMove(SameGameSessionAssistant.mainSame.GetTutorialMoveSame());
-		else
-			SessionAssistant.main.BlockAllButMove(SessionAssistant.main.GetTutorialMove());
+		if (SessionAssistant.main.isPlaying) SameGameSessionAssistant.mainSame.BlockAllButMove(SameGameSessionAssistant.mainSame.GetTutorialMoveSame());
 	}
 }

@@ -28,7 +28,7 @@ public class GameManager : MonoBehaviour {
 	public GameObject BombDropPrefab;
 	public Image UIGameBottomBarBack;
 	/// <summary>
-	/// Holds the booster buttons greyed during a tutorial; the bar behind UIGameBottomBarBack when unset.
+	/// Holds the booster buttons greyed during a tutorial.
 	/// </summary>
 	public GameObject bottomBar;
 	public GameObject plopPrefab;
@@ -47,10 +47,6 @@ public class GameManager : MonoBehaviour {
 		if (retriedLevelIdx != currentLevelIdx) retries = 0;
 		retriedLevelIdx = currentLevelIdx;
 		RetryCount = retries;
-	}
-
-	void OnDestroy() {
-		if (Instance == this) Instance = null;
 	}
 
 	void Start() {
@@ -139,11 +135,13 @@ public class GameManager : MonoBehaviour {
 			return;
 		}
 		LevelProfile.main = LevelProfile.Load(currentLevelIdx + 2);
-		LoadingManager.LoadLevel(LoadingManager.enumSceneToLoad.Game);
+		LoadingManager.LoadLevel(GameTypeManager.Instance.IsBlobPartyEaster2016
+			? LoadingManager.enumSceneToLoad.BlobPartyEaster2016Game : LoadingManager.enumSceneToLoad.Game);
 	}
 
 	public void GoToMap() {
-		LoadingManager.LoadLevel(LoadingManager.enumSceneToLoad.LevelSelector);
+		LoadingManager.LoadLevel(GameTypeManager.Instance.IsBlobPartyEaster2016
+			? LoadingManager.enumSceneToLoad.BlobPartyEaster2016LevelSelector : LoadingManager.enumSceneToLoad.LevelSelector);
 	}
 
 	public void BottomBarButtonGrayNow() {
@@ -155,11 +153,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	void GrayBottomBar(bool gray) {
-		GameObject bar = bottomBar;
-		if (bar == null && UIGameBottomBarBack != null && UIGameBottomBarBack.transform.parent != null)
-			bar = UIGameBottomBarBack.transform.parent.gameObject;
-		if (bar == null) return;
-		foreach (Button b in bar.GetComponentsInChildren<Button>(true)) {
+		foreach (Button b in bottomBar.GetComponentsInChildren<Button>(true)) {
 			b.interactable = !gray;
 			Image img = b.GetComponent<Image>();
 			if (img != null) img.color = gray ? new Color(0.5f, 0.5f, 0.5f, 1f) : Color.white;
@@ -181,7 +175,6 @@ public class GameManager : MonoBehaviour {
 	/// Pop effect where a link chip goes (position local to the field).
 	/// </summary>
 	public void Plop(Vector3 position) {
-		if (plopPrefab == null) return;
 		GameObject p = Instantiate(plopPrefab) as GameObject;
 		p.transform.localPosition = position;
 		StartCoroutine(DestroyLater(p, 0.5f));
@@ -191,19 +184,18 @@ public class GameManager : MonoBehaviour {
 	/// Copy of a destroyed link chip that rises and fades out.
 	/// </summary>
 	public void KilledBlob(Sprite sprite, Vector3 position, int id, string chipType) {
-		if (killedBlobPrefab == null) return;
 		GameObject b = Instantiate(killedBlobPrefab) as GameObject;
 		b.name = "KilledBlob_" + chipType + "_" + id;
 		b.transform.position = position;
 		SpriteRenderer r = b.GetComponent<SpriteRenderer>();
-		if (r != null) r.sprite = sprite;
+		r.sprite = sprite;
 		StartCoroutine(RiseAndFade(b, r));
 	}
 
 	IEnumerator RiseAndFade(GameObject b, SpriteRenderer r) {
 		for (float t = 0; t < 0.5f && b != null; t += Time.deltaTime) {
 			b.transform.position += Vector3.up * Time.deltaTime * 2f;
-			if (r != null) r.color = new Color(1f, 1f, 1f, 1f - t * 2f);
+			r.color = new Color(1f, 1f, 1f, 1f - t * 2f);
 			yield return 0;
 		}
 		if (b != null) Destroy(b);

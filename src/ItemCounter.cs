@@ -24,7 +24,6 @@ public class ItemCounter : MonoBehaviour {
 	}
 
 	public static void RefreshAll() {
-		all.RemoveAll(x => !x);
 		foreach (ItemCounter c in all.ToArray()) c.Refresh();
 	}
 }

@@ -16,6 +16,7 @@ public class LevelsManagerPrefab : MonoBehaviour {
 	}
 
 	static LevelsManagerPrefab instance;
+	static bool prefsMade;
 	public static LevelsManagerPrefab Instance {
 		get {
 			if (instance == null) instance = new GameObject("LevelsManagerPrefab").AddComponent<LevelsManagerPrefab>();
@@ -36,7 +37,8 @@ public class LevelsManagerPrefab : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reads each level's goal from its file, then the saved progress.
+	/// Reads each level's goal from its file, then the saved progress (a GamePrefs made now loads it
+	/// itself, one made before reloads it).
 	/// </summary>
 	void LoadLevels() {
 		if (loaded) return;
@@ -48,7 +50,9 @@ public class LevelsManagerPrefab : MonoBehaviour {
 			if (p != null) info.target = p.target;
 			levels.Add(info);
 		}
-		if (levels.Count > 0) GamePrefs.Instance.Init(true);
+		if (levels.Count == 0) return;
+		GamePrefs.Instance.Init(prefsMade);
+		prefsMade = true;
 	}
 
 	/// <summary>

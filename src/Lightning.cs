@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A short flash stretched between two objects, from the "Lightning" prefab when the content
-/// assistant has one. It follows both ends and goes after its lifetime.
+/// A short flash stretched between two objects, from the "Lightning" prefab. It follows both ends
+/// and goes after its lifetime.
 /// </summary>
 public class Lightning : MonoBehaviour {
 
@@ -12,18 +12,11 @@ public class Lightning : MonoBehaviour {
 	public float lifetime = 0.3f;
 
 	public static Lightning CreateLightning(int segments, Transform start, Transform end, Color color) {
-		GameObject go = null;
-		if (ContentAssistant.main != null && ContentAssistant.main.prefabs.Exists(p => p != null && p.name == "Lightning"))
-			go = ContentAssistant.main.GetItem("Lightning");
-		else
-			go = new GameObject("Lightning");
-		Lightning l = go.GetComponent<Lightning>();
-		if (l == null) l = go.AddComponent<Lightning>();
+		Lightning l = ContentAssistant.main.GetItem("Lightning").GetComponent<Lightning>();
 		l.segments = segments;
 		l.start = start;
 		l.end = end;
-		SpriteRenderer r = go.GetComponent<SpriteRenderer>();
-		if (r != null) r.color = color;
+		l.GetComponent<SpriteRenderer>().color = color;
 		l.Place();
 		return l;
 	}
@@ -41,7 +34,6 @@ public class Lightning : MonoBehaviour {
 	/// Centre between the ends, x scale the distance, turned to point from start to end.
 	/// </summary>
 	void Place() {
-		if (start == null || end == null) return;
 		Vector3 d = end.position - start.position;
 		transform.position = (start.position + end.position) / 2f;
 		transform.localScale = new Vector3(d.magnitude, 1f, 1f);

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The points a chip scored, rising from it for a moment (the "ScoreBubble" prefab when the content
-/// assistant has one). The text takes the chip's colour.
+/// The points a chip scored, rising from it for a moment (the "ScoreBubble" prefab). The text takes
+/// the chip's colour.
 /// </summary>
 public class ScoreBubble : MonoBehaviour {
 
@@ -12,21 +12,11 @@ public class ScoreBubble : MonoBehaviour {
 	public Color[] colors = new Color[0];
 
 	public static void Bubbling(int score, Transform parent, int id) {
-		GameObject go;
-		if (ContentAssistant.main != null && ContentAssistant.main.prefabs.Exists(p => p != null && p.name == "ScoreBubble"))
-			go = ContentAssistant.main.GetItem("ScoreBubble", parent.position);
-		else {
-			go = new GameObject("ScoreBubble");
-			go.transform.position = parent.position;
-		}
-		ScoreBubble b = go.GetComponent<ScoreBubble>();
-		if (b == null) b = go.AddComponent<ScoreBubble>();
+		ScoreBubble b = ContentAssistant.main.GetItem("ScoreBubble", parent.position).GetComponent<ScoreBubble>();
 		b.score = score;
-		Text t = go.GetComponentInChildren<Text>();
-		if (t != null) {
-			t.text = score.ToString();
-			if (id >= 0 && id < b.colors.Length) t.color = b.colors[id];
-		}
+		Text t = b.GetComponentInChildren<Text>();
+		t.text = score.ToString();
+		if (id >= 0 && id < b.colors.Length) t.color = b.colors[id];
 	}
 
 	void Update() {

@@ -19,7 +19,6 @@ public class SessionAssistant : MonoBehaviour {
 	public int[] colorMask = {0, 1, 2, 3, 4, 5};
 	/// <summary>The only swap the first-level tutorial allows, or null.</summary>
 	public Move tutorialMove;
-	public float hintDelay = 4f;
 
 	FieldTarget target;
 	Limitation limitation;
@@ -61,7 +60,6 @@ public class SessionAssistant : MonoBehaviour {
 		timeLeft = lp.duraction;
 		eventCount = swapEvent = gravity = animate = matching = score = shuffleCount = stoneBroken = MoveLeftBeforeParty = 0;
 		isBurningEndLevel = reachedTheTarget = canPlayBounce = false;
-		firstChipGeneration = true;
 		targetSugarDropsCount = lp.targetSugarDropsCount;
 		countOfEachTargetCount = (int[]) lp.countOfEachTargetCount.Clone();
 		tutorialMove = null;
@@ -384,7 +382,7 @@ public class SessionAssistant : MonoBehaviour {
 				continue;
 			}
 			idle += Time.deltaTime;
-			if (idle < (BadAssBot.ins.isBotActive ? 0.3f : hintDelay)) continue;
+			if (idle < (BadAssBot.ins.isBotActive ? 0.3f : 4f)) continue;
 			idle = 0;
 			hinted = eventCount;
 			ShowHint();

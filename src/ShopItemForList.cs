@@ -11,7 +11,6 @@ public class ShopItemForList : MonoBehaviour {
 
 	public BonusManager.enumBonusType bonusType = BonusManager.enumBonusType.Coins;
 	public ButtonBuyItemShop.enumBuyType buyType = ButtonBuyItemShop.enumBuyType.Coins;
-	public bool facebookInvite;
 	/// <summary>Button label; for a coin purchase the price is shown instead.</summary>
 	public string label;
 	public Text limitCounter;
@@ -27,11 +26,10 @@ public class ShopItemForList : MonoBehaviour {
 
 	public void Refresh() {
 		string text = buyType == ButtonBuyItemShop.enumBuyType.Coins ? BonusManager.GetBonusPrice(bonusType).ToString() : label;
-		GetComponentInChildren<ButtonBuyItemShop>().setMe(buyType, bonusType, text, facebookInvite);
+		GetComponentInChildren<ButtonBuyItemShop>().setMe(buyType, bonusType, text, false);
 	}
 
 	public static void RefreshAll() {
-		all.RemoveAll(x => !x);
 		foreach (ShopItemForList s in all.ToArray()) s.Refresh();
 	}
 }

@@ -8,7 +8,7 @@ public static class SlideBot {
 	public static SlideSessionAssistant.SlideMove Select(List<SlideSessionAssistant.SlideMove> moves) {
 		SlideSessionAssistant.SlideMove best = null;
 		foreach (SlideSessionAssistant.SlideMove m in moves)
-			if (m != null && (best == null || m.score > best.score)) best = m;
+			if (best == null || m.score > best.score) best = m;
 		return best;
 	}
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// The first levels' tutorial: tells whether the level has one and moves the hand over the move to
+/// The first level's tutorial: tells whether the level has one and moves the hand over the move to
 /// play.
 /// </summary>
 public class TutorialManager : MonoBehaviour {
@@ -10,18 +10,17 @@ public class TutorialManager : MonoBehaviour {
 	public static TutorialManager Instance;
 
 	public Transform tutoHand;
-	/// <summary>
-	/// Levels (from the first) that have a tutorial.
-	/// </summary>
-	public int tutoLevels = 1;
 
 	void Awake() {
 		Instance = this;
-		if (tutoHand != null) tutoHand.gameObject.SetActive(false);
+		tutoHand.gameObject.SetActive(false);
 	}
 
+	/// <summary>
+	/// The first level has the tutorial.
+	/// </summary>
 	public bool HasTuto() {
-		return GameManager.Instance != null && GameManager.Instance.currentLevelIdx < tutoLevels;
+		return GameManager.Instance != null && GameManager.Instance.currentLevelIdx == 0;
 	}
 
 	/// <summary>
@@ -30,11 +29,8 @@ public class TutorialManager : MonoBehaviour {
 	/// </summary>
 	public void StartMatchHandAnim(int fromX, int fromY, int toX, int toY) {
 		StopAllCoroutines();
-		Slot from = FieldAssistant.main.GetSlot(fromX, fromY);
-		Slot to = FieldAssistant.main.GetSlot(toX, toY);
-		if (tutoHand == null || from == null || to == null) return;
 		tutoHand.gameObject.SetActive(true);
-		StartCoroutine(HandAnim(from.transform.position, to.transform.position));
+		StartCoroutine(HandAnim(FieldAssistant.main.GetSlot(fromX, fromY).transform.position, FieldAssistant.main.GetSlot(toX, toY).transform.position));
 	}
 
 	IEnumerator HandAnim(Vector3 from, Vector3 to) {

@@ -7,7 +7,5 @@ public static class SecurePrefs
 
 	public static string GetString(string key) { return PlayerPrefs.GetString(key); }
 
-	public static string GetString(string key, string defaultValue) { return PlayerPrefs.GetString(key, defaultValue); }
-
 	public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
 }

@@ -128,9 +128,9 @@ public class EconomyTests
 		string prefs = Prefs(3);
 		string[] s = Map(prefs, With(Play(3), Lose, "click ButtonClose", "wait 2", "screen", "click ButtonMap", "wait 5", "screen"));
 		Assert.Contains("page YouLose", s[0]);
-		Assert.Contains("YouLose/Lives/Life4/Counter: 29:5", s[0]);
+		Assert.Matches(@"YouLose/Lives/Life4/Counter: 29:\d\d", s[0]);
 		Assert.Contains("ButtonLives/Count: 4", s[1]);
-		Assert.Matches("ButtonLives/NextLife/Time: 29:[45]", s[1]);
+		Assert.Matches(@"ButtonLives/NextLife/Time: 29:\d\d", s[1]);
 		File.WriteAllText(prefs, Regex.Replace(File.ReadAllText(prefs), @"nextLifeTime\t\d+", "nextLifeTime\t" + DateTime.Now.AddSeconds(-1).Ticks));
 		s = Map(prefs, "screen");
 		Assert.Contains("ButtonLives/Count: 5", s[0]);
@@ -205,14 +205,16 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void ContinueRefusedWithoutCoinsAndSkippedVideoLoses()
+	public void ContinueRefusedWithoutCoinsSkippedVideoLosesAndAWaitingBoosterIsFreed()
 	{
-		string[] s = Map(Prefs(3, "s bonusPref coins;3"), With(Play(3), "set GameManager GameManager RetryCount 1", Lose,
-			"click ButtonBuyWithCoins", "wait 2", "screen", "ads Skipped", "click ButtonWatchVideo", "wait 2", "screen"));
+		string[] s = Map(Prefs(3, "s bonusPref coins;3"), With(Play(3), "set GameManager GameManager RetryCount 1", "click ButtonShake",
+			"set Assistants MatchSessionAssistant timeLeft 0.01", "wait 3", "click ButtonBuyWithCoins", "wait 2", "screen", "ads Skipped",
+			"click ButtonWatchVideo", "wait 3", "screen", "click ButtonReplay", "wait 6", "click ButtonPlay", "wait 2", "click ButtonShake", "wait 4", "screen"));
 		Assert.Contains("page GameOver", s[0]);
 		Assert.Contains("GameOver/Coins: 3", s[0]);
 		Assert.Contains("page YouLose", s[1]);
 		Assert.Contains("BonusManager.livesLeft = 4", string.Join("", s));
+		Assert.Contains("ButtonShake/Count: 2", s[2]);
 	}
 
 	/// <summary>

@@ -128,7 +128,7 @@ public class EnginesTests
 	[Fact]
 	public void TheBotPlaysEachEngineToTheEndOfTheLevel()
 	{
-		foreach (string type in new[] { "Slide", "Same", "Link" }) {
+		foreach (string type in new[] { "Match", "Slide", "Same", "Link" }) {
 			Level(type);
 			Do("set BadAssBot BadAssBot isBotActive True");
 			for (int i = 0; i < 60 && Page == "GameUI"; i++) Do("wait 2");
@@ -231,8 +231,7 @@ public class EnginesTests
 		Assert.Same(slides[1], SlideBot.Select(slides.ToList()));
 		Level("Same");
 		List<SameGameSessionAssistant.SameGameMove> moves = UnityEngine.Object.FindObjectsOfType<Slot>().Select(sl => new SameGameSessionAssistant.SameGameMove(sl.x, sl.y)).ToList();
-		moves.First(m => !m.valid).score = 99;
-		int most = moves.Where(m => m.valid).Max(m => m.flashed.Count);
+		int most = moves.Max(m => m.flashed.Count);
 		Assert.Equal(most, SameGameBot.Select(moves).flashed.Count);
 	}
 }

@@ -111,6 +111,7 @@ public class MatchTests
 			Assert.Contains("TopBar/Target: " + counters[i], s);
 			Assert.False(S.reachedTheTarget);
 		}
+		Assert.Empty(CrashReport.reports);
 	}
 
 	/// <summary>

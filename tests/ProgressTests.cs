@@ -102,6 +102,7 @@ public class ProgressTests
 		string[] s = Screens(o), clouds = o.Split("-> ").Skip(1).Select(c => c.Split('\n')[0]).ToArray();
 		Assert.Contains("Stars: 4/", s[0]);
 		Assert.Contains(string.Format(Level, 1, 2) + "/Current: you are here", s[0]);
+		Assert.Contains(string.Format(Level, 1, 3) + "/Lock", s[0]);
 		Assert.Contains(string.Format(Level, 0, 1) + "/Star1", s[0]);
 		Assert.DoesNotContain(string.Format(Level, 0, 0), s[0]);
 		Assert.DoesNotContain(string.Format(Level, 0, 1), s[1]);
@@ -148,11 +149,13 @@ public class ProgressTests
 	public void EasterEditionKeepsItsOwnProgress()
 	{
 		string prefs = Saved("9;3;1|-1;-1;1");
-		string o = ToMap("--prefs " + prefs, "click ButtonPlayEaster2016", "wait 2", "screen", "click Map00LevelIdx0000", "wait 2", "screen");
+		string o = ToMap("--prefs " + prefs, "click ButtonPlayEaster2016", "wait 2", "screen", "click Map00LevelIdx0000", "wait 2", "screen",
+			"click ButtonPlay", "wait 1", "click ButtonPause", "wait 1", "click ButtonMap", "wait 3", "screen");
 		string[] s = Screens(o);
 		Assert.StartsWith("scene LevelSelectorEaster2016", s[1]);
 		Assert.Contains("Stars: 0/", s[1]);
 		Assert.StartsWith("scene Main2Easter2016", s[2]);
+		Assert.StartsWith("scene LevelSelectorEaster2016", s[3]);
 		string e = ToMap("--skin BlobPartyEaster2016 --prefs " + prefs);
 		Assert.StartsWith("scene LevelSelectorEaster2016", Screens(e)[0]);
 		Assert.Contains("levelseaster2016\t-1;-1;1", File.ReadAllText(prefs));

@@ -29,7 +29,7 @@ public class ServicesTests
 	{
 		string o = Menu("click ButtonHomePlay", "wait 5", "set FacebookPlugin FacebookPlugin friends f1:Ann:2", "click ButtonShop", "wait 1",
 			"click ButtonFacebook", "wait 1", "screen", "call Facebook FacebookManager SetFacebookScore 4", "click ButtonOk", "wait 1", "screen",
-			"click ButtonFacebook", "wait 1");
+			"click ButtonFacebook", "wait 1", "call Canvas UIServerNix ShowPage FacebookPopup", "wait 1", "click ButtonInvite", "wait 1");
 		string[] s = Screens(o);
 		Assert.Contains("page DialogMessage", s[0]);
 		Assert.Contains("CONNECTED TO FACEBOOK / YOU EARNED 100 COINS!", s[0]);
@@ -37,6 +37,7 @@ public class ServicesTests
 		Assert.Contains("[FacebookPlugin] submitScore 4", o);
 		Assert.StartsWith("LevelSelector | page Shop", s[1]);
 		Assert.Contains("[FacebookPlugin] Logout", o);
+		Assert.Contains("trackAndDispatch Facebook/Invite/Success", o);
 	}
 
 	[Fact]

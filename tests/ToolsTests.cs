@@ -73,9 +73,9 @@ public class ToolsTests
 		byte[] jpg = File.ReadAllBytes(Path.Combine(dir, "shot.jpg"));
 		Assert.True(jpg[0] == 0xFF && jpg[1] == 0xD8);
 		Assert.True(h.ScreenshotExists(dir + "/", "shot.jpg"));
-		Assert.Equal(new[] { 720, 1280 }, new[] { t.width, t.height });
-		Assert.Equal(720, h.getCameraTextures()[0].width);
-		Assert.Contains("/screenshots/screen_720x1280_", HiResScreenShots.ScreenShotName(720, 1280));
+		Assert.Equal(new[] { 480, 800 }, new[] { t.width, t.height });
+		Assert.Equal(480, h.getCameraTextures()[0].width);
+		Assert.Contains("/screenshots/screen_480x800_", HiResScreenShots.ScreenShotName(480, 800));
 		GameManager gm = new GameObject("GM").AddComponent<GameManager>();
 		gm.enabled = false;
 		gm.currentLevelIdx = 2;
@@ -99,9 +99,9 @@ public class ToolsTests
 		Near(new Color(0.75f, 0f, 1f, 1f), Shots(Color.red, new Color(0f, 0f, 1f, 0.25f)).getCaptureNow().GetPixel(5, 5));
 		EngineHost.Reset(Host.NewPrefs());
 		Texture2D t = Shots(new Color(1f, 0f, 0f, 0.5f), Color.clear, Color.green).getCaptureNow();
-		Near(Color.green, t.GetPixel(0, 1279));
+		Near(Color.green, t.GetPixel(0, 799));
 		EngineHost.Reset(Host.NewPrefs());
-		Near(new Color(1f, 0f, 0f, 1f), Shots(new Color(1f, 0f, 0f, 0.5f), Color.clear).getCaptureNow().GetPixel(719, 0));
+		Near(new Color(1f, 0f, 0f, 1f), Shots(new Color(1f, 0f, 0f, 0.5f), Color.clear).getCaptureNow().GetPixel(479, 0));
 		EngineHost.Reset(null);
 	}
 

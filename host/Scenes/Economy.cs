@@ -103,7 +103,6 @@ public static partial class Scenes
 		ShopItemForList line = row.AddComponent<ShopItemForList>();
 		line.bonusType = item;
 		line.buyType = buy;
-		line.facebookInvite = buy == ButtonBuyItemShop.enumBuyType.InviteFacebook;
 		line.label = label;
 		if (buy != ButtonBuyItemShop.enumBuyType.Coins) line.limitCounter = Ui.Text("Limit", row.transform);
 	}

@@ -46,7 +46,7 @@ public static partial class Scenes
 		s.txtStars = bar.transform.Find("Stars").GetComponent<Text>();
 		s.levelsByPack = PackLevels;
 		int packs = Mathf.Max(1, (LevelProfile.Count + PackLevels - 1) / PackLevels);
-		s.packSetups = new List<NixItemsForManager> { Setup(NixItemsForManager.enumSelectorType.Packs, "", new[] { PacksPiece(packs), MapPrefab("MapBlank", 720, 800, p => p.AddComponent<NixLevelMapItem>()) }, null, 1) };
+		s.packSetups = new List<NixItemsForManager> { Setup(NixItemsForManager.enumSelectorType.Packs, "", new[] { PacksPiece(packs), MapPrefab("MapBlank", 480, 800, p => p.AddComponent<NixLevelMapItem>()) }, null, 1) };
 		s.levelSetups = new List<NixItemsForManager>();
 		for (int i = 0; i < packs; i++) s.levelSetups.Add(Setup(NixItemsForManager.enumSelectorType.Levels, "", Pieces(""), null, PackLevels / PiecePoints));
 		s.btnHome = HomeButton(bar, () => s.backToHome());
@@ -71,7 +71,7 @@ public static partial class Scenes
 		s.prefabsGameObjectToDestroyAtPlay = Ui.Obj("EditorPrefabs", null);
 		s.packSetups = new List<NixItemsForManager>();
 		int pieces = Mathf.Max(1, (LevelProfile.Count + PiecePoints - 1) / PiecePoints);
-		s.levelSetups = new List<NixItemsForManager> { Setup(NixItemsForManager.enumSelectorType.Levels, art, Pieces(art), MapPrefab(art + "MapLast", 720, 400, null), pieces) };
+		s.levelSetups = new List<NixItemsForManager> { Setup(NixItemsForManager.enumSelectorType.Levels, art, Pieces(art), MapPrefab(art + "MapLast", 480, 400, null), pieces) };
 		s.btnHome = HomeButton(bar, () => s.backToHome());
 		s.btnBack = Ui.Rect("Back", bar.transform);
 		ShopButtons(bar, s.showBuyHeartsPopup, s.showBuyCoinsPopup, s.showShopPopup);
@@ -90,9 +90,9 @@ public static partial class Scenes
 		vr.anchorMin = Vector2.zero; vr.anchorMax = Vector2.one; vr.pivot = new Vector2(0.5f, 0f); vr.sizeDelta = Vector2.zero;
 		scroll = view.AddComponent<ScrollRect>();
 		scroll.horizontal = false;
-		map = Bottom(Ui.Rect("Map", view.transform), 720, 0);
+		map = Bottom(Ui.Rect("Map", view.transform), 480, 0);
 		scroll.content = (RectTransform)map.transform;
-		clouds = Bottom(Ui.Rect("Clouds", view.transform), 720, 0);
+		clouds = Bottom(Ui.Rect("Clouds", view.transform), 480, 0);
 		bar = Ui.Rect("TopBar", c.transform);
 		Ui.Text("Stars", bar.transform);
 
@@ -126,7 +126,7 @@ public static partial class Scenes
 	{
 		return new NixItemsForManager {
 			selectorType = type, prefabBackgrounds = backs, prefabBackgroundLast = last, packAmount = pieces, cloudsAmount = 3, topMargin = 150,
-			prefabCloud = new[] { MapPrefab(art + "Cloud0", 720, 600, p => p.AddComponent<NixLevelCloudItem>()), MapPrefab(art + "Cloud1", 720, 600, p => p.AddComponent<NixLevelCloudItem>()) },
+			prefabCloud = new[] { MapPrefab(art + "Cloud0", 480, 600, p => p.AddComponent<NixLevelCloudItem>()), MapPrefab(art + "Cloud1", 480, 600, p => p.AddComponent<NixLevelCloudItem>()) },
 			backColors = new[] { Color.white, Color.gray, Color.white }, cloudColors = new[] { Color.white, Color.gray },
 		};
 	}
@@ -138,7 +138,7 @@ public static partial class Scenes
 	{
 		GameObject[] pieces = new GameObject[2];
 		for (int k = 0; k < 2; k++)
-			pieces[k] = MapPrefab(art + "MapPiece" + k, 720, 800, p => {
+			pieces[k] = MapPrefab(art + "MapPiece" + k, 480, 800, p => {
 				NixLevelMapItem item = p.AddComponent<NixLevelMapItem>();
 				item.levelPoints = new GameObject[PiecePoints];
 				for (int j = 0; j < PiecePoints; j++) {
@@ -155,7 +155,7 @@ public static partial class Scenes
 	/// </summary>
 	static GameObject PacksPiece(int packs)
 	{
-		return MapPrefab("PacksMap" + packs, 720, 300 * packs + 200, p => {
+		return MapPrefab("PacksMap" + packs, 480, 300 * packs + 200, p => {
 			for (int i = 0; i < packs; i++) {
 				GameObject go = Bottom(Ui.Rect("World" + (i + 1), p.transform), 300, 200);
 				((RectTransform)go.transform).anchoredPosition = new Vector2(0, 200 + 300 * i);

@@ -6,29 +6,15 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Ended }
 
 	/// <summary>One finger on the screen.</summary>
 	public struct Touch
 	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt, Menu = 319,
-		Mouse0 = 323, Mouse1, Mouse2
-	}
+	public enum KeyCode { Escape = 27 }
 
 	/// <summary>Mouse and keys as the host sets them; button and key edges hold for one frame. No touches.</summary>
 	public static class Input
@@ -56,24 +42,15 @@ namespace UnityEngine
 		}
 
 		public static Vector3 mousePosition { get { return mouse; } }
-		public static bool mousePresent { get { return true; } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 		public static bool GetMouseButton(int button) { return button == 0 && (held || down); }
 		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
-		public static bool touchSupported { get { return false; } }
-		public static bool multiTouchEnabled { get; set; }
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-		public static bool GetKeyDown(KeyCode key) { return keysNow.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keysNow.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysNow.Contains(key); }
-		public static bool anyKeyDown { get { return keysNow.Count > 0 || down; } }
-		public static bool anyKey { get { return keysNow.Count > 0 || held; } }
-		public static Vector3 acceleration { get { return Vector3.zero; } }
 	}
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, Landscape = 3, LandscapeRight = 4, AutoRotation = 5 }
+	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
 	/// <summary>Values for Screen.sleepTimeout.</summary>
 	public sealed class SleepTimeout
@@ -82,76 +59,40 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
-	/// <summary>The display: 720x1280 portrait by default.</summary>
+	/// <summary>The display: 480x800 portrait, the size the game's UI was laid out for.</summary>
 	public static class Screen
 	{
-		public static int width { get; private set; } = 720;
-		public static int height { get; private set; } = 1280;
+		public static int width { get; private set; } = 480;
+		public static int height { get; private set; } = 800;
 		public static float dpi { get; set; } = 320f;
-		public static bool fullScreen { get; set; } = true;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static bool autorotateToPortrait { get; set; } = true;
-		public static bool autorotateToPortraitUpsideDown { get; set; } = true;
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
-	}
-
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5, WindowsEditor = 7,
-		IPhonePlayer = 8, PS3 = 9, XBOX360 = 10, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, WP8Player = 21
 	}
 
 	public enum SystemLanguage
 	{
 		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8, Dutch = 9,
-		English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17, Hugarian = 18, Hungarian = 18,
+		English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17, Hungarian = 18,
 		Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27,
 		Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36,
 		Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-
-	/// <summary>The running app: scene loading by name or build index, paths, platform, URLs.</summary>
+	/// <summary>The running app: scene loading by name or build index, data path, URLs, quit.</summary>
 	public static class Application
 	{
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static string version = "1.0";
-		public static string bundleIdentifier = "com.game.match";
-		public static string productName = "Game";
-		public static string companyName = "";
-		public static string unityVersion { get { return "5.3.4f1"; } }
-		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
-		public static string persistentDataPath { get { return Path.Combine(Path.GetTempPath(), "game-persistent"); } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-		public static string streamingAssetsPath { get { return dataPath; } }
 
 		public static int loadedLevel { get; internal set; } = -1;
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int levelCount { get { return EngineHost.SceneCount; } }
 		internal static bool quitRequested;
-		/// <summary>Set once the game called Quit.</summary>
-		public static bool hasQuit { get { return quitRequested; } }
 
 		/// <summary>Loads the scene at the next frame start (objects not kept by DontDestroyOnLoad go).</summary>
 		public static void LoadLevel(string name) { EngineHost.QueueLoad(EngineHost.SceneIndex(name), false); }
 		public static void LoadLevel(int index) { EngineHost.QueueLoad(index, false); }
-		public static AsyncOperation LoadLevelAsync(string name) { return EngineHost.QueueLoad(EngineHost.SceneIndex(name), false); }
-		public static AsyncOperation LoadLevelAsync(int index) { return EngineHost.QueueLoad(index, false); }
-		public static void LoadLevelAdditive(string name) { EngineHost.QueueLoad(EngineHost.SceneIndex(name), true); }
-		public static void LoadLevelAdditive(int index) { EngineHost.QueueLoad(index, true); }
 		/// <summary>Adds the scene to the current ones at the next frame start; isDone afterwards.</summary>
-		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return EngineHost.QueueLoad(EngineHost.SceneIndex(name), true); }
 		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return EngineHost.QueueLoad(index, true); }
 
 		public static void OpenURL(string url) { EngineHost.Log("OpenURL " + url); }
@@ -168,8 +109,6 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
-		public static Object Load(string path) { return null; }
-		public static T Load<T>(string path) where T : Object { return null; }
 	}
 
 	/// <summary>Saved key/values, kept in the file given to EngineHost.Reset (written on Save and at the end of a frame when changed).</summary>
@@ -189,7 +128,6 @@ namespace UnityEngine
 				if (p.Length != 3) continue;
 				string key = Unescape(p[1]), v = Unescape(p[2]);
 				if (p[0] == "i") values[key] = int.Parse(v);
-				else if (p[0] == "f") values[key] = float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
 				else values[key] = v;
 			}
 		}
@@ -212,17 +150,13 @@ namespace UnityEngine
 		static T Get<T>(string key, T def) { object v; return values.TryGetValue(key, out v) && v is T ? (T)v : def; }
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static int GetInt(string key) { return Get(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-		public static float GetFloat(string key) { return Get(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static string GetString(string key) { return Get(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (values.Remove(key)) dirty = true; }
-		public static void DeleteAll() { values.Clear(); dirty = true; }
 		/// <summary>Writes every key to the prefs file.</summary>
 		public static void Save()
 		{
@@ -231,12 +165,9 @@ namespace UnityEngine
 			StringBuilder b = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in values)
 			{
-				string kind = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string v = kv.Value is float ? ((float)kv.Value).ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString();
-				b.Append(kind).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
+				b.Append(kv.Value is int ? "i" : "s").Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(kv.Value.ToString())).Append('\n');
 			}
-			string dir = Path.GetDirectoryName(Path.GetFullPath(file));
-			if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
 			File.WriteAllText(file, b.ToString());
 		}
 	}

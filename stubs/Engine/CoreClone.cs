@@ -13,7 +13,7 @@ namespace UnityEngine
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly Assembly engine = typeof(Object).Assembly;
 
-		internal static Object Clone(Object original, Transform parent, bool place, Vector3 pos, Quaternion rot, bool worldStays)
+		internal static Object Clone(Object original, bool place, Vector3 pos, Quaternion rot)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
@@ -26,10 +26,8 @@ namespace UnityEngine
 				foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(map))
 					if (kv.Key is Component && !(kv.Key is Transform)) CopyFields(kv.Key, kv.Value, kv.Key.GetType(), map, 0);
 				root.name = src.name + "(Clone)";
-				Transform t = root.tr, s = src.tr;
-				if (place) { if (parent != null) t.SetParent(parent, false); t.position = pos; t.rotation = rot; }
-				else if (parent != null && !worldStays) t.SetParent(parent, false);
-				else { t.position = s.position; t.rotation = s.rotation; if (parent != null) t.SetParent(parent, true); }
+				root.tr.position = place ? pos : src.tr.position;
+				root.tr.rotation = place ? rot : src.tr.rotation;
 			}
 			finally { EngineHost.Release(); }
 			return (Object)map[original];
@@ -38,7 +36,7 @@ namespace UnityEngine
 		/// <summary>Makes the copy of one object (and, recursively, its children) with fresh components.</summary>
 		static GameObject Tree(GameObject src, GameObject parent, Dictionary<object, object> map)
 		{
-			GameObject go = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+			GameObject go = new GameObject(src.name) { tag = src.tag };
 			go.selfActive = src.selfActive;
 			Transform s = src.tr, t = go.tr;
 			RectTransform sr = s as RectTransform;

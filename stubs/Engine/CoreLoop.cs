@@ -43,7 +43,6 @@ namespace UnityEngine
 			else { sceneNames.Add(name); sceneBuilds.Add(build); }
 		}
 		internal static int SceneIndex(string name) { return sceneNames.IndexOf(name); }
-		internal static int SceneCount { get { return sceneNames.Count; } }
 		internal static AsyncOperation QueueLoad(int index, bool additive)
 		{
 			if (index < 0 || index >= sceneNames.Count) { Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings."); return new AsyncOperation(); }
@@ -65,7 +64,7 @@ namespace UnityEngine
 			for (double end = Time.unscaled + seconds - FrameTime * 0.001; Time.unscaled < end;) Step();
 		}
 
-		/// <summary>One frame: time, scene loads, Start, Update, coroutines and timers, LateUpdate, OnGUI, end-of-frame, destroys, prefs.</summary>
+		/// <summary>One frame: time, scene loads, Start, Update, coroutines and timers, LateUpdate, OnGUI, destroys, prefs.</summary>
 		public static void Step()
 		{
 			Time.BeginFrame(FrameTime);
@@ -73,11 +72,10 @@ namespace UnityEngine
 			DoLoads();
 			for (int n = 0; n < 10 && StartAll(); n++) { }
 			Call("Update");
-			Coroutines.Run(false);
+			Coroutines.Run();
 			Timers.Run();
 			Call("LateUpdate");
 			Call("OnGUI");
-			Coroutines.Run(true);
 			DoDestroys();
 			PlayerPrefs.Flush();
 		}
@@ -92,7 +90,6 @@ namespace UnityEngine
 					foreach (GameObject go in Roots()) if (!go.keep) DestroyNow(go);
 				Application.loadedLevel = l.Key;
 				Application.loadedLevelName = sceneNames[l.Key];
-				if (!l.Value.additive) Time.levelStart = Time.time;
 				Build(sceneBuilds[l.Key]);
 				l.Value.isDone = true;
 			}
@@ -269,22 +266,16 @@ namespace UnityEngine
 	/// <summary>Frame time: fixed steps of EngineHost.FrameTime, scaled by timeScale.</summary>
 	public static class Time
 	{
-		internal static double scaled, unscaled, levelStart;
+		internal static double scaled, unscaled;
 		static float scale = 1f;
 		public static float time { get { return (float)scaled; } }
 		public static float unscaledTime { get { return (float)unscaled; } }
-		public static float realtimeSinceStartup { get { return (float)unscaled; } }
-		public static float timeSinceLevelLoad { get { return (float)(scaled - levelStart); } }
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return time; } }
-		public static float maximumDeltaTime { get; set; } = 1f / 3f;
 		public static int frameCount { get; private set; }
 		public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }
 
-		internal static void Reset() { scaled = unscaled = levelStart = 0; scale = 1f; frameCount = 0; deltaTime = unscaledDeltaTime = 0f; }
+		internal static void Reset() { scaled = unscaled = 0; scale = 1f; frameCount = 0; deltaTime = unscaledDeltaTime = 0f; }
 		/// <summary>A new frame: the clock moves on by one step.</summary>
 		internal static void BeginFrame(float step) { unscaledDeltaTime = step; deltaTime = step * scale; scaled += deltaTime; unscaled += step; frameCount++; }
 	}
@@ -296,7 +287,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
 		internal string method;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
@@ -313,40 +303,11 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	/// <summary>Resumes after the frame's OnGUI.</summary>
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	/// <summary>Resumes the next frame.</summary>
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	/// <summary>A wait the game defines by keepWaiting.</summary>
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> f;
-		public WaitUntil(Func<bool> predicate) { f = predicate; }
-		public override bool keepWaiting { get { return !f(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> f;
-		public WaitWhile(Func<bool> predicate) { f = predicate; }
-		public override bool keepWaiting { get { return f(); } }
-	}
-
 	/// <summary>A background operation (scene load, unload); done at the next frame start.</summary>
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool additive;
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0.9f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	/// <summary>Runs coroutines: each step until its next yield, then waits as the yielded value says.</summary>
@@ -362,7 +323,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = owner, root = routine, method = method };
+			Coroutine c = new Coroutine { owner = owner, method = method };
 			c.stack.Push(routine);
 			list.Add(c);
 			Advance(c);
@@ -374,25 +335,21 @@ namespace UnityEngine
 			foreach (Coroutine c in list.ToArray()) if (c.owner == (object)owner && !c.done && which(c)) { c.done = true; list.Remove(c); }
 		}
 
-		/// <summary>Resumes every coroutine whose wait is over (endOfFrame: those waiting for the frame's end).</summary>
-		internal static void Run(bool endOfFrame)
+		/// <summary>Resumes every coroutine whose wait is over.</summary>
+		internal static void Run()
 		{
 			foreach (Coroutine c in list.ToArray())
 			{
 				if (c.done) continue;
 				if (c.owner.destroyed || !c.owner.go.activeInHierarchy) { c.done = true; list.Remove(c); continue; }
-				if (Ready(c, endOfFrame)) Advance(c);
+				if (Ready(c)) Advance(c);
 			}
 		}
 
-		static bool Ready(Coroutine c, bool endOfFrame)
+		static bool Ready(Coroutine c)
 		{
-			object w = c.wait;
-			if (w is WaitForEndOfFrame) return endOfFrame || Time.frameCount > c.waitFrame;
-			if (endOfFrame) return false;
-			if (w is Coroutine) return ((Coroutine)w).done;
-			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
-			if (w is WaitForSeconds) return Time.frameCount > c.waitFrame && Time.scaled >= c.until;
+			if (c.wait is Coroutine) return ((Coroutine)c.wait).done;
+			if (c.wait is WaitForSeconds) return Time.frameCount > c.waitFrame && Time.scaled >= c.until;
 			return Time.frameCount > c.waitFrame;
 		}
 
@@ -433,30 +390,28 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Invoke / InvokeRepeating timers on scaled time.</summary>
+	/// <summary>Invoke timers on scaled time.</summary>
 	internal static class Timers
 	{
-		internal sealed class Entry { public MonoBehaviour owner; public string name; public double due; public float rate; public bool gone; }
+		internal sealed class Entry { public MonoBehaviour owner; public string name; public double due; public bool gone; }
 		internal static readonly List<Entry> list = new List<Entry>();
 
-		internal static void Add(MonoBehaviour owner, string name, float time, float rate)
+		internal static void Add(MonoBehaviour owner, string name, float time)
 		{
-			list.Add(new Entry { owner = owner, name = name, due = Time.scaled + Math.Max(0f, time), rate = rate });
+			list.Add(new Entry { owner = owner, name = name, due = Time.scaled + Math.Max(0f, time) });
 		}
 		internal static void Cancel(MonoBehaviour owner, string name)
 		{
 			foreach (Entry e in list.ToArray()) if (e.owner == (object)owner && (name == null || e.name == name)) { e.gone = true; list.Remove(e); }
 		}
-		internal static bool Any(MonoBehaviour owner, string name) { return list.Exists(e => e.owner == (object)owner && (name == null || e.name == name)); }
 
 		internal static void Run()
 		{
 			foreach (Entry e in list.ToArray())
 			{
 				if (e.gone || e.due > Time.scaled) continue;
-				if (e.owner.destroyed) { list.Remove(e); continue; }
-				if (e.rate > 0f) e.due += e.rate;
-				else list.Remove(e);
+				list.Remove(e);
+				if (e.owner.destroyed) continue;
 				if (!Messages.Call(e.owner, e.name, null)) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
 			}
 		}

@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver = 1 }
 
 	/// <summary>Base of everything the engine owns; == null is true once destroyed.</summary>
 	public class Object
@@ -15,11 +15,8 @@ namespace UnityEngine
 		internal int id = ++nextId;
 		internal bool destroyed, dying;
 		string m_Name = "";
-		public Object() { }
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object o) { Object b = o as Object; return ReferenceEquals(this, o) || (o == null || b != null) && this == b; }
 		public override int GetHashCode() { return id; }
@@ -34,24 +31,17 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { if (!Dead(obj)) EngineHost.QueueDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (!Dead(obj)) EngineHost.DestroyNow(obj); }
-		public static void DestroyObject(Object obj) { Destroy(obj); }
-		/// <summary>Keeps the object's root alive across scene loads.</summary>
+		/// <summary>Keeps a root object (or a component's root object) alive across scene loads; others are left alone.</summary>
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
-			if (!Dead(go)) go.transform.root.gameObject.keep = true;
+			if (!Dead(go) && go.tr.p == null) go.keep = true;
 		}
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, default(Vector3), default(Quaternion), false); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, true, position, rotation, false); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, true, position, rotation, false); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, default(Vector3), default(Quaternion), false); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent, false, default(Vector3), default(Quaternion), instantiateInWorldSpace); }
+		public static Object Instantiate(Object original) { return Cloner.Clone(original, false, default(Vector3), default(Quaternion)); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
 
 		internal Object ShallowClone() { Object o = (Object)MemberwiseClone(); o.id = ++nextId; o.destroyed = false; return o; }
 
@@ -59,18 +49,15 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
-			if (type == typeof(GameObject)) { foreach (GameObject go in EngineHost.All()) if (go.activeInHierarchy) found.Add(go); }
-			else foreach (Component c in EngineHost.comps) if (!c.destroyed && type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy) found.Add(c);
-			Array a = Array.CreateInstance(type, found.Count);
-			for (int i = 0; i < found.Count; i++) a.SetValue(found[i], i);
-			return a as Object[] ?? found.ToArray();
+			foreach (Component c in EngineHost.comps) if (!c.destroyed && type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy) found.Add(c);
+			Object[] a = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(a);
+			return a;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { Object[] a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
-
-	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
 	/// <summary>A node of the scene tree: a Transform, components and an active flag.</summary>
 	public sealed class GameObject : Object
@@ -79,19 +66,14 @@ namespace UnityEngine
 		internal readonly List<Component> comps = new List<Component>();
 		internal bool selfActive = true, assetRoot, keep, queued;
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) { this.name = name; tr = new Transform(); Attach(tr); EngineHost.Register(this); }
 		public GameObject(string name, params Type[] components) : this(name) { foreach (Type t in components) AddComponent(t); }
 
 		public Transform transform { get { return tr; } }
 		public GameObject gameObject { get { return this; } }
-		public bool isStatic { get; set; }
 		public bool activeSelf { get { return selfActive; } }
 		public bool activeInHierarchy { get { return selfActive && (tr.parent == null ? !assetRoot : tr.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public bool CompareTag(string t) { return tag == t; }
 
 		/// <summary>Sets the own active flag; runs OnEnable/OnDisable (and Awake) down the tree.</summary>
 		public void SetActive(bool value)
@@ -145,26 +127,14 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { foreach (Component c in comps) if (type.IsInstanceOfType(c)) return c; return null; }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { foreach (Component c in comps) if (c.GetType().Name == type) return c; return null; }
-		public Component[] GetComponents(Type type) { return comps.FindAll(type.IsInstanceOfType).ToArray(); }
 		public T[] GetComponents<T>() { return Collect<T>(false, 0).ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Collect<T>(false, 0)); }
 
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive) { Component[] a = GetComponentsInChildren(type, includeInactive); return a.Length > 0 ? a[0] : null; }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { List<T> l = Collect<T>(includeInactive, 1); return l.Count > 0 ? l[0] : default(T); }
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return Collect<Component>(includeInactive, 1).FindAll(type.IsInstanceOfType).ToArray(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(includeInactive, 1).ToArray(); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(Collect<T>(includeInactive, 1)); }
 
-		public Component GetComponentInParent(Type type) { Component[] a = GetComponentsInParent(type, false); return a.Length > 0 ? a[0] : null; }
 		public T GetComponentInParent<T>() { List<T> l = Collect<T>(false, 2); return l.Count > 0 ? l[0] : default(T); }
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return Collect<Component>(includeInactive, 2).FindAll(type.IsInstanceOfType).ToArray(); }
-		public T[] GetComponentsInParent<T>() { return Collect<T>(false, 2).ToArray(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return Collect<T>(includeInactive, 2).ToArray(); }
 
 		/// <summary>Components of T: mode 0 this object, 1 this and descendants (depth first), 2 this and ancestors.</summary>
 		internal List<T> Collect<T>(bool includeInactive, int mode)
@@ -181,32 +151,12 @@ namespace UnityEngine
 			if (deep) foreach (Transform c in tr.children) if (includeInactive || c.gameObject.selfActive) c.gameObject.Walk(list, includeInactive, true);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		/// <summary>Calls the named method (any visibility) on every MonoBehaviour of this object; inactive objects get nothing.</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!activeInHierarchy) return;
-			bool any = false;
-			foreach (Component c in comps.ToArray()) if (c is MonoBehaviour && !c.destroyed) any |= Messages.Call(c, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		/// <summary>SendMessage on this object and its active descendants.</summary>
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool any = false;
-			foreach (MonoBehaviour m in Collect<MonoBehaviour>(false, 1)) if (!m.destroyed) any |= Messages.Call(m, methodName, parameter);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			foreach (MonoBehaviour m in Collect<MonoBehaviour>(false, 2)) if (!m.destroyed) any |= Messages.Call(m, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
+			foreach (Component c in comps.ToArray()) if (c is MonoBehaviour && !c.destroyed) Messages.Call(c, methodName, value);
 		}
 
 		/// <summary>Active scene object by name, or by path "A/B/C" (a leading '/' means from a root).</summary>
@@ -223,14 +173,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> l = new List<GameObject>();
-			foreach (GameObject go in EngineHost.All()) if (go.activeInHierarchy && go.tag == tag) l.Add(go);
-			return l.ToArray();
-		}
 	}
 
 	/// <summary>A part attached to a GameObject.</summary>
@@ -240,39 +182,14 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return (object)go != null ? go.tr : null; } }
 		public override string name { get { return (object)go != null ? go.name : base.name; } set { if ((object)go != null) go.name = value; else base.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public void GetComponents<T>(List<T> results) { go.GetComponents(results); }
-		public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
-		public Component GetComponentInChildren(Type t, bool includeInactive) { return go.GetComponentInChildren(t, includeInactive); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type t) { return go.GetComponentsInChildren(t); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return go.GetComponentsInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { go.GetComponentsInChildren(includeInactive, results); }
-		public Component GetComponentInParent(Type t) { return go.GetComponentInParent(t); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public Component[] GetComponentsInParent(Type t, bool includeInactive = false) { return go.GetComponentsInParent(t, includeInactive); }
-		public T[] GetComponentsInParent<T>() { return go.GetComponentsInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return go.GetComponentsInParent<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { go.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { go.BroadcastMessage(methodName, parameter, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(methodName, value, options); }
 	}
 
 	/// <summary>A component that can be switched on and off.</summary>
@@ -292,12 +209,10 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started, enabledNow;
-		public bool useGUILayout = true;
 
 		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		/// <summary>Starts the named IEnumerator method (any visibility, none or one argument).</summary>
 		public Coroutine StartCoroutine(string methodName, object value)
@@ -312,17 +227,11 @@ namespace UnityEngine
 			return Coroutines.Start(this, e, methodName);
 		}
 		public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.method == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.root == routine); }
-		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
 		public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 
 		/// <summary>Calls the named method after time seconds (scaled time).</summary>
-		public void Invoke(string methodName, float time) { Timers.Add(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Timers.Add(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Timers.Cancel(this, null); }
+		public void Invoke(string methodName, float time) { Timers.Add(this, methodName, time); }
 		public void CancelInvoke(string methodName) { Timers.Cancel(this, methodName); }
-		public bool IsInvoking() { return Timers.Any(this, null); }
-		public bool IsInvoking(string methodName) { return Timers.Any(this, methodName); }
 	}
 
 	/// <summary>Reflection over the engine messages and named methods, cached per type.</summary>

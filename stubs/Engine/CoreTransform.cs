@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	/// <summary>Position, rotation and scale in a parent/child hierarchy.</summary>
 	public class Transform : Component, IEnumerable
 	{
@@ -58,25 +56,9 @@ namespace UnityEngine
 		}
 		public Vector3 localScale { get { return ls; } set { ls = value; Changed(); } }
 		public Vector3 lossyScale { get { return p == null ? ls : Mul(p.lossyScale, ls); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 right { get { return rotation * new Vector3(1f, 0f, 0f); } }
-		public Vector3 up { get { return rotation * new Vector3(0f, 1f, 0f); } }
-		public Vector3 forward { get { return rotation * new Vector3(0f, 0f, 1f); } }
 
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRotation = lr * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(translation) : translation; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
+		/// <summary>Turns by those Euler angles about the local axes.</summary>
+		public void Rotate(float x, float y, float z) { localRotation = lr * Quaternion.Euler(x, y, z); }
 
 		/// <summary>Local point to world space.</summary>
 		public Vector3 TransformPoint(Vector3 v)
@@ -84,17 +66,12 @@ namespace UnityEngine
 			Vector3 l = LP + lr * Mul(ls, v);
 			return p == null ? l : p.TransformPoint(l);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		/// <summary>World point to local space.</summary>
 		public Vector3 InverseTransformPoint(Vector3 v)
 		{
 			Vector3 l = p == null ? v : p.InverseTransformPoint(v);
 			return Div(Quaternion.Inverse(lr) * (l - LP), ls);
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-		public Vector3 TransformDirection(Vector3 v) { return rotation * v; }
-		public Vector3 InverseTransformDirection(Vector3 v) { return Quaternion.Inverse(rotation) * v; }
-		public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
 
 		static Vector3 Mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		static Vector3 Div(Vector3 a, Vector3 b) { return new Vector3(b.x != 0f ? a.x / b.x : 0f, b.y != 0f ? a.y / b.y : 0f, b.z != 0f ? a.z / b.z : 0f); }
@@ -118,7 +95,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string name) { return Find(name); }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null, true); }
 
 		public int GetSiblingIndex() { return p != null ? p.children.IndexOf(this) : new List<GameObject>(EngineHost.Roots()).IndexOf(gameObject); }
 		public void SetSiblingIndex(int index)
@@ -127,15 +103,11 @@ namespace UnityEngine
 			p.children.Remove(this);
 			p.children.Insert(Mathf.Clamp(index, 0, p.children.Count), this);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 	}
 
 	/// <summary>UI transform: a rectangle placed by anchors, pivot, anchoredPosition and sizeDelta inside the parent's rectangle.</summary>
 	public sealed class RectTransform : Transform
 	{
-		public enum Axis { Horizontal, Vertical }
-		public enum Edge { Left, Right, Top, Bottom }
 		Vector2 amin = new Vector2(0.5f, 0.5f), amax = new Vector2(0.5f, 0.5f), pv = new Vector2(0.5f, 0.5f), ap, sd = new Vector2(100f, 100f);
 
 		internal RectTransform() { }
@@ -159,7 +131,6 @@ namespace UnityEngine
 		public Vector2 anchorMax { get { return amax; } set { amax = value; Changed(); } }
 		public Vector2 pivot { get { return pv; } set { pv = value; Changed(); } }
 		public Vector2 anchoredPosition { get { return ap; } set { ap = value; Changed(); } }
-		public Vector3 anchoredPosition3D { get { return new Vector3(ap.x, ap.y, lp.z); } set { ap = value; lp.z = value.z; Changed(); } }
 		public Vector2 sizeDelta { get { return sd; } set { sd = value; Changed(); } }
 		/// <summary>The rectangle in local space: size from sizeDelta plus the anchors' share of the parent.</summary>
 		public Rect rect
@@ -192,26 +163,6 @@ namespace UnityEngine
 				ap += new Vector2(o.x * pv.x, o.y * pv.y);
 				Changed();
 			}
-		}
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			Rect r = ParentRect;
-			if (axis == Axis.Horizontal) sd.x = size - (amax.x - amin.x) * r.width;
-			else sd.y = size - (amax.y - amin.y) * r.height;
-			Changed();
-		}
-		public void GetLocalCorners(Vector3[] corners)
-		{
-			Rect r = rect;
-			corners[0] = new Vector3(r.xMin, r.yMin, 0f);
-			corners[1] = new Vector3(r.xMin, r.yMax, 0f);
-			corners[2] = new Vector3(r.xMax, r.yMax, 0f);
-			corners[3] = new Vector3(r.xMax, r.yMin, 0f);
-		}
-		public void GetWorldCorners(Vector3[] corners)
-		{
-			GetLocalCorners(corners);
-			for (int i = 0; i < 4; i++) corners[i] = TransformPoint(corners[i]);
 		}
 	}
 }
