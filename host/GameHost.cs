@@ -129,15 +129,20 @@ public static class GameHost
 	static string Set(string[] w)
 	{
 		if (w.Length < 5) return "usage: set OBJECT COMPONENT FIELD VALUE";
-		foreach (GameObject go in EngineHost.All().Where(g => g.name == w[1])) {
-			Component c = go.GetComponents<Component>().FirstOrDefault(k => k.GetType().Name == w[2]);
-			if (c == null) continue;
-			FieldInfo f = c.GetType().GetField(w[3], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (f == null) return "no field " + w[3];
-			f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, w[4]) : Convert.ChangeType(w[4], f.FieldType, CultureInfo.InvariantCulture));
-			return "";
-		}
-		return "no " + w[2] + " on " + w[1];
+		Component c = Find(w);
+		if (c == null) return "no " + w[2] + " on " + w[1];
+		FieldInfo f = c.GetType().GetField(w[3], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		if (f == null) return "no field " + w[3];
+		f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, w[4]) : Convert.ChangeType(w[4], f.FieldType, CultureInfo.InvariantCulture));
+		return "";
+	}
+
+	/// <summary>
+	/// The first component of type COMPONENT on an object named OBJECT (w[1], w[2]), or null.
+	/// </summary>
+	static Component Find(string[] w)
+	{
+		return EngineHost.All().Where(g => g.name == w[1]).Select(g => g.GetComponents<Component>().FirstOrDefault(k => k.GetType().Name == w[2])).FirstOrDefault(c => c != null);
 	}
 
 	/// <summary>
@@ -147,17 +152,14 @@ public static class GameHost
 	{
 		if (w.Length < 4) return "usage: call OBJECT COMPONENT METHOD [ARG...]";
 		string[] a = w.Skip(4).ToArray();
-		foreach (GameObject go in EngineHost.All().Where(g => g.name == w[1])) {
-			Component c = go.GetComponents<Component>().FirstOrDefault(k => k.GetType().Name == w[2]);
-			if (c == null) continue;
-			MethodInfo m = c.GetType().GetMethods().FirstOrDefault(k => k.Name == w[3] && k.GetParameters().Length == a.Length);
-			if (m == null) return "no method " + w[3] + " with " + a.Length + " arguments";
-			if (c is PluginScript && m.Name.StartsWith("transaction")) return "purchases are answered by the billing stand-in only";
-			ParameterInfo[] ps = m.GetParameters();
-			object r = m.Invoke(c, ps.Select((p, i) => a[i] == "null" ? null : p.ParameterType == typeof(GameObject) ? GameObject.Find(a[i]) : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, a[i]) : Convert.ChangeType(a[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
-			return m.ReturnType == typeof(void) ? "" : "-> " + r;
-		}
-		return "no " + w[2] + " on " + w[1];
+		Component c = Find(w);
+		if (c == null) return "no " + w[2] + " on " + w[1];
+		MethodInfo m = c.GetType().GetMethods().FirstOrDefault(k => k.Name == w[3] && k.GetParameters().Length == a.Length);
+		if (m == null) return "no method " + w[3] + " with " + a.Length + " arguments";
+		if (c is PluginScript && m.Name.StartsWith("transaction")) return "purchases are answered by the billing stand-in only";
+		ParameterInfo[] ps = m.GetParameters();
+		object r = m.Invoke(c, ps.Select((p, i) => a[i] == "null" ? null : p.ParameterType == typeof(GameObject) ? GameObject.Find(a[i]) : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, a[i]) : Convert.ChangeType(a[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+		return m.ReturnType == typeof(void) ? "" : "-> " + r;
 	}
 
 	/// <summary>
@@ -187,14 +189,11 @@ public static class GameHost
 	static string Get(string[] w)
 	{
 		if (w.Length < 4) return "usage: get OBJECT COMPONENT MEMBER";
-		foreach (GameObject go in EngineHost.All().Where(g => g.name == w[1])) {
-			Component c = go.GetComponents<Component>().FirstOrDefault(k => k.GetType().Name == w[2]);
-			if (c == null) continue;
-			FieldInfo f = c.GetType().GetField(w[3]);
-			PropertyInfo p = c.GetType().GetProperty(w[3]);
-			return f != null ? w[3] + " = " + f.GetValue(c) : p != null ? w[3] + " = " + p.GetValue(c) : "no member " + w[3];
-		}
-		return "no " + w[2] + " on " + w[1];
+		Component c = Find(w);
+		if (c == null) return "no " + w[2] + " on " + w[1];
+		FieldInfo f = c.GetType().GetField(w[3]);
+		PropertyInfo p = c.GetType().GetProperty(w[3]);
+		return f != null ? w[3] + " = " + f.GetValue(c) : p != null ? w[3] + " = " + p.GetValue(c) : "no member " + w[3];
 	}
 
 	static IEnumerable<GameObject> Active()
@@ -243,7 +242,7 @@ public static class GameHost
 	/// </summary>
 	static void Board(StringBuilder sb)
 	{
-		if (FieldAssistant.main == null || LevelProfile.main == null || GameObject.Find("Slot_0x0") == null && GameObject.FindObjectOfType<Slot>() == null) return;
+		if (FieldAssistant.main == null || LevelProfile.main == null || GameObject.FindObjectOfType<Slot>() == null) return;
 		sb.AppendLine("  board");
 		for (int y = LevelProfile.main.height - 1; y >= 0; y--) {
 			sb.Append("   ");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -100,13 +101,22 @@ public static class Ui
 	{
 		UIServerNix s = root.AddComponent<UIServerNix>();
 		s.defaultPage = defaultPage;
-		s.pages = new UIServerNix.Page[pages.Length];
-		for (int i = 0; i < pages.Length; i++) {
-			string[] p = pages[i].Split(':');
-			s.pages[i].name = p[0];
-			s.pages[i].panels = p.Length > 1 && p[1].Length > 0 ? p[1].Split(',') : new string[0];
-		}
+		s.pages = new UIServerNix.Page[0];
+		AddPages(s, pages);
 		return s;
+	}
+
+	/// <summary>
+	/// Adds pages ("name:panel,panel") to the scene's UIServerNix before its Start reads them.
+	/// </summary>
+	public static void AddPages(UIServerNix ui, params string[] pages)
+	{
+		List<UIServerNix.Page> all = new List<UIServerNix.Page>(ui.pages);
+		foreach (string page in pages) {
+			string[] p = page.Split(':');
+			all.Add(new UIServerNix.Page { name = p[0], panels = p[1].Length > 0 ? p[1].Split(',') : new string[0] });
+		}
+		ui.pages = all.ToArray();
 	}
 
 	/// <summary>

@@ -95,11 +95,12 @@ public class Cloud : MonoBehaviour {
 		int pos = Put(blob, 0, FORMAT);
 		foreach (DataBehaviour d in all) {
 			byte[] name = Encoding.UTF8.GetBytes(d.GetType().Name);
+			int len = d.length();
 			pos = Put(blob, pos, name.Length);
 			Buffer.BlockCopy(name, 0, blob, pos, name.Length);
-			pos = Put(blob, pos + name.Length, d.length());
+			pos = Put(blob, pos + name.Length, len);
 			d.fill(blob, pos);
-			pos += d.length();
+			pos += len;
 		}
 		return blob;
 	}

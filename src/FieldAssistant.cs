@@ -134,7 +134,6 @@ public class FieldAssistant : MonoBehaviour {
 
 	GameObject AddPiece (Slot s, string name) {
 		GameObject o = ContentAssistant.main.GetItem(name);
-		o.name = name;
 		o.transform.parent = s.transform;
 		o.transform.localPosition = Vector3.zero;
 		return o;
@@ -156,7 +155,7 @@ public class FieldAssistant : MonoBehaviour {
 		return b;
 	}
 
-	int RandomColor () {
+	public int RandomColor () {
 		return SessionAssistant.main.colorMask[Random.Range(0, field.chipCount)];
 	}
 
@@ -184,7 +183,6 @@ public class FieldAssistant : MonoBehaviour {
 
 	Chip NewChip (string item, int x, int y, Vector3 position, int id) {
 		GameObject o = ContentAssistant.main.GetItem(item);
-		o.name = item;
 		o.transform.position = position;
 		Chip c = o.GetComponent<Chip>();
 		c.id = id;

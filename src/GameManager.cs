@@ -72,7 +72,14 @@ public class GameManager : MonoBehaviour {
 	public void reloadLevel(bool retry, bool takeLife) {
 		if (takeLife && BonusManager.livesLeft > 0) BonusManager.TakeItem("lives", 1);
 		if (retry) retries++;
-		LevelProfile.main = LevelProfile.Load(currentLevelIdx + 1);
+		PlayLevel(currentLevelIdx + 1);
+	}
+
+	/// <summary>
+	/// Loads the profile of the level (counting from 1) and opens the game scene of the current skin.
+	/// </summary>
+	public static void PlayLevel(int level) {
+		LevelProfile.main = LevelProfile.Load(level);
 		LoadingManager.LoadLevel(GameTypeManager.Instance.IsBlobPartyEaster2016
 			? LoadingManager.enumSceneToLoad.BlobPartyEaster2016Game : LoadingManager.enumSceneToLoad.Game);
 	}
@@ -134,9 +141,7 @@ public class GameManager : MonoBehaviour {
 			GoToMap();
 			return;
 		}
-		LevelProfile.main = LevelProfile.Load(currentLevelIdx + 2);
-		LoadingManager.LoadLevel(GameTypeManager.Instance.IsBlobPartyEaster2016
-			? LoadingManager.enumSceneToLoad.BlobPartyEaster2016Game : LoadingManager.enumSceneToLoad.Game);
+		PlayLevel(currentLevelIdx + 2);
 	}
 
 	public void GoToMap() {

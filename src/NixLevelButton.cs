@@ -46,9 +46,7 @@ public class NixLevelButton : MonoBehaviour {
 		if (Time.time - Prefs.Instance.lastClick < 0.35f) return;
 		Prefs.Instance.lastClick = Time.time;
 		AudioAssistant.Shot("nextPage");
-		LevelProfile.main = LevelProfile.Load(levelIdx + 1);
 		Debug.Log("Play level " + (levelIdx + 1));
-		LoadingManager.LoadLevel(GameTypeManager.Instance.IsBlobPartyEaster2016
-			? LoadingManager.enumSceneToLoad.BlobPartyEaster2016Game : LoadingManager.enumSceneToLoad.Game);
+		GameManager.PlayLevel(levelIdx + 1);
 	}
 }

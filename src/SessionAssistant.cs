@@ -457,10 +457,7 @@ public class SessionAssistant : MonoBehaviour {
 			}
 		bool done = false;
 		for (int i = 0; i < 200 && !done; i++) {
-			for (int k = chips.Count - 1; k > 0; k--) {
-				int r = Random.Range(0, k + 1);
-				Chip t = chips[k]; chips[k] = chips[r]; chips[r] = t;
-			}
+			Common.shuffleMe(chips);
 			for (int k = 0; k < chips.Count; k++) slots[k].SetChip(chips[k]);
 			done = HasMove() && FindSolutions().Count == 0;
 		}

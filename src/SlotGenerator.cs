@@ -21,6 +21,6 @@ public class SlotGenerator : MonoBehaviour {
 			fa.GetNewSugarChip(slot.x, slot.y, from);
 			return;
 		}
-		fa.GetNewSimpleChip(slot.x, slot.y, from, SessionAssistant.main.colorMask[Random.Range(0, LevelProfile.main.chipCount)]);
+		fa.GetNewSimpleChip(slot.x, slot.y, from, fa.RandomColor());
 	}
 }

@@ -24,11 +24,7 @@ namespace AndroidPlugin
 		public virtual void OnMessage(string method, object arg)
 		{
 			GameObject go = GameObject.Find("Plugin");
-			if (go == null)
-				return;
-			if (arg == null)
-				go.SendMessage(method, SendMessageOptions.DontRequireReceiver);
-			else
+			if (go != null)
 				go.SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
 		}
 	}
@@ -90,10 +86,8 @@ namespace AndroidPlugin
 			CollectionEventManager.onvideoend = null;
 			Later.Clear();
 			GameServices.signedIn = false;
-			Inapp.products.Clear();
 			Adskit.interstitials.Clear();
 			Adskit.videos.Clear();
-			Adskit.views.Clear();
 		}
 
 		public static bool IsAmazon() { return Amazon; }
@@ -133,12 +127,10 @@ namespace AndroidPlugin
 		public static readonly List<string> Owned = new List<string>();
 		/// <summary>Setting: the store's price per product; an added product with a price gets it sent back.</summary>
 		public static readonly Dictionary<string, string> Prices = new Dictionary<string, string>();
-		internal static readonly List<string> products = new List<string>();
 
 		public static void addProduct(string id)
 		{
-			Log("Inapp.addProduct " + id);
-			products.Add(id);
+			Core.Log("Inapp.addProduct " + id);
 			string price;
 			if (Prices.TryGetValue(id, out price))
 				Later.Post(delegate { Core.Answer("retrievePrice", id + "/" + price); });
@@ -146,7 +138,7 @@ namespace AndroidPlugin
 
 		public static void purchaseItem(string id, string payload)
 		{
-			Log("Inapp.purchaseItem " + id + " " + payload + (TestPaid ? " paid" : " unpaid"));
+			Core.Log("Inapp.purchaseItem " + id + " " + payload + (TestPaid ? " paid" : " unpaid"));
 			string answer = (int)PluginProps.InAppType.InAppBuyed + "/" + id;
 			if (!TestPaid) {
 				Core.Answer("transactionNok", answer);
@@ -160,12 +152,10 @@ namespace AndroidPlugin
 
 		public static void loadPurchaseDetails()
 		{
-			Log("Inapp.loadPurchaseDetails " + Owned.Count);
+			Core.Log("Inapp.loadPurchaseDetails " + Owned.Count);
 			foreach (string id in Owned.ToArray())
 				Core.Answer("transactionOk", (int)PluginProps.InAppType.InAppRestored + "/" + id);
 		}
-
-		static void Log(string s) { Core.Log(s); }
 	}
 
 	public static class Adskit
@@ -176,7 +166,6 @@ namespace AndroidPlugin
 		public static bool UseHeader;
 		internal static readonly List<string> interstitials = new List<string>();
 		internal static readonly List<string> videos = new List<string>();
-		internal static readonly List<string> views = new List<string>();
 
 		public static void addInterstitialAd(string id) { Core.Log("Adskit.addInterstitialAd " + id); interstitials.Add(id); }
 
@@ -216,7 +205,6 @@ namespace AndroidPlugin
 		public static void addAdView(string id, AdProvider provider, PluginProps.AdUserType type, PluginProps.AdUserPos position)
 		{
 			Core.Log("Adskit.addAdView " + id + " " + provider + " " + type + " " + position);
-			views.Add(id);
 		}
 
 		public static void setKeywords(int index, string keywords) { Core.Log("Adskit.setKeywords " + index + " " + keywords); }

@@ -15,10 +15,7 @@ public class EconomyTests
 	/// </summary>
 	static string Prefs(int unlocked, params string[] lines)
 	{
-		string f = Host.NewPrefs();
-		string levels = string.Join("\\n", Enumerable.Range(0, LevelProfile.Count).Select(i => i < unlocked ? "-1;-1;1" : "-1;-1;0"));
-		File.WriteAllText(f, "s\tlevels\t" + levels + "\ni\tlastMaxLevels\t" + LevelProfile.Count + "\n" + string.Concat(lines.Select(l => l.Replace(' ', '\t') + "\n")));
-		return f;
+		return Host.SavedPrefs(string.Join("|", Enumerable.Repeat("-1;-1;1", unlocked)), lines);
 	}
 
 	/// <summary>
@@ -26,9 +23,7 @@ public class EconomyTests
 	/// </summary>
 	static string[] Map(string prefs, params string[] commands)
 	{
-		string o = Host.Run("--prefs " + prefs, new[] { "wait 4", "click ButtonHomePlay", "wait 3" }.Concat(commands).ToArray());
-		Assert.DoesNotContain("Exception", o);
-		return o.Split("scene ").Skip(1).Select(s => "scene " + s).ToArray();
+		return Host.Screens(Host.Run("--prefs " + prefs, new[] { "wait 4", "click ButtonHomePlay", "wait 3" }.Concat(commands).ToArray()));
 	}
 
 	/// <summary>

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static InGame;
 
 /// <summary>
 /// The Slide, Same and Link engines, the bot and BotAnalyzer (issue 4) through the host's "Main2" scene and typed
@@ -12,44 +13,19 @@ using Xunit;
 [Collection("Engine")]
 public class EnginesTests
 {
-	static SessionAssistant S { get { return SessionAssistant.main; } }
-	static string Page { get { return UIServerNix.main._currentPage; } }
-
-	static string Do(params string[] commands)
-	{
-		return string.Concat(commands.Select(c => GameHost.Do(c)));
-	}
-
 	/// <summary>
 	/// Starts the host with that engine on "Main2", opens the level (1-based) and closes its Goal page.
 	/// </summary>
-	static void Level(string type, int level = 1)
+	static void PlayLevel(string type, int level = 1)
 	{
-		LevelProfile.main = null;
-		GameHost.Start(GameHost.Options.Parse(new[] { "--prefs", Host.NewPrefs(), "--type", type, "--scene", "Main2" }));
-		Do("wait 0.5");
-		if (level > 1) Do("set GameManager GameManager currentLevelIdx " + (level - 1), "call GameManager GameManager reloadLevel False False");
-		Do("wait 3", "click ButtonPlay", "wait 2");
+		Level(level, type);
+		Do("click ButtonPlay", "wait 2");
 		Quiet();
 	}
 
 	static void Quiet()
 	{
 		for (int i = 0; i < 100 && !S.CanIWait(); i++) Do("wait 0.1");
-	}
-
-	static Chip At(int x, int y)
-	{
-		return FieldAssistant.main.GetSlot(x, y).GetChip();
-	}
-
-	/// <summary>
-	/// Gives every chip a colour that makes no line, even after one line slides by one.
-	/// </summary>
-	static void NoLines()
-	{
-		for (int x = 0; x < 6; x++)
-			for (int y = 0; y < 6; y++) At(x, y).id = (x + 2 * y) % 4;
 	}
 
 	/// <summary>
@@ -69,7 +45,7 @@ public class EnginesTests
 	[Fact]
 	public void SlideMovesTheLineSpendingAMoveOnAMatchElseSlidesBack()
 	{
-		Level("Slide");
+		PlayLevel("Slide");
 		SlideSessionAssistant s = SlideSessionAssistant.mainSlide;
 		Assert.Equal(new[] { 4, 3, 4, 1 }, new[] { s.tutorialSlideMove.x, s.tutorialSlideMove.y, s.tutorialSlideMoveTx, s.tutorialSlideMoveTy });
 		Chip c = At(4, 3);
@@ -92,7 +68,7 @@ public class EnginesTests
 	[Fact]
 	public void SameClearsTheTappedGroupAndIgnoresALoneChip()
 	{
-		Level("Same");
+		PlayLevel("Same");
 		Chip[] pair = { At(2, 2), At(3, 2) };
 		Do("tap 3 2", "wait 0.5");
 		Assert.Equal(14, S.movesCount);
@@ -110,7 +86,7 @@ public class EnginesTests
 	[Fact]
 	public void LinkDestroysADrawnChainOfThreeAndLetsAShorterOneGo()
 	{
-		Level("Link");
+		PlayLevel("Link");
 		int[][] path = { new[] { 4, 1 }, new[] { 3, 0 }, new[] { 2, 1 }, new[] { 1, 2 }, new[] { 0, 3 } };
 		Chip[] chain = path.Select(p => At(p[0], p[1])).ToArray();
 		Do("press 4 1", "move 3 0", "release", "wait 0.5");
@@ -129,7 +105,7 @@ public class EnginesTests
 	public void TheBotPlaysEachEngineToTheEndOfTheLevel()
 	{
 		foreach (string type in new[] { "Match", "Slide", "Same", "Link" }) {
-			Level(type);
+			PlayLevel(type);
 			Do("set BadAssBot BadAssBot isBotActive True");
 			for (int i = 0; i < 60 && Page == "GameUI"; i++) Do("wait 2");
 			Assert.True(Page == "AskForRate" && UIServerNix.main.goBackToPage == "YouWin", type + " ended on " + Page);
@@ -159,7 +135,7 @@ public class EnginesTests
 	[Fact]
 	public void LinesWrapPastTheBlockedSlotsAndShiftBack()
 	{
-		Level("Slide", 3);
+		PlayLevel("Slide", 3);
 		SlideControlAssistant c = SlideControlAssistant.mainSlide;
 		Chip[] row = c.NewLine(0, 0);
 		Assert.Null(row[1]);
@@ -177,7 +153,7 @@ public class EnginesTests
 	[Fact]
 	public void SameGroupsFillOrthogonallyScoreTheirSquareAndGiveAPowerupPerFive()
 	{
-		Level("Same");
+		PlayLevel("Same");
 		SameGameSessionAssistant s = SameGameSessionAssistant.mainSame;
 		// (2, 2) and (3, 2) are green; (1, 1) is green too but only touches (2, 2) by a corner.
 		SameGameSessionAssistant.SameGameMove m = new SameGameSessionAssistant.SameGameMove(2, 2);
@@ -197,7 +173,7 @@ public class EnginesTests
 	[Fact]
 	public void LinkChainsFollowTouchingChipsOfOneColourAndScoreAlongThePath()
 	{
-		Level("Link");
+		PlayLevel("Link");
 		List<Chip> sel = PRIBETEC.VALUESMANAGER.Instance.SelectedChips;
 		Do("press 4 1", "move 3 0", "move 3 1", "move 4 0");
 		Assert.Equal(new[] { At(4, 1), At(3, 0) }, sel);
@@ -229,7 +205,7 @@ public class EnginesTests
 	{
 		SlideSessionAssistant.SlideMove[] slides = new float[] { 3, 5, 5 }.Select(s => new SlideSessionAssistant.SlideMove { score = s }).ToArray();
 		Assert.Same(slides[1], SlideBot.Select(slides.ToList()));
-		Level("Same");
+		PlayLevel("Same");
 		List<SameGameSessionAssistant.SameGameMove> moves = UnityEngine.Object.FindObjectsOfType<Slot>().Select(sl => new SameGameSessionAssistant.SameGameMove(sl.x, sl.y)).ToList();
 		int most = moves.Max(m => m.flashed.Count);
 		Assert.Equal(most, SameGameBot.Select(moves).flashed.Count);

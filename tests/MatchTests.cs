@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static InGame;
 
 /// <summary>
 /// The Match engine's jobs through the host's scenes and typed commands, then the rules they rest on.
@@ -8,33 +9,6 @@ using Xunit;
 [Collection("Engine")]
 public class MatchTests
 {
-	static SessionAssistant S { get { return SessionAssistant.main; } }
-	static string Page { get { return UIServerNix.main._currentPage; } }
-
-	static string Do(params string[] commands)
-	{
-		return string.Concat(commands.Select(c => GameHost.Do(c)));
-	}
-
-	/// <summary>
-	/// Starts the host on "Main2" and opens the level (1-based) on its Goal page.
-	/// </summary>
-	static string Level(int level, string prefs = null)
-	{
-		prefs = prefs ?? Host.NewPrefs();
-		LevelProfile.main = null;
-		GameHost.Start(GameHost.Options.Parse(new[] { "--prefs", prefs, "--scene", "Main2" }));
-		Do("wait 0.5");
-		if (level > 1) Do("set GameManager GameManager currentLevelIdx " + (level - 1), "call GameManager GameManager reloadLevel False False");
-		Do("wait 3");
-		return prefs;
-	}
-
-	static Chip At(int x, int y)
-	{
-		return FieldAssistant.main.GetSlot(x, y).GetChip();
-	}
-
 	static void Swap(int x, int y, int tx, int ty)
 	{
 		Do("press " + x + " " + y, "move " + tx + " " + ty, "release", "wait 1.5");
@@ -197,8 +171,7 @@ public class MatchTests
 		Vector3[] scales = Object.FindObjectsOfType<Chip>().Select(c => c.transform.localScale).ToArray();
 		Do("wait 4.5");
 		Assert.NotEqual(scales, Object.FindObjectsOfType<Chip>().Select(c => c.transform.localScale).ToArray());
-		for (int x = 0; x < 7; x++)
-			for (int y = 0; y < 7; y++) At(x, y).id = (x + 2 * y) % 4;
+		NoLines();
 		Do("wait 0.6");
 		Assert.True(GameObject.Find("Canvas/Shuffle").activeSelf);
 		Do("wait 2");

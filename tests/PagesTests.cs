@@ -13,29 +13,19 @@ public class PagesTests
 
 	static string Run(string prefs, params string[] commands)
 	{
-		string o = Host.Run("--prefs " + prefs, new[] { "wait 4" }.Concat(commands).ToArray());
-		Assert.DoesNotContain("Exception", o);
-		return o;
-	}
-
-	/// <summary>
-	/// The screens printed, in order.
-	/// </summary>
-	static string[] Screens(string o)
-	{
-		return o.Split("scene ").Skip(1).ToArray();
+		return Host.Run("--prefs " + prefs, new[] { "wait 4" }.Concat(commands).ToArray());
 	}
 
 	[Fact]
 	public void PagesBackButtonAndDialogMessage()
 	{
-		string[] s = Screens(Menu("click ButtonSettings", "wait 1", "key Escape", "wait 1", "screen",
+		string[] s = Host.Screens(Menu("click ButtonSettings", "wait 1", "key Escape", "wait 1", "screen",
 			"set GlobalManager GlobalManager DialogMessagePopupText Hello", "call Canvas UIServerNix ShowPage DialogMessage Settings", "wait 1", "screen",
 			"wait 5", "screen", "call Canvas UIServerNix ShowPage DialogMessage", "wait 1", "screen"));
-		Assert.StartsWith("Menu | page Home", s[0]);
+		Assert.StartsWith("scene Menu | page Home", s[0]);
 		Assert.Contains("text Canvas/DialogMessagePopup/Text: Hello", s[1]);
 		Assert.Contains("ButtonHomePlay", s[1]);
-		Assert.StartsWith("Menu | page Settings", s[2]);
+		Assert.StartsWith("scene Menu | page Settings", s[2]);
 		Assert.DoesNotContain("DialogMessagePopup", s[2]);
 		Assert.Contains("button Canvas/DialogMessagePopup/ButtonOk", s[3]);
 		Assert.DoesNotContain("Hello", s[3]);
@@ -44,38 +34,38 @@ public class PagesTests
 	[Fact]
 	public void EscapeOnHomeOpensQuitEachTimeAndEscapeOnQuitGoesBack()
 	{
-		string[] s = Screens(Menu("key Escape", "wait 1", "screen", "key Escape", "wait 1", "screen", "key Escape", "wait 1", "screen"));
-		Assert.StartsWith("Menu | page Quit", s[0]);
-		Assert.StartsWith("Menu | page Home", s[1]);
-		Assert.StartsWith("Menu | page Quit", s[2]);
+		string[] s = Host.Screens(Menu("key Escape", "wait 1", "screen", "key Escape", "wait 1", "screen", "key Escape", "wait 1", "screen"));
+		Assert.StartsWith("scene Menu | page Quit", s[0]);
+		Assert.StartsWith("scene Menu | page Home", s[1]);
+		Assert.StartsWith("scene Menu | page Quit", s[2]);
 	}
 
 	[Fact]
 	public void PageSwitchWaitsForRunningAnimationPanelsShownOverStayAndPreviousPageSwaps()
 	{
-		string[] s = Screens(Menu("click ButtonSettings", "click ButtonBack", "screen", "wait 1", "screen",
+		string[] s = Host.Screens(Menu("click ButtonSettings", "click ButtonBack", "screen", "wait 1", "screen",
 			"call Canvas UIServerNix ShowPageOver Quit", "wait 1", "call Canvas UIServerNix HidePageOver Quit", "call Canvas UIServerNix ShowPageOver Quit", "wait 1", "screen", "call Canvas UIServerNix HidePageOver Quit", "wait 1",
 			"call Canvas UIServerNix ShowPage GameServices", "wait 1", "call Canvas UIServerNix ShowPreviousPage", "wait 1", "screen",
 			"call Canvas UIServerNix ShowPreviousPage", "wait 1", "screen"));
-		Assert.StartsWith("Menu | page Settings", s[0]);
-		Assert.StartsWith("Menu | page Home", s[1]);
+		Assert.StartsWith("scene Menu | page Settings", s[0]);
+		Assert.StartsWith("scene Menu | page Home", s[1]);
 		Assert.Contains("ButtonHomePlay", s[2]);
 		Assert.Contains("QuitPopup/ButtonNo", s[2]);
-		Assert.StartsWith("Menu | page Home", s[3]);
+		Assert.StartsWith("scene Menu | page Home", s[3]);
 		Assert.DoesNotContain("QuitPopup", s[3]);
-		Assert.StartsWith("Menu | page GameServices", s[4]);
+		Assert.StartsWith("scene Menu | page GameServices", s[4]);
 	}
 
 	[Fact]
 	public void MuteChoicesToggleShowAndLastAcrossRuns()
 	{
 		string prefs = Host.NewPrefs();
-		string[] s = Screens(Run(prefs, "click ButtonSettings", "wait 1", "screen", "click ButtonMusic", "wait 0.5", "click ButtonSound", "wait 0.5", "screen"));
+		string[] s = Host.Screens(Run(prefs, "click ButtonSettings", "wait 1", "screen", "click ButtonMusic", "wait 0.5", "click ButtonSound", "wait 0.5", "screen"));
 		Assert.Contains("ButtonMusic [MusicOn]", s[0]);
 		Assert.Contains("ButtonSound [SoundOn]", s[0]);
 		Assert.Contains("ButtonMusic [MusicOff]", s[1]);
 		Assert.Contains("ButtonSound [SoundOff]", s[1]);
-		s = Screens(Run(prefs, "click ButtonSettings", "wait 1", "click ButtonMusic", "click ButtonMusic", "wait 1", "screen"));
+		s = Host.Screens(Run(prefs, "click ButtonSettings", "wait 1", "click ButtonMusic", "click ButtonMusic", "wait 1", "screen"));
 		Assert.Contains("ButtonMusic [MusicOn]", s[0]);
 		Assert.Contains("ButtonSound [SoundOff]", s[0]);
 	}
@@ -83,7 +73,7 @@ public class PagesTests
 	[Fact]
 	public void TutorialPagesGoForwardBackAndEnd()
 	{
-		string[] s = Screens(Menu("click ButtonSettings", "wait 1", "click ButtonHowToPlay", "wait 1", "screen", "click ButtonNext", "click ButtonNext", "wait 1", "screen",
+		string[] s = Host.Screens(Menu("click ButtonSettings", "wait 1", "click ButtonHowToPlay", "wait 1", "screen", "click ButtonNext", "click ButtonNext", "wait 1", "screen",
 			"click ButtonPrevious", "wait 1", "screen", "click ButtonNext", "click ButtonEnd", "wait 1", "screen"));
 		Assert.Contains("Message: MATCH THREE OF A KIND", s[0]);
 		Assert.Contains("Tuto0 [Tuto1]", s[0]);
@@ -93,13 +83,13 @@ public class PagesTests
 		Assert.DoesNotContain("ButtonNext", s[1]);
 		Assert.Contains("Tuto1 [Tuto2]", s[2]);
 		Assert.Contains("ButtonNext", s[2]);
-		Assert.StartsWith("Menu | page Settings", s[3]);
+		Assert.StartsWith("scene Menu | page Settings", s[3]);
 	}
 
 	[Fact]
 	public void BackgroundsByKindAndByIndexFallingBackToTheFirst()
 	{
-		string[] s = Screens(Menu("screen", "call Background BackgroundManager setBackground Snow", "call Scenery BackgroundManagerBis setBackground 2", "screen",
+		string[] s = Host.Screens(Menu("screen", "call Background BackgroundManager setBackground Snow", "call Scenery BackgroundManagerBis setBackground 2", "screen",
 			"call Scenery BackgroundManagerBis setBackground -1", "screen"));
 		Assert.Contains("image Canvas/Background [BGDay]", s[0]);
 		Assert.Contains("image Canvas/Background [BGSnow]", s[1]);

@@ -14,52 +14,27 @@ public class ProgressTests
 	const string Selector = "scene LevelSelector | page LevelSelector";
 	const string Level = "Canvas/ScrollView/Map/Map0{0}LevelIdx000{1}";
 
-	/// <summary>
-	/// A prefs file holding this progress ("best;stars;unlocked" per level, "|" between, the rest locked) and these ints.
-	/// </summary>
-	static string Saved(string levels, params object[] ints)
-	{
-		string[] l = levels.Split('|');
-		string f = Host.NewPrefs(), s = "s\tlevels\t" + string.Join("\\n", l.Concat(Enumerable.Repeat("-1;-1;0", LevelProfile.Count - l.Length)))
-			+ "\ni\tlastMaxLevels\t" + LevelProfile.Count + "\n";
-		for (int i = 0; i < ints.Length; i += 2) s += "i\t" + ints[i] + "\t" + ints[i + 1] + "\n";
-		File.WriteAllText(f, s);
-		return f;
-	}
-
-	static string Run(string args, params string[] commands)
-	{
-		string o = Host.Run(args, commands);
-		Assert.DoesNotContain("Exception", o);
-		return o;
-	}
-
-	static string[] Screens(string o)
-	{
-		return o.Split("scene ").Skip(1).Select(s => "scene " + s).ToArray();
-	}
-
 	static string ToMap(string args, params string[] commands)
 	{
-		return Run(args, new[] { "wait 4", "click ButtonHomePlay", "wait 2", "screen" }.Concat(commands).ToArray());
+		return Host.Run(args, new[] { "wait 4", "click ButtonHomePlay", "wait 2", "screen" }.Concat(commands).ToArray());
 	}
 
 	[Fact]
 	public void LaunchCountsAndLandsOnHome()
 	{
 		string prefs = Host.NewPrefs();
-		string[] s = Screens(Run("--prefs " + prefs, "screen", "wait 4", "screen"));
+		string[] s = Host.Screens(Host.Run("--prefs " + prefs, "screen", "wait 4", "screen"));
 		Assert.Contains("image LaunchCanvas/Logo [Logo]", s[0]);
 		Assert.StartsWith("scene Menu | page Home", s[1]);
 		Assert.DoesNotContain("LaunchCanvas", s[1]);
-		Assert.Contains(Selector, Run("--amazon true --prefs " + prefs, "wait 4", "screen"));
+		Assert.Contains(Selector, Host.Run("--amazon true --prefs " + prefs, "wait 4", "screen"));
 		Assert.Contains("MMUSIA_PreHomeCount\t2", File.ReadAllText(prefs));
 	}
 
 	[Fact]
 	public void LoadingShowsOneTutorialThenTheTarget()
 	{
-		string[] s = Screens(Run("--prefs " + Host.NewPrefs(), "wait 4", "click ButtonHomePlay", "screen", "wait 2", "screen"));
+		string[] s = Host.Screens(Host.Run("--prefs " + Host.NewPrefs(), "wait 4", "click ButtonHomePlay", "screen", "wait 2", "screen"));
 		Assert.StartsWith("scene Loading", s[0]);
 		Assert.Single(s[0].Split('\n'), l => l.Contains("[Tuto"));
 		Assert.StartsWith(Selector, s[1]);
@@ -68,7 +43,7 @@ public class ProgressTests
 	[Fact]
 	public void HomePlayLeadsToTheSelectorAndBack()
 	{
-		string[] s = Screens(ToMap("--prefs " + Host.NewPrefs(), "click ButtonHome", "wait 2", "screen",
+		string[] s = Host.Screens(ToMap("--prefs " + Host.NewPrefs(), "click ButtonHome", "wait 2", "screen",
 			"click ButtonSettings", "wait 1", "screen", "click ButtonFacebookLogin", "wait 3", "screen"));
 		Assert.StartsWith(Selector, s[0]);
 		Assert.StartsWith("scene Menu | page Home", s[1]);
@@ -80,9 +55,9 @@ public class ProgressTests
 	[Fact]
 	public void PacksMapOpensUnlockedPacksAndInvitesEveryTenthVisit()
 	{
-		string prefs = Saved("9;2;1|9;1;1|-1;-1;1", "LevelSelectorShowCount", 8);
+		string prefs = Host.SavedPrefs("9;2;1|9;1;1|-1;-1;1", "i LevelSelectorShowCount 8");
 		string o = ToMap("--type Link --prefs " + prefs, "click ButtonBack", "wait 1", "screen", "click World2", "click World1", "wait 3", "screen");
-		string[] s = Screens(o);
+		string[] s = Host.Screens(o);
 		Assert.Contains("Stars: 3/", s[0]);
 		Assert.Contains("text " + string.Format(Level, 1, 2) + "/Current", s[0]);
 		Assert.DoesNotContain(string.Format(Level, 0, 1) + "/Current", s[0]);
@@ -96,10 +71,10 @@ public class ProgressTests
 	[Fact]
 	public void OneScrollMapRefreshesScrollsAndMovesClouds()
 	{
-		string prefs = Saved("9;3;1|9;1;1|-1;-1;1");
+		string prefs = Host.SavedPrefs("9;3;1|9;1;1|-1;-1;1");
 		string o = ToMap("--prefs " + prefs, "call Clouds RectTransform get_localPosition",
 			"call ScrollView ScrollRect set_verticalNormalizedPosition 1", "wait 1", "screen", "call Clouds RectTransform get_localPosition");
-		string[] s = Screens(o), clouds = o.Split("-> ").Skip(1).Select(c => c.Split('\n')[0]).ToArray();
+		string[] s = Host.Screens(o), clouds = o.Split("-> ").Skip(1).Select(c => c.Split('\n')[0]).ToArray();
 		Assert.Contains("Stars: 4/", s[0]);
 		Assert.Contains(string.Format(Level, 1, 2) + "/Current: you are here", s[0]);
 		Assert.Contains(string.Format(Level, 1, 3) + "/Lock", s[0]);
@@ -113,7 +88,7 @@ public class ProgressTests
 	public void UnlockedLevelStartsThroughLoadingLockedDoesNothing()
 	{
 		string o = ToMap("--prefs " + Host.NewPrefs(), "click Map00LevelIdx0001", "wait 1", "screen", "click Map00LevelIdx0000", "screen", "wait 2", "screen");
-		string[] s = Screens(o);
+		string[] s = Host.Screens(o);
 		Assert.StartsWith(Selector, s[1]);
 		Assert.StartsWith("scene Loading", s[2]);
 		Assert.StartsWith("scene Main2 ", s[3]);
@@ -135,12 +110,12 @@ public class ProgressTests
 	public void CloudCopyReplacesOnlyOlderProgress()
 	{
 		string cloud = Host.NewPrefs() + ".cloud";
-		ToMap("--cloud " + cloud + " --prefs " + Saved("9;1;1|-1;-1;1", "CounterCloudVersion", 50), "click Map00LevelIdx0001", "wait 2",
+		ToMap("--cloud " + cloud + " --prefs " + Host.SavedPrefs("9;1;1|-1;-1;1", "i CounterCloudVersion 50"), "click Map00LevelIdx0001", "wait 2",
 			"set Assistants MatchSessionAssistant score 100000", "call GameManager GameManager showWinPopup", "wait 1");
 		Assert.True(File.Exists(cloud));
 		string[] back = { "cloud", "wait 4", "click ButtonHomePlay", "wait 2", "screen" };
-		string newer = Run("--cloud " + cloud + " --prefs " + Host.NewPrefs(), back);
-		string older = Run("--cloud " + cloud + " --prefs " + Saved("9;2;1|-1;-1;1", "CounterCloudVersion", 500), back);
+		string newer = Host.Run("--cloud " + cloud + " --prefs " + Host.NewPrefs(), back);
+		string older = Host.Run("--cloud " + cloud + " --prefs " + Host.SavedPrefs("9;2;1|-1;-1;1", "i CounterCloudVersion 500"), back);
 		Assert.Contains("Stars: 4/", newer);
 		Assert.Contains("Stars: 2/", older);
 	}
@@ -148,16 +123,16 @@ public class ProgressTests
 	[Fact]
 	public void EasterEditionKeepsItsOwnProgress()
 	{
-		string prefs = Saved("9;3;1|-1;-1;1");
+		string prefs = Host.SavedPrefs("9;3;1|-1;-1;1");
 		string o = ToMap("--prefs " + prefs, "click ButtonPlayEaster2016", "wait 2", "screen", "click Map00LevelIdx0000", "wait 2", "screen",
 			"click ButtonPlay", "wait 1", "click ButtonPause", "wait 1", "click ButtonMap", "wait 3", "screen");
-		string[] s = Screens(o);
+		string[] s = Host.Screens(o);
 		Assert.StartsWith("scene LevelSelectorEaster2016", s[1]);
 		Assert.Contains("Stars: 0/", s[1]);
 		Assert.StartsWith("scene Main2Easter2016", s[2]);
 		Assert.StartsWith("scene LevelSelectorEaster2016", s[3]);
 		string e = ToMap("--skin BlobPartyEaster2016 --prefs " + prefs);
-		Assert.StartsWith("scene LevelSelectorEaster2016", Screens(e)[0]);
+		Assert.StartsWith("scene LevelSelectorEaster2016", Host.Screens(e)[0]);
 		Assert.Contains("levelseaster2016\t-1;-1;1", File.ReadAllText(prefs));
 		Assert.Contains("levels\t9;3;1", File.ReadAllText(prefs));
 	}

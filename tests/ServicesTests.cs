@@ -13,14 +13,10 @@ public class ServicesTests
 
 	static string Run(string prefs, string args, params string[] commands)
 	{
-		string o = Host.Run("--prefs " + prefs + " --scene Menu " + args, new[] { "wait 1" }.Concat(commands).ToArray());
-		Assert.DoesNotContain("Exception", o);
-		return o;
+		return Host.Run("--prefs " + prefs + " --scene Menu " + args, new[] { "wait 1" }.Concat(commands).ToArray());
 	}
 
 	static string Menu(params string[] commands) { return Run(Host.NewPrefs(), "", commands); }
-
-	static string[] Screens(string o) { return o.Split("scene ").Skip(1).ToArray(); }
 
 	static int Count(string o, string s) { return Regex.Matches(o, Regex.Escape(s)).Count; }
 
@@ -30,12 +26,12 @@ public class ServicesTests
 		string o = Menu("click ButtonHomePlay", "wait 5", "set FacebookPlugin FacebookPlugin friends f1:Ann:2", "click ButtonShop", "wait 1",
 			"click ButtonFacebook", "wait 1", "screen", "call Facebook FacebookManager SetFacebookScore 4", "click ButtonOk", "wait 1", "screen",
 			"click ButtonFacebook", "wait 1", "call Canvas UIServerNix ShowPage FacebookPopup", "wait 1", "click ButtonInvite", "wait 1");
-		string[] s = Screens(o);
+		string[] s = Host.Screens(o);
 		Assert.Contains("page DialogMessage", s[0]);
 		Assert.Contains("CONNECTED TO FACEBOOK / YOU EARNED 100 COINS!", s[0]);
 		Assert.Equal(2, Count(s[0], "/Image [Friend]"));
 		Assert.Contains("[FacebookPlugin] submitScore 4", o);
-		Assert.StartsWith("LevelSelector | page Shop", s[1]);
+		Assert.StartsWith("scene LevelSelector | page Shop", s[1]);
 		Assert.Contains("[FacebookPlugin] Logout", o);
 		Assert.Contains("trackAndDispatch Facebook/Invite/Success", o);
 	}
@@ -84,7 +80,7 @@ public class ServicesTests
 		string o = Menu(new[] { "screen", "click AOD", "click ButtonOtherGame" }.Concat(ToLevel).Concat(new[] { "click ButtonPause", "wait 1", "screen",
 			"click BottomAutoPromo", "call Canvas UIServerNix ShowPage AskForRate Pause", "wait 1", "click ButtonNever", "screen", "click ButtonClose", "wait 1",
 			"call Canvas UIServerNix ShowPage AskForRate Pause", "wait 1", "click ButtonRate", "wait 1", "screen" }).ToArray());
-		string[] s = Screens(o);
+		string[] s = Host.Screens(o);
 		Assert.Contains("ButtonShare/Text: Share Match Three", s[0]);
 		Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=com.example.appoftheday", o);
 		Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=com.renrivan.game.FruityConnect", o);
@@ -94,7 +90,7 @@ public class ServicesTests
 		Assert.Contains("InGame/AskForRate/NeverAskAgain", o);
 		Assert.Contains("OpenURL market://details?id=com.example.game", o);
 		Assert.Contains("InGame/AskForRate/Yes", o);
-		Assert.StartsWith("Main2 | page Pause", s[3]);
+		Assert.StartsWith("scene Main2 | page Pause", s[3]);
 	}
 
 	[Fact]
@@ -112,7 +108,7 @@ public class ServicesTests
 	{
 		string o = Run(Host.NewPrefs(), "--amazon true", "screen", "call ButtonnewsLetter RectTransform get_anchoredPosition",
 			"call ButtonShare RectTransform get_anchoredPosition", "call ButtonHomePlay RectTransform get_anchoredPosition", "click ButtonQuit", "wait 1", "screen");
-		string[] s = Screens(o);
+		string[] s = Host.Screens(o);
 		foreach (string b in new[] { "AOD", "ButtonMoreGame", "ButtonGameServices", "ButtonOtherGame" })
 			Assert.DoesNotContain(b, s[0]);
 		Assert.Contains("ButtonShare", s[0]);
@@ -143,7 +139,7 @@ public class ServicesTests
 		Assert.Equal(5, Count(o, "trackAndDispatch Facebook/InviteForItem/Coins/Success"));
 		Assert.Equal(5, Count(o, "[FacebookPlugin] inviteFriends"));
 		Assert.Contains("-> 225", o);
-		string last = Screens(o).Last();
+		string last = Host.Screens(o).Last();
 		Assert.Contains("ButtonInviteCoins/Text: Daily invite limit reached", last);
 		Assert.Contains("ButtonInviteCoins/Limit: 0", last);
 		Assert.Matches("ButtonInviteCoins/NextDay/Time: \\d\\d:\\d\\d:\\d\\d", last);

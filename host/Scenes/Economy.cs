@@ -15,12 +15,11 @@ public static partial class Scenes
 	{
 		Transform p = canvas.transform.Find(name);
 		if (p == null) {
-			p = Ui.Panel(name, canvas.transform).transform;
-			p.gameObject.SetActive(false);
+			p = Hidden(name, canvas.transform).transform;
 			Ui.Button("ButtonClose", p, null, "X").gameObject.AddComponent<EscapeButton>();
 		}
 		UIServerNix ui = canvas.GetComponent<UIServerNix>();
-		if (!ui.pages.Any(x => x.name == page.Split(':')[0])) AddPages(ui, page);
+		if (!ui.pages.Any(x => x.name == page.Split(':')[0])) Ui.AddPages(ui, page);
 		return p;
 	}
 
@@ -47,7 +46,7 @@ public static partial class Scenes
 	{
 		if (!canvas.GetComponent<UIServerNix>().pages.Any(x => x.name == "DialogMessage")) {
 			DialogMessage(canvas.transform);
-			AddPages(canvas.GetComponent<UIServerNix>(), "DialogMessage:DialogMessagePopup");
+			Ui.AddPages(canvas.GetComponent<UIServerNix>(), "DialogMessage:DialogMessagePopup");
 		}
 		if (names.Contains("Shop")) {
 			Transform shop = EconomyPanel(canvas, "Shop", "Shop:Shop");

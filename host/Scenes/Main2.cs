@@ -13,7 +13,9 @@ public static partial class Scenes
 
 	static void Main2Easter2016() { Game(true); }
 
-	static readonly Dictionary<string, List<GameObject>> contents = new Dictionary<string, List<GameObject>>();
+	static readonly Dictionary<GameTypeManager.GameEngineType, List<GameObject>> contents = new Dictionary<GameTypeManager.GameEngineType, List<GameObject>>();
+	/// <summary>The chip colours in the order of their ids.</summary>
+	static readonly string[] colours = { "Red", "Green", "Blue", "Yellow", "Purple", "Orange" };
 
 	static void Game(bool easter)
 	{
@@ -69,39 +71,30 @@ public static partial class Scenes
 		bar.AddComponent<PowerBar>();
 		Ui.Button("ButtonPause", game.transform, () => UIServerNix.main.ShowPage("Pause"), "II");
 
-		GameObject goal = Hidden("Goal", c);
+		GameObject goal = Hidden("Goal", c.transform);
 		GoalPopup gp = goal.AddComponent<GoalPopup>();
 		gp.TextScoreStar1 = Ui.Text("Star1", goal.transform);
 		gp.TextScoreStar2 = Ui.Text("Star2", goal.transform);
 		gp.TextScoreStar3 = Ui.Text("Star3", goal.transform);
-		gp.LimitationMoves = Ui.Rect("LimitationMoves", goal.transform);
-		gp.LimitationMovesText = Ui.Text("Text", gp.LimitationMoves.transform);
-		gp.LimitationTime = Ui.Rect("LimitationTime", goal.transform);
-		gp.LimitationTimeText = Ui.Text("Text", gp.LimitationTime.transform);
-		gp.TargetScore = Ui.Rect("TargetScore", goal.transform);
-		gp.TargetScoreText = Ui.Text("Text", gp.TargetScore.transform);
-		gp.TargetJelly = Ui.Rect("TargetJelly", goal.transform);
-		gp.TargetJellyText = Ui.Text("Text", gp.TargetJelly.transform);
-		gp.TargetBlocks = Ui.Rect("TargetBlocks", goal.transform);
-		gp.TargetBlocksText = Ui.Text("Text", gp.TargetBlocks.transform);
-		gp.TargetColors = Ui.Rect("TargetColors", goal.transform);
-		Ui.Text("Text", gp.TargetColors.transform, "COLLECT THE COLOURS");
-		gp.TargetSugar = Ui.Rect("TargetSugar", goal.transform);
-		gp.TargetSugarText = Ui.Text("Text", gp.TargetSugar.transform);
-		gp.TargetStone = Ui.Rect("TargetStone", goal.transform);
-		gp.TargetStoneText = Ui.Text("Text", gp.TargetStone.transform);
-		gp.TargetBranch = Ui.Rect("TargetBranch", goal.transform);
-		gp.TargetBranchText = Ui.Text("Text", gp.TargetBranch.transform);
+		gp.LimitationMovesText = GoalBox("LimitationMoves", goal.transform, out gp.LimitationMoves);
+		gp.LimitationTimeText = GoalBox("LimitationTime", goal.transform, out gp.LimitationTime);
+		gp.TargetScoreText = GoalBox("TargetScore", goal.transform, out gp.TargetScore);
+		gp.TargetJellyText = GoalBox("TargetJelly", goal.transform, out gp.TargetJelly);
+		gp.TargetBlocksText = GoalBox("TargetBlocks", goal.transform, out gp.TargetBlocks);
+		GoalBox("TargetColors", goal.transform, out gp.TargetColors).text = "COLLECT THE COLOURS";
+		gp.TargetSugarText = GoalBox("TargetSugar", goal.transform, out gp.TargetSugar);
+		gp.TargetStoneText = GoalBox("TargetStone", goal.transform, out gp.TargetStone);
+		gp.TargetBranchText = GoalBox("TargetBranch", goal.transform, out gp.TargetBranch);
 		Ui.Button("ButtonPlay", goal.transform, () => UIServerNix.main.ShowPage("GameUI"), "PLAY");
 
-		GameObject shuffle = Hidden("Shuffle", c);
+		GameObject shuffle = Hidden("Shuffle", c.transform);
 		shuffle.AddComponent<DialogMessagePopup>().text = Ui.Text("Text", shuffle.transform);
 
-		GameObject over = Hidden("GameOver", c);
+		GameObject over = Hidden("GameOver", c.transform);
 		Ui.Text("Text", over.transform, "GAME OVER");
 		Ui.Button("ButtonClose", over.transform, () => GameManager.Instance.showLosePopup(true), "X");
 
-		GameObject win = Hidden("YouWin", c);
+		GameObject win = Hidden("YouWin", c.transform);
 		Ui.Text("Text", win.transform, "LEVEL COMPLETE");
 		WinPopup wp = win.AddComponent<WinPopup>();
 		wp.Star1 = Star("Star1", win.transform);
@@ -110,7 +103,7 @@ public static partial class Scenes
 		Ui.Button("ButtonNext", win.transform, () => GameManager.Instance.NextLevel(), "NEXT");
 		Ui.Button("ButtonMap", win.transform, () => GameManager.Instance.GoToMap(), "MAP");
 
-		GameObject lose = Hidden("YouLose", c);
+		GameObject lose = Hidden("YouLose", c.transform);
 		Ui.Text("Text", lose.transform, "LEVEL FAILED");
 		LoseLivesManager ll = lose.AddComponent<LoseLivesManager>();
 		GameObject hearts = Ui.Rect("Lives", lose.transform);
@@ -130,7 +123,6 @@ public static partial class Scenes
 		Ui.Button("ButtonMap", lose.transform, () => GameManager.Instance.GoToMap(), "MAP");
 
 		GameObject pause = PausePopup(c.transform, game);
-		pause.SetActive(false);
 		Button restart = Ui.Button("ButtonRestart", pause.transform, null, "RESTART");
 		RestartButton rb = restart.gameObject.AddComponent<RestartButton>();
 		rb.imgNormal = Art("Restart");
@@ -148,13 +140,12 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// A page panel that the scene holds switched off until its page shows.
+	/// One of the goal page's boxes (shown for the level's goal and limit) with its text.
 	/// </summary>
-	static GameObject Hidden(string name, GameObject canvas)
+	static Text GoalBox(string name, Transform goal, out GameObject box)
 	{
-		GameObject p = Ui.Panel(name, canvas.transform);
-		p.SetActive(false);
-		return p;
+		box = Ui.Rect(name, goal);
+		return Ui.Text("Text", box.transform);
 	}
 
 	static Image Star(string name, Transform parent)
@@ -191,7 +182,7 @@ public static partial class Scenes
 	static List<GameObject> Content(GameTypeManager.GameEngineType type)
 	{
 		List<GameObject> l;
-		if (contents.TryGetValue(type.ToString(), out l) && l.TrueForAll(p => p != null)) return l;
+		if (contents.TryGetValue(type, out l) && l.TrueForAll(p => p != null)) return l;
 		bool slide = type == GameTypeManager.GameEngineType.Slide, link = type == GameTypeManager.GameEngineType.Link;
 		string k = slide ? "Slide" : type == GameTypeManager.GameEngineType.Same ? "SameGame" : "Match", cp = slide ? "Slide" : "Match";
 		Type chip = link ? typeof(LinkChip) : Kind(cp, "Chip");
@@ -202,7 +193,7 @@ public static partial class Scenes
 		slot.AddComponent(Kind(k, "SlotForChip"));
 		slot.AddComponent(Kind(k, "SlotGravity"));
 		l.Add(slot);
-		foreach (string colour in new[] { "Red", "Green", "Blue", "Yellow", "Purple", "Orange" }) {
+		foreach (string colour in colours) {
 			l.Add(Chip("SimpleChip" + colour, scale, chip, Kind(cp, "SimpleChip")));
 			l.Add(Chip("SimpleBomb" + colour, scale, chip, Kind(cp, "SimpleBomb")));
 			l.Add(Chip("CrossBomb" + colour, scale, chip, Kind(cp, "CrossBomb")));
@@ -226,7 +217,7 @@ public static partial class Scenes
 		ps.loop = false;
 		crush.AddComponent<MatchParticleEffect>().sortingLayer = "Default";
 		l.Add(crush);
-		contents[type.ToString()] = l;
+		contents[type] = l;
 		return l;
 	}
 
@@ -244,7 +235,7 @@ public static partial class Scenes
 		foreach (string clip in new[] { "Minimizing", "Flashing", "SugarJump", "HorizontalBump" })
 			an.AddClip(new AnimationClip { name = clip, length = 0.2f }, clip);
 		// The colour id the inspector holds on each prefab (Link's bombs keep it).
-		((global::Chip)p.AddComponent(chip)).id = Array.FindIndex(new[] { "Red", "Green", "Blue", "Yellow", "Purple", "Orange" }, c => name.EndsWith(c));
+		((global::Chip)p.AddComponent(chip)).id = Array.FindIndex(colours, c => name.EndsWith(c));
 		p.AddComponent(piece);
 		return p;
 	}

@@ -18,13 +18,13 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// Adds pages ("name:panel,panel") to the scene's UIServerNix before its Start reads them.
+	/// A page panel that the scene holds switched off until its page shows.
 	/// </summary>
-	static void AddPages(UIServerNix ui, params string[] pages)
+	static GameObject Hidden(string name, Transform canvas)
 	{
-		List<UIServerNix.Page> all = new List<UIServerNix.Page>(ui.pages);
-		foreach (string page in pages) all.Add(new UIServerNix.Page { name = page.Split(':')[0], panels = page.Split(':')[1].Split(',') });
-		ui.pages = all.ToArray();
+		GameObject p = Ui.Panel(name, canvas);
+		p.SetActive(false);
+		return p;
 	}
 
 	/// <summary>
@@ -32,8 +32,7 @@ public static partial class Scenes
 	/// </summary>
 	public static GameObject DialogMessage(Transform canvas)
 	{
-		GameObject p = Ui.Panel("DialogMessagePopup", canvas);
-		p.SetActive(false);
+		GameObject p = Hidden("DialogMessagePopup", canvas);
 		p.AddComponent<DialogMessagePopup>().text = Ui.Text("Text", p.transform);
 		EscapeButton e = Ui.Button("ButtonOk", p.transform, null, "OK").gameObject.AddComponent<EscapeButton>();
 		e.timeOut = true;
@@ -46,27 +45,34 @@ public static partial class Scenes
 	/// </summary>
 	public static GameObject TutorialPopup(Transform canvas)
 	{
-		GameObject p = Ui.Panel("TutorialPopup", canvas);
-		p.SetActive(false);
+		GameObject p = Hidden("TutorialPopup", canvas);
 		p.AddComponent<AutoBreakPrefabConnection>();
 		TutoPopupManager t = p.AddComponent<TutoPopupManager>();
 		t.textDescription = Ui.Text("Message", p.transform);
 		TutorialPopup tp = p.AddComponent<TutorialPopup>();
 		tp.message = t.textDescription;
 		tp.SetText("Match three of a kind");
-		t.tutoImgs = new List<Image>();
-		for (int i = 0; i < 3; i++) {
-			Image im = Ui.Image("Tuto" + i, p.transform);
-			im.sprite = Art("Tuto" + (i + 1));
-			im.gameObject.SetActive(false);
-			t.tutoImgs.Add(im);
-		}
-		t.itemToRemoveInLoadingMode = new List<GameObject>();
+		TutoImages(t);
 		t.previousButton = TutoButton("ButtonPrevious", p.transform, TutoButtonPopupManager.enumButtonType.back);
 		t.nextButton = TutoButton("ButtonNext", p.transform, TutoButtonPopupManager.enumButtonType.forward);
 		t.endButton = TutoButton("ButtonEnd", p.transform, TutoButtonPopupManager.enumButtonType.end);
 		t.endButton.GetComponent<Button>().onClick.AddListener(() => TutoPopupManager.Instance.EndTuto());
 		return p;
+	}
+
+	/// <summary>
+	/// The three tutorial images under the TutoPopupManager, which shows one at a time.
+	/// </summary>
+	static void TutoImages(TutoPopupManager t)
+	{
+		t.tutoImgs = new List<Image>();
+		for (int i = 0; i < 3; i++) {
+			Image im = Ui.Image("Tuto" + i, t.transform);
+			im.sprite = Art("Tuto" + (i + 1));
+			im.gameObject.SetActive(false);
+			t.tutoImgs.Add(im);
+		}
+		t.itemToRemoveInLoadingMode = new List<GameObject>();
 	}
 
 	static GameObject TutoButton(string name, Transform parent, TutoButtonPopupManager.enumButtonType type)
@@ -85,7 +91,7 @@ public static partial class Scenes
 	public static GameObject PausePopup(Transform canvas, GameObject gameUi)
 	{
 		gameUi.AddComponent<GamePauseObject>();
-		GameObject p = Ui.Panel("PausePopup", canvas);
+		GameObject p = Hidden("PausePopup", canvas);
 		Ui.Text("Text", p.transform, "PAUSE");
 		Ui.Button("ButtonResume", p.transform, () => UIServerNix.main.ShowPage("GameUI"), "RESUME").gameObject.AddComponent<EscapeButton>();
 		SoundButtons(p.transform);
@@ -181,6 +187,6 @@ public static partial class Scenes
 		SoundButtons(settings);
 		Ui.Button("ButtonHowToPlay", settings, () => UIServerNix.main.ShowPage("TutorialPopup", "Settings"), "HOW TO PLAY");
 		c.transform.Find("Home/ButtonQuit").GetComponent<EscapeButton>().myPopup("Home");
-		AddPages(c.GetComponent<UIServerNix>(), "DialogMessage:DialogMessagePopup,?Home,?Settings", "TutorialPopup:TutorialPopup");
+		Ui.AddPages(c.GetComponent<UIServerNix>(), "DialogMessage:DialogMessagePopup,?Home,?Settings", "TutorialPopup:TutorialPopup");
 	}
 }

@@ -126,10 +126,7 @@ public static partial class Scenes
 		GameObject tuto = Ui.Rect("Tuto", c.transform);
 		tuto.AddComponent<Image>();
 		TutoPopupManager t = tuto.AddComponent<TutoPopupManager>();
-		t.tutoImgs = new System.Collections.Generic.List<Image>();
-		for (int i = 0; i < 3; i++) t.tutoImgs.Add(Ui.Image("Tuto" + i, tuto.transform));
-		for (int i = 0; i < 3; i++) t.tutoImgs[i].sprite = Art("Tuto" + (i + 1));
-		t.itemToRemoveInLoadingMode = new System.Collections.Generic.List<GameObject>();
+		TutoImages(t);
 		lm.tutoPopupManager = t;
 	}
 }

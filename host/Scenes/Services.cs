@@ -86,8 +86,7 @@ public static partial class Scenes
 		top.anchoredPosition = new Vector2(0, -60);
 		canvas.gameObject.AddComponent<UIAdsOrNot>().UIGameTopBar = top.gameObject;
 
-		GameObject bar = Ui.Panel("BottomAutoPromo", canvas);
-		bar.SetActive(false);
+		GameObject bar = Hidden("BottomAutoPromo", canvas);
 		BottomAutoPromo b = bar.AddComponent<BottomAutoPromo>();
 		bar.AddComponent<Button>();
 		b.BottomBarBack = bar.GetComponent<Image>();
@@ -103,8 +102,7 @@ public static partial class Scenes
 			if (ui.pages[i].name == "Pause" || ui.pages[i].name == "YouWin" || ui.pages[i].name == "YouLose")
 				ui.pages[i].panels = new List<string>(ui.pages[i].panels) { "BottomAutoPromo" }.ToArray();
 
-		GameObject rate = Ui.Panel("AskForRatePopup", canvas);
-		rate.SetActive(false);
+		GameObject rate = Hidden("AskForRatePopup", canvas);
 		AskForRatePopup r = rate.AddComponent<AskForRatePopup>();
 		r.toTranslate = Ui.Text("Text", rate.transform);
 		Ui.Button("ButtonRate", rate.transform, () => r.GoRate(), "RATE");
@@ -112,7 +110,7 @@ public static partial class Scenes
 		r.ok = Ui.Text("Ok", never.transform, "V").gameObject;
 		r.ok.SetActive(false);
 		Ui.Button("ButtonClose", rate.transform, null, "X").gameObject.AddComponent<EscapeButton>();
-		AddPages(ui, "AskForRate:AskForRatePopup,?GameUI,?YouWin");
+		Ui.AddPages(ui, "AskForRate:AskForRatePopup,?GameUI,?YouWin");
 	}
 
 	/// <summary>

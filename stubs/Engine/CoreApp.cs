@@ -85,7 +85,6 @@ namespace UnityEngine
 		public static string version = "1.0";
 		public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
 
-		public static int loadedLevel { get; internal set; } = -1;
 		public static string loadedLevelName { get; internal set; } = "";
 		internal static bool quitRequested;
 
@@ -100,7 +99,6 @@ namespace UnityEngine
 		{
 			if (quitRequested) return;
 			quitRequested = true;
-			EngineHost.Quit();
 			EngineHost.Log("Application.Quit");
 		}
 	}

@@ -31,7 +31,7 @@ namespace UnityEngine
 			objects.Clear(); comps.Clear(); pending.Clear(); doomed.Clear(); defer = 0;
 			Coroutines.list.Clear(); Timers.list.Clear();
 			Time.Reset(); Input.Reset(); CrashReport.RemoveAll();
-			Application.loadedLevel = -1; Application.loadedLevelName = ""; Application.quitRequested = false;
+			Application.loadedLevelName = ""; Application.quitRequested = false;
 			PlayerPrefs.Load(prefsPath);
 		}
 
@@ -88,7 +88,6 @@ namespace UnityEngine
 				loads.RemoveAt(0);
 				if (!l.Value.additive)
 					foreach (GameObject go in Roots()) if (!go.keep) DestroyNow(go);
-				Application.loadedLevel = l.Key;
 				Application.loadedLevelName = sceneNames[l.Key];
 				Build(sceneBuilds[l.Key]);
 				l.Value.isDone = true;
@@ -116,7 +115,12 @@ namespace UnityEngine
 			foreach (GameObject go in list) if (!go.destroyed && go.activeInHierarchy) Wake(go);
 		}
 
-		static void Queue(GameObject go) { if (!go.queued) { go.queued = true; pending.Add(go); } }
+		/// <summary>Wakes the object now, or when the build in progress returns.</summary>
+		static void WakeSoon(GameObject go)
+		{
+			if (defer == 0) Wake(go);
+			else if (!go.queued) { go.queued = true; pending.Add(go); }
+		}
 
 		/// <summary>Awake (once) and OnEnable for the object's scripts.</summary>
 		static void Wake(GameObject go)
@@ -126,8 +130,15 @@ namespace UnityEngine
 				MonoBehaviour m = c as MonoBehaviour;
 				if (m == null || m.destroyed || !go.activeInHierarchy) continue;
 				if (!m.awoken) { m.awoken = true; Messages.Send(m, "Awake"); }
-				if (m.on && !m.enabledNow && !m.destroyed && go.activeInHierarchy) { m.enabledNow = true; Messages.Send(m, "OnEnable"); }
+				if (m.on && !m.destroyed && go.activeInHierarchy) Enable(m);
 			}
+		}
+
+		static void Enable(MonoBehaviour m)
+		{
+			if (m.enabledNow) return;
+			m.enabledNow = true;
+			Messages.Send(m, "OnEnable");
 		}
 
 		static void Disable(MonoBehaviour m)
@@ -137,13 +148,11 @@ namespace UnityEngine
 			Messages.Send(m, "OnDisable");
 		}
 
-		internal static void Register(GameObject go) { objects.Add(go); if (defer > 0) Queue(go); }
+		internal static void Register(GameObject go) { objects.Add(go); if (defer > 0) WakeSoon(go); }
 
 		internal static void Added(Component c)
 		{
-			if (!c.go.activeInHierarchy) return;
-			if (defer > 0) Queue(c.go);
-			else if (c is MonoBehaviour) Wake(c.go);
+			if (c.go.activeInHierarchy && (defer > 0 || c is MonoBehaviour)) WakeSoon(c.go);
 		}
 
 		/// <summary>After SetActive or a parent change: wakes or disables the subtree.</summary>
@@ -157,8 +166,7 @@ namespace UnityEngine
 
 		static void Activate(GameObject go)
 		{
-			if (defer > 0) Queue(go);
-			else if (go.activeInHierarchy) Wake(go);
+			WakeSoon(go);
 			foreach (Transform c in go.tr.children.ToArray()) if (c.gameObject.selfActive) Activate(c.gameObject);
 		}
 
@@ -169,7 +177,7 @@ namespace UnityEngine
 				MonoBehaviour m = c as MonoBehaviour;
 				if (m == null) continue;
 				Disable(m);
-				Coroutines.Stop(m, r => true);
+				m.StopAllCoroutines();
 			}
 			foreach (Transform c in go.tr.children.ToArray()) if (c.gameObject.selfActive) Deactivate(c.gameObject);
 		}
@@ -179,8 +187,8 @@ namespace UnityEngine
 			MonoBehaviour m = b as MonoBehaviour;
 			if (m == null || b.go == null || !b.go.activeInHierarchy) return;
 			if (!b.on) Disable(m);
-			else if (!m.awoken) { if (defer > 0) Queue(b.go); else Wake(b.go); }
-			else if (!m.enabledNow) { m.enabledNow = true; Messages.Send(m, "OnEnable"); }
+			else if (!m.awoken) WakeSoon(b.go);
+			else Enable(m);
 		}
 
 		internal static void QueueDestroy(Object o, float t) { doomed.Add(new KeyValuePair<Object, double>(o, t > 0f ? Time.scaled + t : double.MinValue)); }
@@ -198,7 +206,8 @@ namespace UnityEngine
 		/// <summary>Destroys now: OnDisable and OnDestroy for the scripts, then the object and its children are gone.</summary>
 		internal static void DestroyNow(Object o)
 		{
-			if (o.destroyed || o.dying || o is Transform) { if (o is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
+			if (o is Transform) { Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
+			if (o.destroyed || o.dying) return;
 			o.dying = true;
 			GameObject go = o as GameObject;
 			Component c = o as Component;
@@ -223,7 +232,7 @@ namespace UnityEngine
 			{
 				Disable(m);
 				if (m.awoken) Messages.Send(m, "OnDestroy");
-				Coroutines.Stop(m, r => true);
+				m.StopAllCoroutines();
 				Timers.Cancel(m, null);
 			}
 			c.destroyed = true;
@@ -250,16 +259,8 @@ namespace UnityEngine
 			foreach (Component c in comps.ToArray())
 			{
 				MonoBehaviour m = c as MonoBehaviour;
-				if (m == null || !m.started || !m.on || m.destroyed || !m.go.activeInHierarchy || Messages.Msg(m.GetType(), msg) == null) continue;
-				Messages.Send(m, msg);
+				if (m != null && m.started && m.on && !m.destroyed && m.go.activeInHierarchy) Messages.Send(m, msg);
 			}
-		}
-
-		/// <summary>Sends OnApplicationQuit to every active script.</summary>
-		internal static void Quit()
-		{
-			foreach (Component c in comps.ToArray())
-				if (c is MonoBehaviour && !c.destroyed && c.go.activeInHierarchy) Messages.Send((MonoBehaviour)c, "OnApplicationQuit");
 		}
 	}
 

@@ -156,7 +156,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!activeInHierarchy) return;
-			foreach (Component c in comps.ToArray()) if (c is MonoBehaviour && !c.destroyed) Messages.Call(c, methodName, value);
+			foreach (Component c in comps.ToArray()) if (c is MonoBehaviour && !c.destroyed) Messages.Call((MonoBehaviour)c, methodName, value);
 		}
 
 		/// <summary>Active scene object by name, or by path "A/B/C" (a leading '/' means from a root).</summary>
@@ -273,31 +273,30 @@ namespace UnityEngine
 			return value != null ? one ?? none : none ?? one;
 		}
 
-		/// <summary>Calls a method by name; false when there is none. Exceptions are logged and reported.</summary>
-		internal static bool Call(Component target, string name, object value)
+		/// <summary>Calls a method by name; false when there is none.</summary>
+		internal static bool Call(MonoBehaviour target, string name, object value)
 		{
 			MethodInfo m = Find(target.GetType(), name, value);
-			if (m == null) return false;
-			IEnumerator e = Invoke(target, m, m.GetParameters().Length == 0 ? null : new object[] { value }) as IEnumerator;
-			if (e != null && target is MonoBehaviour) Coroutines.Start((MonoBehaviour)target, e, name);
-			return true;
+			if (m != null) Run(target, m, value);
+			return m != null;
 		}
 
-		/// <summary>Runs an engine message (Awake, Update...) if the type has it; an IEnumerator Start becomes a coroutine.</summary>
+		/// <summary>Runs an engine message (Awake, Update...) if the type has it.</summary>
 		internal static void Send(MonoBehaviour target, string name)
 		{
 			MethodInfo m = Msg(target.GetType(), name);
-			if (m == null) return;
-			IEnumerator e = Invoke(target, m, null) as IEnumerator;
-			if (e != null) Coroutines.Start(target, e, name);
+			if (m != null) Run(target, m, null);
 		}
 
-		internal static object Invoke(object target, MethodInfo m, object[] args)
+		/// <summary>Invokes the method (an IEnumerator it returns runs as a coroutine); exceptions are logged and reported.</summary>
+		static void Run(MonoBehaviour target, MethodInfo m, object value)
 		{
-			try { return m.Invoke(target, args); }
+			object r = null;
+			try { r = m.Invoke(target, m.GetParameters().Length == 0 ? null : new object[] { value }); }
 			catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
 			catch (Exception e) { Report(e); }
-			return null;
+			IEnumerator co = r as IEnumerator;
+			if (co != null) Coroutines.Start(target, co, m.Name);
 		}
 
 		internal static void Report(Exception e)
