@@ -124,16 +124,20 @@ public static class GameHost
 	}
 
 	/// <summary>
-	/// Sets a component's field as the engine's inspector would: set OBJECT COMPONENT FIELD VALUE.
+	/// Sets a component's field as the engine's inspector would, else its public property (as a drag sets a
+	/// ScrollRect's position): set OBJECT COMPONENT MEMBER VALUE.
 	/// </summary>
 	static string Set(string[] w)
 	{
-		if (w.Length < 5) return "usage: set OBJECT COMPONENT FIELD VALUE";
+		if (w.Length < 5) return "usage: set OBJECT COMPONENT MEMBER VALUE";
 		Component c = Find(w);
 		if (c == null) return "no " + w[2] + " on " + w[1];
 		FieldInfo f = c.GetType().GetField(w[3], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		if (f == null) return "no field " + w[3];
-		f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, w[4]) : Convert.ChangeType(w[4], f.FieldType, CultureInfo.InvariantCulture));
+		PropertyInfo p = f == null ? c.GetType().GetProperty(w[3]) : null;
+		if (f == null && p == null) return "no member " + w[3];
+		Type t = f != null ? f.FieldType : p.PropertyType;
+		object v = t.IsEnum ? Enum.Parse(t, w[4]) : Convert.ChangeType(w[4], t, CultureInfo.InvariantCulture);
+		if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
 		return "";
 	}
 
@@ -209,7 +213,17 @@ public static class GameHost
 	}
 
 	/// <summary>
-	/// The printed screen: scene, page, the active texts and buttons, and the board.
+	/// Whether no GEAnim on the object or above it has ended a move out.
+	/// </summary>
+	static bool InView(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+			if (t.GetComponent<GEAnim>() is GEAnim a && a.IsOut()) return false;
+		return true;
+	}
+
+	/// <summary>
+	/// The printed screen: scene, page, the active texts and buttons in view, and the board.
 	/// </summary>
 	public static string ScreenText()
 	{
@@ -217,7 +231,7 @@ public static class GameHost
 		sb.Append("scene " + Application.loadedLevelName);
 		if (UIServerNix.main != null) sb.Append(" | page " + UIServerNix.main._currentPage);
 		sb.AppendLine();
-		foreach (GameObject go in Active()) {
+		foreach (GameObject go in Active().Where(InView)) {
 			Text t = go.GetComponent<Text>();
 			if (t != null && t.enabled && !string.IsNullOrEmpty(t.text)) sb.AppendLine("  text " + PathOf(go) + ": " + t.text.Replace("\n", " / "));
 			Button b = go.GetComponent<Button>();

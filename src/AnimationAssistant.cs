@@ -57,8 +57,8 @@ public class AnimationAssistant : MonoBehaviour {
 			if (!matched && bomb) {
 				if (a.chipType == "ColorBomb") a.id = b.id;
 				if (b.chipType == "ColorBomb") b.id = a.id;
-				if (a.chipType.EndsWith("Bomb")) a.DestroyChip();
-				if (b.chipType.EndsWith("Bomb")) b.DestroyChip();
+				foreach (Chip c in new[] { a, b })
+					if (c.chipType.EndsWith("Bomb")) { c.SetScore(1); c.DestroyChip(); }
 			}
 		} else {
 			AudioAssistant.Shot("blocked");

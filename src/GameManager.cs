@@ -144,7 +144,11 @@ public class GameManager : MonoBehaviour {
 		PlayLevel(currentLevelIdx + 2);
 	}
 
+	/// <summary>
+	/// Leaving a level still being played costs a life, as a restart does.
+	/// </summary>
 	public void GoToMap() {
+		if (SessionAssistant.main && SessionAssistant.main.isPlaying && BonusManager.livesLeft > 0) BonusManager.TakeItem("lives", 1);
 		LoadingManager.LoadLevel(GameTypeManager.Instance.IsBlobPartyEaster2016
 			? LoadingManager.enumSceneToLoad.BlobPartyEaster2016LevelSelector : LoadingManager.enumSceneToLoad.LevelSelector);
 	}

@@ -41,6 +41,14 @@ public class GlobalManager : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// A paid or restored "removeads" in-app removes the ads.
+	/// </summary>
+	void Start() {
+		foreach (PluginProps.InApp i in PluginScript.Instance.listInApp)
+			if (i.identifier.ToLower() == "removeads") i.changed += paid => RemoveAds = paid;
+	}
+
+	/// <summary>
 	/// Pausing stops game time and chip moves; unpausing gives both back.
 	/// </summary>
 	public void SetPause(bool pause) {

@@ -173,11 +173,12 @@ public class SessionAssistant : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Two neighbouring slots whose chips may trade places.
+	/// Two neighbouring slots whose chips may trade places; a forced swap (the Switch booster) trades any two.
 	/// </summary>
 	public bool CanSwap (Slot a, Slot b) {
 		if (!a || !b || !a.GetChip() || !b.GetChip() || a.GetBlock() || b.GetBlock()) return false;
 		if (a.GetChip().destroing || b.GetChip().destroing || a.IsChipWithStone() || b.IsChipWithStone()) return false;
+		if (AnimationAssistant.main.forceSwap) return true;
 		if (a.y != b.y && (a.y < b.y ? b.wall : a.wall)) return false;
 		return Mathf.Abs(a.x - b.x) + Mathf.Abs(a.y - b.y) == 1;
 	}
@@ -339,6 +340,7 @@ public class SessionAssistant : MonoBehaviour {
 				if (c.parentSlot && !c.destroing && !c.parentSlot.slot.GetBlock() && c.chipType.EndsWith("Bomb")) bomb = c;
 			if (!bomb) yield break;
 			EventCounter();
+			bomb.SetScore(1);
 			bomb.DestroyChip();
 			yield return new WaitForSeconds(0.2f);
 		}
@@ -377,7 +379,7 @@ public class SessionAssistant : MonoBehaviour {
 		int hinted = -1;
 		while (true) {
 			yield return 0;
-			if (!CanIWait() || isBurningEndLevel || !InputAllowed() || eventCount == hinted || ControlAssistant.main.pressedChip) {
+			if (!CanIWait() || isBurningEndLevel || !InputAllowed() || (eventCount == hinted && !BadAssBot.ins.isBotActive) || ControlAssistant.main.pressedChip) {
 				idle = 0;
 				continue;
 			}

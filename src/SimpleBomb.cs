@@ -25,12 +25,11 @@ public class SimpleBomb : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shared by the bombs: leaves the slot, hits every cell listed (but its own) and dies.
+	/// Shared by the bombs (scored by what set them off): leaves the slot, hits every cell listed (but its own) and dies.
 	/// </summary>
 	public static IEnumerator Blow (Chip chip, List<int2> cells, bool lightning) {
 		chip.Hold(true);
 		int sx = chip.parentSlot.slot.x, sy = chip.parentSlot.slot.y;
-		chip.SetScore(1);
 		chip.ParentRemove();
 		if (lightning)
 			foreach (int2 c in cells) {

@@ -124,6 +124,7 @@ public class EconomyTests
 		string[] s = Map(prefs, With(Play(3), Lose, "click ButtonClose", "wait 2", "screen", "click ButtonMap", "wait 5", "screen"));
 		Assert.Contains("page YouLose", s[0]);
 		Assert.Matches(@"YouLose/Lives/Life4/Counter: 29:\d\d", s[0]);
+		Assert.Equal(4, Regex.Matches(s[0], "Heart \\[").Count);
 		Assert.Contains("ButtonLives/Count: 4", s[1]);
 		Assert.Matches(@"ButtonLives/NextLife/Time: 29:\d\d", s[1]);
 		File.WriteAllText(prefs, Regex.Replace(File.ReadAllText(prefs), @"nextLifeTime\t\d+", "nextLifeTime\t" + DateTime.Now.AddSeconds(-1).Ticks));

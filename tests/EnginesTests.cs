@@ -81,6 +81,11 @@ public class EnginesTests
 		Do("tap " + lone.x + " " + lone.y, "wait 0.5");
 		Assert.Equal(14, S.movesCount);
 		Assert.Equal(l, lone.GetChip());
+		PlayLevel("Same", 2);
+		Chip p = At(0, 0), q = At(3, 3);
+		Do("click ButtonSwitch", "wait 1", "tap 0 0", "tap 3 3", "wait 2");
+		Assert.Equal(new[] { q, p }, new[] { At(0, 0), At(3, 3) });
+		Assert.Equal("GameUI", Page);
 	}
 
 	[Fact]
@@ -106,7 +111,7 @@ public class EnginesTests
 	{
 		foreach (string type in new[] { "Match", "Slide", "Same", "Link" }) {
 			PlayLevel(type);
-			Do("set BadAssBot BadAssBot isBotActive True");
+			Do("wait 6", "set BadAssBot BadAssBot isBotActive True");
 			for (int i = 0; i < 60 && Page == "GameUI"; i++) Do("wait 2");
 			Assert.True(Page == "AskForRate" && UIServerNix.main.goBackToPage == "YouWin", type + " ended on " + Page);
 			Assert.True(S.score >= LevelProfile.main.firstStarScore);

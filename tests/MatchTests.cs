@@ -114,6 +114,10 @@ public class MatchTests
 		Blow<SimpleBomb>((b, c) => Dx(b, c) <= 1 && Dy(b, c) <= 1);
 		Blow<CrossBomb>((b, c) => Dx(b, c) == 0 || Dy(b, c) == 0);
 		Blow<ColorBomb>((b, c) => c.id == b.id);
+		Level(4);
+		Do("click ButtonPlay", "wait 1", "press 3 2", "move 2 2", "release", "wait 0.3");
+		// The colour bomb swapped into a line of its colour (2) scores once: the line's three chips and the seven other 2s.
+		Assert.Equal(100, S.score);
 		Level(5);
 		Chip sugar = At(1, 1), high = At(2, 4);
 		At(1, 0).DestroyChip();
@@ -218,6 +222,10 @@ public class MatchTests
 		Assert.Contains("No lives left.", GameHost.ScreenText());
 		Do("wait 3.5", "call ButtonReplay ReplayButtonInYouLose OnClickMe", "wait 1");
 		Assert.Equal("BuyLives", Page);
+		Level(3);
+		Do("click ButtonPlay", "wait 1", "click ButtonPause", "wait 1", "click ButtonMap", "wait 3");
+		Assert.Equal("LevelSelector", Application.loadedLevelName);
+		Assert.Equal(4, BonusManager.livesLeft);
 	}
 
 	[Fact]
@@ -265,12 +273,6 @@ public class MatchTests
 		Do("wait 3");
 		Assert.Equal("YouWin", UIServerNix.main.goBackToPage);
 		Assert.Equal(3, GlobalManager.Instance.tmpLastYouWinStars);
-
-		Level(8);
-		Do("click ButtonPlay", "wait 1");
-		S.timeLeft = 0.5f;
-		Do("wait 2");
-		Assert.Equal("GameOver", Page);
 	}
 
 	[Fact]

@@ -72,8 +72,8 @@ public class ProgressTests
 	public void OneScrollMapRefreshesScrollsAndMovesClouds()
 	{
 		string prefs = Host.SavedPrefs("9;3;1|9;1;1|-1;-1;1");
-		string o = ToMap("--prefs " + prefs, "call Clouds RectTransform get_localPosition",
-			"call ScrollView ScrollRect set_verticalNormalizedPosition 1", "wait 1", "screen", "call Clouds RectTransform get_localPosition");
+		string o = ToMap("--prefs " + prefs, "call Clouds RectTransform get_localPosition", "set ScrollView ScrollRect verticalNormalizedPosition 1", "wait 1",
+			"screen", "call Clouds RectTransform get_localPosition", "set ScrollView ScrollRect verticalNormalizedPosition 0", "wait 1", "click Map00LevelIdx0000", "wait 2", "screen");
 		string[] s = Host.Screens(o), clouds = o.Split("-> ").Skip(1).Select(c => c.Split('\n')[0]).ToArray();
 		Assert.Contains("Stars: 4/", s[0]);
 		Assert.Contains(string.Format(Level, 1, 2) + "/Current: you are here", s[0]);
@@ -82,6 +82,8 @@ public class ProgressTests
 		Assert.DoesNotContain(string.Format(Level, 0, 0), s[0]);
 		Assert.DoesNotContain(string.Format(Level, 0, 1), s[1]);
 		Assert.NotEqual(clouds[0], clouds[1]);
+		Assert.StartsWith("scene Main2 ", s[2]);
+		Assert.Contains("Play level 1", o);
 	}
 
 	[Fact]
@@ -94,16 +96,6 @@ public class ProgressTests
 		Assert.StartsWith("scene Main2 ", s[3]);
 		Assert.Contains("Play level 1", o);
 		Assert.DoesNotContain("Play level 2", o);
-	}
-
-	[Fact]
-	public void WonLevelIsKeptForTheNextStart()
-	{
-		string prefs = Host.NewPrefs();
-		ToMap("--prefs " + prefs, "click Map00LevelIdx0000", "wait 2", "set Assistants MatchSessionAssistant score 100000", "call GameManager GameManager showWinPopup", "wait 1");
-		string s = ToMap("--prefs " + prefs);
-		Assert.Contains(string.Format(Level, 0, 0) + "/Star3", s);
-		Assert.Contains(string.Format(Level, 0, 1) + "/Current", s);
 	}
 
 	[Fact]

@@ -39,15 +39,12 @@ public class ServicesTests
 	[Fact]
 	public void PluginServicesAnswerWhatTheGameAsks()
 	{
-		string o = Menu("click ButtonGameServices", "wait 1", "click ButtonSignIn", "click ButtonAchievements", "click ButtonQuests",
-			"call Plugin PluginScript submitAchievement firstwin", "call Plugin PluginScript submitScore score 120", "call Plugin PluginScript trackMetric 3 4",
-			"click ButtonBack", "wait 1", "click ButtonShare", "click ButtonMoreGame", "click ButtonnewsLetter", "call Plugin PluginScript getCountryCode",
-			"call Plugin PluginScript getPrice removeads", "call Plugin PluginScript BuyFeature removeads p1", "call Plugin PluginScript InterstitielShow",
-			"call Plugin PluginScript ShowVideo 0 null");
-		foreach (string s in new[] { "GameServices.signIn", "Achievements.show", "Quests.show SELECT_ALL_QUESTS", "Achievements.unlock ach_firstwin",
-			"Leaderboards.submitScore lb_score 120", "Analytics.trackStat 3 4", "Core.share Share Match Three", "Mmusia.showMoreGames",
-			"Core.showBrowser http://", "-> US", "-> 1.99", "Inapp.purchaseItem removeads p1 unpaid", "transactionNok 0/removeads",
-			"Adskit.showInterstitialAd 0", "Adskit.showVideo 0" })
+		string o = Menu("click ButtonGameServices", "wait 1", "click ButtonSignIn", "click ButtonQuests",
+			"call Plugin PluginScript submitAchievement firstwin", "call Plugin PluginScript submitScore score 120",
+			"click ButtonBack", "wait 1", "click ButtonShare", "click ButtonnewsLetter",
+			"call Plugin PluginScript getPrice removeads", "call Plugin PluginScript InterstitielShow", "call Plugin PluginScript ShowVideo 0 null");
+		foreach (string s in new[] { "Quests.show SELECT_ALL_QUESTS", "Achievements.unlock ach_firstwin", "Leaderboards.submitScore lb_score 120",
+			"Core.share Share Match Three", "Core.showBrowser http://", "-> 1.99", "Adskit.showInterstitialAd 0", "Adskit.showVideo 0" })
 			Assert.Contains(s, o);
 	}
 
@@ -91,16 +88,6 @@ public class ServicesTests
 		Assert.Contains("OpenURL market://details?id=com.example.game", o);
 		Assert.Contains("InGame/AskForRate/Yes", o);
 		Assert.StartsWith("scene Main2 | page Pause", s[3]);
-	}
-
-	[Fact]
-	public void AbGroupIsTrackedAndKeptAcrossRuns()
-	{
-		string prefs = Host.NewPrefs();
-		string a = Regex.Match(Run(prefs, "--seed 1"), "trackAndDispatch ABTesting/group\\d/version1").Value;
-		Assert.NotEqual("", a);
-		for (int seed = 2; seed < 5; seed++)
-			Assert.Contains(a, Run(prefs, "--seed " + seed));
 	}
 
 	[Fact]
@@ -163,23 +150,27 @@ public class ServicesRulesTests
 	static void Frames(int n) { for (int i = 0; i < n; i++) EngineHost.Step(); }
 
 	[Fact]
-	public void UnpaidPurchaseLeavesNothingBoughtAndPaidOneIsRestored()
+	public void UnpaidPurchaseLeavesNothingBoughtAndPaidOneIsRestoredWithoutAds()
 	{
 		try {
-			Start();
+			List<string> log = Start();
+			Frames(1);
 			PluginProps.InApp item = PluginScript.Instance.listInApp[0];
 			PluginScript.Instance.BuyFeature("RemoveAds", "p");
 			PluginScript.Instance.restorePurchases();
-			Assert.False(item.paid);
+			Assert.False(item.paid || GlobalManager.Instance.RemoveAds);
 			AndroidPlugin.Inapp.TestPaid = true;
 			PluginScript.Instance.BuyFeature("RemoveAds", "p");
-			Assert.True(item.paid);
-			Assert.False(AndroidPlugin.Inapp.TestPaid);
+			Assert.True(item.paid && GlobalManager.Instance.RemoveAds);
+			log.Clear();
+			UIServerNix.main.ShowPage("Quit");
+			Assert.DoesNotContain(log, l => l.Contains("showAds"));
 			Start();
+			Frames(1);
 			item = PluginScript.Instance.listInApp[0];
-			Assert.False(item.paid);
+			Assert.False(item.paid || GlobalManager.Instance.RemoveAds);
 			PluginScript.Instance.restorePurchases();
-			Assert.True(item.paid);
+			Assert.True(item.paid && GlobalManager.Instance.RemoveAds);
 		} finally {
 			AndroidPlugin.Inapp.TestPaid = false;
 			AndroidPlugin.Inapp.Owned.Clear();

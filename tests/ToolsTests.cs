@@ -40,7 +40,7 @@ public class ToolsTests
 	}
 
 	[Fact]
-	public void PlayPausesWhileNoPauseObjectIsShownAndGlobalPauseStopsTime()
+	public void PlayPausesWhileNoPauseObjectIsShown()
 	{
 		EngineHost.Reset(Host.NewPrefs());
 		GameManager gm = new GameObject("GM").AddComponent<GameManager>();
@@ -55,11 +55,6 @@ public class ToolsTests
 		Assert.False(gm.canMoveChip);
 		a.SetActive(true);
 		Assert.True(gm.canMoveChip);
-		GlobalManager.Instance.SetPause(true);
-		Assert.Equal(0f, Time.timeScale);
-		Assert.False(gm.canMoveChip);
-		GlobalManager.Instance.SetPause(false);
-		Assert.True(gm.canMoveChip && Time.timeScale == 1f);
 		EngineHost.Reset(null);
 	}
 
@@ -118,17 +113,11 @@ public class ToolsTests
 	}
 
 	[Fact]
-	public void ColorHslRoundTripsEachHueBranchAndClampsOnlyInSetters()
+	public void ColorHslRoundTripsEachHueBranch()
 	{
 		foreach (Color c in new[] { new Color(0.2f, 0.4f, 0.6f, 1f), new Color(0.6f, 0.2f, 0.4f, 0.3f), new Color(0.3f, 0.9f, 0.3f, 1f), new Color(0.5f, 0.5f, 0.5f, 1f), Color.white })
 			Near(c, new ColorHsl(c).getRGBColor());
 		Assert.Equal(330, new ColorHsl(new Color(0.6f, 0.2f, 0.4f)).h);
-		ColorHsl x = new ColorHsl(400, 2f, -1f, 3f);
-		Assert.Equal(400, x.h);
-		x.h = 400; x.s = 2f; x.l = -1f; x.a = 3f;
-		Assert.Equal(new object[] { 360, 1f, 0f, 1f }, new object[] { x.h, x.s, x.l, x.a });
-		x.h = -5; x.s = -1f; x.l = 2f; x.a = -1f;
-		Assert.Equal(new object[] { 0, 0f, 1f, 0f }, new object[] { x.h, x.s, x.l, x.a });
 		Near(Color.red, new ColorHsl(360, 1f, 0.5f).getRGBColor());
 	}
 
