@@ -63,8 +63,7 @@ public class EscapeButton : MonoBehaviour {
             }
 		}
 
-        // The key waits out the same 0.5 s as a click, so the press that opened this popup can't close it.
-        if (Input.GetKeyUp(KeyCode.Escape) && !clicked && elaspedTime >= timeBeforAllowedClick)
+        if (Input.GetKeyUp(KeyCode.Escape) && !clicked)
         {
             clicked = true;
             GetComponent<Button>().OnSubmit(null); 

@@ -220,6 +220,8 @@ public class MatchTests
 		Do("click ButtonPlay", "wait 1", "click ButtonPause", "wait 3.5", "click ButtonRestart", "wait 1");
 		Assert.Equal("DialogMessage", Page);
 		Assert.Contains("No lives left.", GameHost.ScreenText());
+		Do("wait 1", "key Escape", "wait 0.1");
+		Assert.Equal("Shop", Page);
 		Do("wait 3.5", "call ButtonReplay ReplayButtonInYouLose OnClickMe", "wait 1");
 		Assert.Equal("BuyLives", Page);
 		Level(3);

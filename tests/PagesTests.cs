@@ -32,18 +32,22 @@ public class PagesTests
 	}
 
 	[Fact]
-	public void EscapeOnHomeOpensQuitEachTimeAndEscapeOnQuitGoesBack()
+	public void EscapeOnHomeOpensQuitEachTimeAndEscapeOnQuitGoesBackOnceAfterHalfASecond()
 	{
-		string[] s = Host.Screens(Menu("key Escape", "wait 1", "screen", "key Escape", "wait 1", "screen", "key Escape", "wait 1", "screen"));
+		string o = Menu("key Escape", "wait 1", "screen", "key Escape", "wait 1", "screen", "key Escape", "wait 1", "key Escape", "wait 1", "screen",
+			"key Escape", "wait 0.2", "key Escape", "wait 1", "screen");
+		string[] s = Host.Screens(o);
 		Assert.StartsWith("scene Menu | page Quit", s[0]);
 		Assert.StartsWith("scene Menu | page Home", s[1]);
-		Assert.StartsWith("scene Menu | page Quit", s[2]);
+		Assert.StartsWith("scene Menu | page Home", s[2]);
+		Assert.StartsWith("scene Menu | page Quit", s[3]);
+		Assert.Equal(3, o.Split("ShowPage : Home |").Length - 1);
 	}
 
 	[Fact]
 	public void PageSwitchWaitsForRunningAnimationPanelsShownOverStayAndPreviousPageSwaps()
 	{
-		string[] s = Host.Screens(Menu("click ButtonSettings", "click ButtonBack", "screen", "wait 1", "screen",
+		string[] s = Host.Screens(Menu("click ButtonSettings", "call Canvas UIServerNix ShowPage Home", "screen", "wait 1", "screen",
 			"call Canvas UIServerNix ShowPageOver Quit", "wait 1", "call Canvas UIServerNix HidePageOver Quit", "call Canvas UIServerNix ShowPageOver Quit", "wait 1", "screen", "call Canvas UIServerNix HidePageOver Quit", "wait 1",
 			"call Canvas UIServerNix ShowPage GameServices", "wait 1", "call Canvas UIServerNix ShowPreviousPage", "wait 1", "screen",
 			"call Canvas UIServerNix ShowPreviousPage", "wait 1", "screen"));

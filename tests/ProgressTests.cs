@@ -44,10 +44,11 @@ public class ProgressTests
 	public void HomePlayLeadsToTheSelectorAndBack()
 	{
 		string[] s = Host.Screens(ToMap("--prefs " + Host.NewPrefs(), "click ButtonHome", "wait 2", "screen",
-			"click ButtonSettings", "wait 1", "screen", "click ButtonFacebookLogin", "wait 3", "screen"));
+			"click ButtonSettings", "wait 1", "screen", "click ButtonFacebookLogin", "wait 1", "key Escape", "wait 1", "screen"));
 		Assert.StartsWith(Selector, s[0]);
 		Assert.StartsWith("scene Menu | page Home", s[1]);
 		Assert.Contains("button Canvas/Settings/ButtonFacebookLogin", s[2]);
+		Assert.StartsWith("scene Menu | page Settings", s[3]);
 		Assert.Contains("button Canvas/Settings/ButtonFacebookLogout", s[3]);
 		Assert.DoesNotContain("ButtonFacebookLogin", s[3]);
 	}

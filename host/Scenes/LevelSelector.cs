@@ -100,7 +100,7 @@ public static partial class Scenes
 		Ui.Text("Text", fb.transform, TextManager.translate["res_FB_inviteFriends"]);
 		Ui.Button("ButtonFacebookLogin", fb.transform, () => FacebookManager.Instance.LoginClicked(), "LOGIN");
 		Ui.Button("ButtonInvite", fb.transform, () => FacebookManager.Instance.inviteClicked(), "INVITE");
-		Ui.Button("ButtonClose", fb.transform, () => UIServerNix.main.ShowPage("LevelSelector")).gameObject.AddComponent<EscapeButton>();
+		Ui.Button("ButtonClose", fb.transform).gameObject.AddComponent<EscapeButton>();
 		Ui.Pages(c, "LevelSelector", "LevelSelector:", "FacebookPopup:FacebookPopup");
 		EconomyPages(c, false, "Shop", "BuyLives", "BuyCoins");
 		FacebookShop(c.transform);

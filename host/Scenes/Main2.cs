@@ -132,7 +132,7 @@ public static partial class Scenes
 		TutorialPopup(c.transform);
 		UIServerNix s = Ui.Pages(c, "GameUI", "GameUI:GameUI", "Goal:GameUI,Goal", "Shuffle:Shuffle", "GameOver:GameUI,GameOver",
 			"YouWin:GameUI,YouWin", "YouLose:GameUI,YouLose", "Pause:PausePopup",
-			"DialogMessage:DialogMessagePopup,?GameUI,?PausePopup,?YouLose", "TutorialPopup:TutorialPopup");
+			"DialogMessage:DialogMessagePopup,?GameUI,?YouLose", "TutorialPopup:TutorialPopup");
 		Backgrounds(c.transform);
 		GameEconomy(c);
 		AdsAndBars(c.transform);

@@ -93,7 +93,7 @@ public static partial class Scenes
 		gameUi.AddComponent<GamePauseObject>();
 		GameObject p = Hidden("PausePopup", canvas);
 		Ui.Text("Text", p.transform, "PAUSE");
-		Ui.Button("ButtonResume", p.transform, () => UIServerNix.main.ShowPage("GameUI"), "RESUME").gameObject.AddComponent<EscapeButton>();
+		Ui.Button("ButtonResume", p.transform, null, "RESUME").gameObject.AddComponent<EscapeButton>();
 		SoundButtons(p.transform);
 		return p;
 	}
@@ -187,6 +187,6 @@ public static partial class Scenes
 		SoundButtons(settings);
 		Ui.Button("ButtonHowToPlay", settings, () => UIServerNix.main.ShowPage("TutorialPopup", "Settings"), "HOW TO PLAY");
 		c.transform.Find("Home/ButtonQuit").GetComponent<EscapeButton>().myPopup("Home");
-		Ui.AddPages(c.GetComponent<UIServerNix>(), "DialogMessage:DialogMessagePopup,?Home,?Settings", "TutorialPopup:TutorialPopup");
+		Ui.AddPages(c.GetComponent<UIServerNix>(), "DialogMessage:DialogMessagePopup,?Home", "TutorialPopup:TutorialPopup");
 	}
 }

@@ -95,17 +95,17 @@ public static partial class Scenes
 		Ui.Button("ButtonSound", settings.transform, null, "SOUND").gameObject.AddComponent<SoundButton>();
 		hm.facebookLogin = Ui.Button("ButtonFacebookLogin", settings.transform, () => FacebookManager.Instance.LoginClicked(), "LOGIN").gameObject;
 		hm.facebookLogout = Ui.Button("ButtonFacebookLogout", settings.transform, () => FacebookManager.Instance.LoginClicked(), "LOGOUT").gameObject;
-		Ui.Button("ButtonBack", settings.transform, () => UIServerNix.main.ShowPage("Home")).gameObject.AddComponent<EscapeButton>();
+		Ui.Button("ButtonBack", settings.transform).gameObject.AddComponent<EscapeButton>();
 
 		GameObject services = Ui.Panel("GameServicesPopup", c.transform);
 		Ui.Button("ButtonAchievements", services.transform, () => PluginScript.Instance.showAchievements());
 		Ui.Button("ButtonLeaderboards", services.transform, () => PluginScript.Instance.showLeaderboards());
-		Ui.Button("ButtonBack", services.transform, () => UIServerNix.main.ShowPage("Home")).gameObject.AddComponent<EscapeButton>();
+		Ui.Button("ButtonBack", services.transform).gameObject.AddComponent<EscapeButton>();
 
 		GameObject quit = Ui.Panel("QuitPopup", c.transform);
 		Ui.Text("Text", quit.transform, "QUIT?");
 		Ui.Button("ButtonYes", quit.transform, () => Application.Quit());
-		Ui.Button("ButtonNo", quit.transform, () => UIServerNix.main.ShowPage("Home")).gameObject.AddComponent<EscapeButton>();
+		Ui.Button("ButtonNo", quit.transform).gameObject.AddComponent<EscapeButton>();
 		Ui.Button("ButtonOtherGames", quit.transform, () => PluginScript.Instance.showOtherGames());
 
 		Ui.Pages(c, "Home", "Home:Home", "Settings:Settings", "GameServices:GameServicesPopup", "Quit:QuitPopup");

@@ -253,15 +253,14 @@ namespace UnityEngine
 			return any;
 		}
 
-		/// <summary>Sends a per-frame message to every started, enabled, active script.</summary>
+		/// <summary>Sends a per-frame message to every started, enabled, active script; one enabled meanwhile waits for the next frame.</summary>
 		static void Call(string msg)
 		{
-			foreach (Component c in comps.ToArray())
-			{
-				MonoBehaviour m = c as MonoBehaviour;
-				if (m != null && m.started && m.on && !m.destroyed && m.go.activeInHierarchy) Messages.Send(m, msg);
-			}
+			foreach (MonoBehaviour m in comps.OfType<MonoBehaviour>().Where(Live).ToArray())
+				if (Live(m)) Messages.Send(m, msg);
 		}
+
+		static bool Live(MonoBehaviour m) { return m.started && m.on && !m.destroyed && m.go.activeInHierarchy; }
 	}
 
 	/// <summary>Frame time: fixed steps of EngineHost.FrameTime, scaled by timeScale.</summary>
