@@ -38,6 +38,7 @@ public class BackgroundManagerBis : MonoBehaviour
         if (BGs.Length == 0)
         {
             Debug.LogError("MANQUE LES BACKGROUNDS !!!");
+            return;
         }
 
         // An index outside 0..BGs.Length-1, including negatives, falls back to the first sprite.

@@ -160,7 +160,7 @@ public class BonusManager : Cloud.DataBehaviour
         }
 
         Debug.LogError("BAD ENUM NAME " + type);
-        return BonusManager.enumBonusType.boosterBomb;
+        return BonusManager.enumBonusType.None;
     }
 
     public enum enumLastVideoRequestType

@@ -65,6 +65,14 @@ public class BotAnalyzer
 			return;
 		}
 		movesCountWonDistribution = new Dictionary<int, int>();
+		WonCount = 0;
+		LostCount = 0;
+		idealMoveCount = 0;
+		WonMovesCount = new List<int>();
+		WonShufflesCount = new List<int>();
+		WonScoreBeforPartyTime = new List<int>();
+		WonFinalScore = new List<int>();
+		WonPartyScore = new List<int>();
         csv = CSVReader.Read(WorkAround.IO.File.ReadAllText(_csvPath + _filename + ".csv"));
 
         for (var i = 0; i < csv.Count; i++)

@@ -272,6 +272,9 @@ public class LinkChip : Chip
 				}
 			}
 			while(m != start);
+			// Freed again, as the branching below does, so siblings and later starts may use them.
+			foreach(LinkChip v in selection)
+				v.tmpfuckpicked = false;
 			// Reversed so this greedy tail has the same end-first order as the branching results.
 			selection.Reverse ();
 			return selection;
@@ -502,7 +505,7 @@ public class LinkChip : Chip
 
 			waitSugarAnim += Time.deltaTime;
 
-			if(waitSugarAnim > 0.5f)				
+			if(waitSugarAnim > 0.5f && canPlaySugarAnim)				
 			{
 				GetComponent<Animation>().Play ("SugarJump");
 				waitSugarAnim = 0;

@@ -11,9 +11,9 @@ public class PowerBar : MonoBehaviour
         if (GameManager.Instance.UIGameBottomBarBack == null)
         {
 
-            // GameObject.Find returns null if the path is missing, and calling GetComponent on
-            // that null would throw.
-            Image a = GameObject.Find("GameUI/Powerbar/Background").GetComponent<Image>();
+            // GameObject.Find returns null if the path is missing or inactive; nothing is stored then.
+            GameObject bg = GameObject.Find("GameUI/Powerbar/Background");
+            Image a = bg != null ? bg.GetComponent<Image>() : null;
             if (a != null)
             {
                 GameManager.Instance.UIGameBottomBarBack = GameObject.Find("GameUI/Powerbar/Background").GetComponent<Image>();

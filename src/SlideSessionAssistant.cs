@@ -135,7 +135,7 @@ public class SlideSessionAssistant : SessionAssistant
 		}
 		// Column fields are reset so row moves carry dx and y only, and apply then shifts one line
 		// only.
-		m.x=0;m.dy=0;
+		m.x=0;m.dy=0;m.newCol=null;
 		for(int y=0; y<LevelProfile.main.height; ++y){
 			for(int dx=0; dx<LevelProfile.main.width; ++dx){
 				m.y=y;m.dx=dx;

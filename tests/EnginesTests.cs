@@ -48,6 +48,9 @@ public class EnginesTests
 		PlayLevel("Slide");
 		SlideSessionAssistant s = SlideSessionAssistant.mainSlide;
 		Assert.Equal(new[] { 4, 3, 4, 1 }, new[] { s.tutorialSlideMove.x, s.tutorialSlideMove.y, s.tutorialSlideMoveTx, s.tutorialSlideMoveTy });
+		// A row move keeps every chip on its row, even after a column shift that scored nothing.
+		var moves = (IEnumerable<SlideSessionAssistant.SlideMove>)typeof(SlideSessionAssistant).GetMethod("FindMovesSlide", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(s, new object[] { true });
+		Assert.All(moves.Where(m => m.newLine != null).ToList(), m => Assert.All(UnityEngine.Object.FindObjectsOfType<Chip>(), c => Assert.Equal(c.parentSlot.slot.y, m.newY(c))));
 		Chip c = At(4, 3);
 		Drag(4, 3, 4, 1);
 		Assert.Equal(14, S.movesCount);
@@ -63,6 +66,9 @@ public class EnginesTests
 		Do("release", "wait 0.5");
 		Assert.Equal(new[] { a, b, f }, new[] { At(0, 0), At(1, 0), At(5, 0) });
 		Assert.Equal(14, S.movesCount);
+		// One colour everywhere: every shift ties, and the tutorial still gets its move.
+		foreach (Chip ch in UnityEngine.Object.FindObjectsOfType<Chip>()) ch.id = 0;
+		Assert.NotNull(s.GetTutorialMoveSlide());
 	}
 
 	[Fact]
@@ -135,6 +141,12 @@ public class EnginesTests
 		Assert.Equal(new[] { 5000, 4000, 3000 }, a.WonFinalScore.ToArray());
 		// 10 moves hold a quarter of the runs; the largest count, 12, reaches the wanted 35 %.
 		Assert.Equal(12, a.idealMoveCount);
+		// A second file replaces the first one's figures.
+		File.WriteAllText(dir + "more.csv", "EndStatus,Moves,Shuffles,ScoreBeforPartyTime,FinalScore,PartyScore\nWon,8,0,1000,2000,100\nLost,9,0,0,0,0\n");
+		a.loadCSV(dir, "more");
+		Assert.Equal(new[] { 1, 1, 2, 8, 8, 8 }, new[] { a.WonCount, a.LostCount, a.totalCount(), a.minMovesCount, a.maxMovesCount, a.idealMoveCount });
+		Assert.Equal(50f, a.WonPercent);
+		Assert.Equal(new[] { 2000 }, a.WonFinalScore.ToArray());
 	}
 
 	[Fact]
