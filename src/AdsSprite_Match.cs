@@ -50,10 +50,10 @@ public class AdsSprite_Match : MonoBehaviour {
 	/// </summary>
 	public void OnEnable(){
 
-		// Without ads the object is deactivated, but the method still goes on to size the rect, so
-		// type and position are read even then.
+		// Without ads the object is deactivated and left unsized.
 		if(!PluginScript.Instance.pub){
 			this.gameObject.SetActive(false) ;
+			return ;
 		}
 		else if (autoPub && indexPubPluginScript != -1)
 		{
@@ -190,9 +190,9 @@ public class AdsSprite_Match : MonoBehaviour {
 				rectTr.anchorMax = new Vector2(rectTr.anchorMax.x, 0.5f) ;
 			}
 			if(resizeWidth){
-				rectTr.pivot = new Vector2(0.5f, rectTr.pivot.y) ;
-				rectTr.anchorMin = new Vector2(0.5f, rectTr.anchorMin.y) ;
-				rectTr.anchorMax = new Vector2(0.5f, rectTr.anchorMax.y) ;
+				rectTr.pivot = new Vector2(0f, rectTr.pivot.y) ;
+				rectTr.anchorMin = new Vector2(0f, rectTr.anchorMin.y) ;
+				rectTr.anchorMax = new Vector2(0f, rectTr.anchorMax.y) ;
 			}
 			break ;
 		case PluginProps.AdUserPos.CENTER:

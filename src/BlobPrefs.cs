@@ -72,7 +72,7 @@ public class BlobPrefs : Prefs{
 			// Empty lines are dropped while joining, so blank entries are not restored.
 			for (int i = 1; i<parts0.Length; ++i) {
 				if(parts0[i]!=string.Empty){
-					if(i>1){
+					if(sb.Length>0){
 						sb.Append("\n");
 					}
 					sb.Append(parts0[i]);

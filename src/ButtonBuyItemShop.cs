@@ -186,8 +186,8 @@ public class ButtonBuyItemShop : MonoBehaviour {
 		else if (Time.time - Prefs.Instance.lastClick >= 0.15f && GetComponent<Image>().sprite != backButtonReplacement)
 		{
 			Prefs.Instance.lastClick = Time.time;
-			// Strictly greater than, unlike setMe, which disables at equal.
-			if(maximum < BonusManager.GetItemBalance(BonusManager.GetBonusStringName(bonusType))) {
+			// At or past the maximum, as setMe disables it.
+			if(maximum <= BonusManager.GetItemBalance(BonusManager.GetBonusStringName(bonusType))) {
 				Debug.LogError("MAXIMUM REACH !");
 				return;
 			}
@@ -364,8 +364,7 @@ public class ButtonBuyItemShop : MonoBehaviour {
 						// The daily allowance goes down only on a finished video. Skipped and
 						// failed videos give nothing.
 						Prefs.Instance.current_freeCoinsPerDayUnityAds.val--;
-						// Grants 5 coins, while the message shows numFreeCoinsPerDayUnityAds.
-						BonusManager.GiveItem("coins", 5);
+						BonusManager.GiveItem("coins", GlobalManager.Instance.numFreeCoinsPerDayUnityAds);
 						if (GameTypeManager.Instance.isLinkGame())
 						{
 							GlobalManager.Instance.DialogMessagePopupText = TextManager.translate["res_earnedCoins"].Replace("%1s", GlobalManager.Instance.numFreeCoinsPerDayUnityAds.ToString ()).ToUpper();
@@ -378,7 +377,7 @@ public class ButtonBuyItemShop : MonoBehaviour {
 					break;
 					case BonusManager.enumBonusType.Lives:
 						Prefs.Instance.current_extraLivesPerDayUnityAds.val--;
-						BonusManager.GiveItem("lives", 1);
+						BonusManager.GiveItem("lives", GlobalManager.Instance.numExtraLivesPerDayUnityAds);
 						
 						if (GameTypeManager.Instance.isLinkGame())
 						{

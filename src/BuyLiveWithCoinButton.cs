@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Button that spends coins on one extra life. OnEnable shows the replacement sprite whenever a
-/// click would be refused, so set the sprites in the inspector.
+/// Button that spends coins on numExtraLivesCoins lives. OnEnable shows the replacement sprite
+/// whenever a click would be refused, so set the sprites in the inspector.
 /// </summary>
 public class BuyLiveWithCoinButton : MonoBehaviour {
 
@@ -96,7 +96,7 @@ public class BuyLiveWithCoinButton : MonoBehaviour {
 				PluginScript.Instance.track("LevelSelector/BuyLifeWith_Coins");
 				
 				BonusManager.TakeItem("coins", GlobalManager.Instance.coinsPriceExtraLife);
-				BonusManager.GiveItem("lives", 1);
+				BonusManager.GiveItem("lives", GlobalManager.Instance.numExtraLivesCoins);
 
 				if (GameTypeManager.Instance.isLinkGame())
 					GlobalManager.Instance.DialogMessagePopupText = TextManager.translate["res_boughtLife"].Replace("%1s", GlobalManager.Instance.numExtraLivesCoins.ToString()).ToUpper();

@@ -37,7 +37,7 @@ public class BuyOrWatchVideo : MonoBehaviour
             // continues left. In both cases it needs the extra move not yet used this game.
             if ((GameManager.Instance.RetryCount > 0 && !GameManager.haveUseExtaMove) || (rand <= 10 && Prefs.Instance.current_extraContinuesPerDayUnityAds.val > 0 && counterUsePerDay != null && !GameManager.haveUseExtaMove))
             {
-                this.counterUsePerDay.transform.parent.gameObject.SetActive(true);
+                if (counterUsePerDay != null) this.counterUsePerDay.transform.parent.gameObject.SetActive(true);
                 this.watchVideoButton.SetActive(true);
                 contentNoLuck.SetActive(false);
 
@@ -49,7 +49,7 @@ public class BuyOrWatchVideo : MonoBehaviour
             else
             {
                 this.watchVideoButton.SetActive(false);
-                this.counterUsePerDay.transform.parent.gameObject.SetActive(false);
+                if (counterUsePerDay != null) this.counterUsePerDay.transform.parent.gameObject.SetActive(false);
                 contentNoLuck.SetActive(true);
 
                 foreach (GameObject go in icns_plus5)

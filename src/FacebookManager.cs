@@ -280,7 +280,7 @@ public class FacebookManager : MonoBehaviour
 		// Each rewarded invite uses one of the day's remaining Facebook grants.
 		if(tryingToBuy == BonusManager.enumBonusType.Coins){
 			Prefs.Instance.current_freeCoinsPerDayFacebook.val--;
-			BonusManager.GiveItem("coins", 5);
+			BonusManager.GiveItem("coins", GlobalManager.Instance.numFreeCoinsPerDayFacebook);
 			if(GameTypeManager.Instance.isLinkGame()){
 				GlobalManager.Instance.DialogMessagePopupText = TextManager.translate["res_earnedCoins"].Replace("%1s", GlobalManager.Instance.numFreeCoinsPerDayFacebook.ToString()).ToUpper();
 			}else{
@@ -290,7 +290,7 @@ public class FacebookManager : MonoBehaviour
 			UIServerNix.main.ShowPage("DialogMessage", BackPanel_InviteForItem);
 		}else if(tryingToBuy == BonusManager.enumBonusType.Lives){
 			Prefs.Instance.current_extraLivesPerDayFacebook.val--;
-			BonusManager.GiveItem("lives", 1);
+			BonusManager.GiveItem("lives", GlobalManager.Instance.numExtraLivesPerDayFacebook);
 			// extralives
 			if(GameTypeManager.Instance.isLinkGame()){
 				GlobalManager.Instance.DialogMessagePopupText = TextManager.translate["res_earnedLife"].Replace("%1s", GlobalManager.Instance.numExtraLivesPerDayFacebook.ToString()).ToUpper();

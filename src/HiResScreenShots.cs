@@ -51,7 +51,7 @@ public class HiResScreenShots : MonoBehaviour {
 		
 		if(takeHiResShot)
 		{
-			CaptureNow(true, "c:\\tmp\\BlobParty\\", "level" + Common.int2String0000(GameManager.Instance.currentLevelIdx+1)+".png");
+			CaptureNow(true, "c:\\tmp\\BlobParty\\", "level" + Common.int2String0000(GameManager.Instance.currentLevelIdx+1)+".jpg");
 		}
 		
 	}
@@ -94,7 +94,10 @@ public class HiResScreenShots : MonoBehaviour {
 			else{
 				Texture2D tempTexture = getCameraRenderTexture(cameras[i]);
 				tempTexture.Apply();
+				Texture2D previous = finalTexture;
 				finalTexture = AddWatermark(finalTexture, tempTexture);
+				Destroy(tempTexture);
+				Destroy(previous);
 			}
 		}
 		
@@ -120,7 +123,11 @@ public class HiResScreenShots : MonoBehaviour {
 		result = result = textures [0];
 		for (int i = 1; i < textures.Length; i++) {
 			Texture2D tempTexture = getCameraRenderTexture (cameras [i]);
+			Texture2D previous = result;
 			result = AddWatermark (result, tempTexture);
+			Destroy (tempTexture);
+			// textures[0] is the caller's; only the blends made here are destroyed.
+			if (i > 1) Destroy (previous);
 		}
 		return result;
 	}

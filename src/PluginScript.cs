@@ -709,8 +709,11 @@ public class PluginScript : MonoBehaviour {
     }
 
 	public void showLeaderboard(string id) {
-		// An unknown id gives -1 here and the indexer below throws.
 		int i = leaderboardExist (id);
+		if (i == -1) {
+			Debug.LogError("leaderboard -"+id+"- not found");
+			return;
+		}
 		AndroidPlugin.GameServices.Leaderboards.show(listLeaderboards[i].idAndroid);
 
 	}

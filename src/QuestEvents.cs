@@ -37,7 +37,7 @@ public class QuestEvents : MonoBehaviour {
 			
 			this.q = q;
 			pref.f.onchange+=changed_;
-			changed(pref.f.val);
+			changed_(pref.f.val);
 		}
 		
 		public override string name ()
@@ -212,8 +212,14 @@ public class QuestEvents : MonoBehaviour {
 		{
 			Debug.Log ("Events Connected");
 			 GameServices.Events.load (true);
-			// The result handler is added after the load call; each Connected call adds another
-			// subscription.
+			// The result handler is added after the load call, once however often Connected runs.
+			CollectionEventManager.eventGameServices_onQuestEventResult -= onSyncEvents;
 			CollectionEventManager.eventGameServices_onQuestEventResult += onSyncEvents;
+		}
+
+		void OnDestroy ()
+		{
+			CollectionEventManager.eventGameServices_onSignInSucceeded -= Connected;
+			CollectionEventManager.eventGameServices_onQuestEventResult -= onSyncEvents;
 		}
 }

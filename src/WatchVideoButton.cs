@@ -163,8 +163,8 @@ public class WatchVideoButton : MonoBehaviour
 			    case BonusManager.enumLastVideoRequestType.Coins:
 		           if (GameTypeManager.Instance.isLinkGame())
                     {
-					        // The amount shown is the configured numFreeCoinsPerDayUnityAds, not
-					        // the 5 coins actually given in UnityAdsResult.
+					        // The amount shown is the configured numFreeCoinsPerDayUnityAds, which
+					        // UnityAdsResult gives.
 					        text.text = (TextManager.translate["res_watchVideo"] + "\n(+" + GlobalManager.Instance.numFreeCoinsPerDayUnityAds + " " + TextManager.translate["res_coins"] + ")").ToUpper();
                         text.color = new Color(0, 0, 0, 1f);
                     }
@@ -382,9 +382,7 @@ public class WatchVideoButton : MonoBehaviour
                     case BonusManager.enumLastVideoRequestType.Coins:
                         Prefs.Instance.current_freeCoinsPerDayUnityAds.val -= 1;
 
-                        // A fixed 5 coins is given, while the message reports
-                        // numFreeCoinsPerDayUnityAds.
-                        BonusManager.GiveItem ("coins", 5);
+                        BonusManager.GiveItem ("coins", GlobalManager.Instance.numFreeCoinsPerDayUnityAds);
 
 						if (GameTypeManager.Instance.isLinkGame())
 						{
@@ -399,11 +397,11 @@ public class WatchVideoButton : MonoBehaviour
                     break;
 
                     case BonusManager.enumLastVideoRequestType.Live:
-                        // One life is given and the counter drops by one. The counter is not
-                        // checked again here.
+                        // The configured lives are given and the counter drops by one. The counter
+                        // is not checked again here.
                         Prefs.Instance.current_extraLivesPerDayUnityAds.val -= 1;
 
-                        BonusManager.GiveItem ("lives", 1);
+                        BonusManager.GiveItem ("lives", GlobalManager.Instance.numExtraLivesPerDayUnityAds);
 
 						if (GameTypeManager.Instance.isLinkGame())
 						{

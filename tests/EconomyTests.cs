@@ -100,7 +100,10 @@ public class EconomyTests
 	[Fact]
 	public void ShopSellsForCoinsAndARewardAndRefusesWhenShortOrFull()
 	{
-		string[] s = Map(Prefs(1), "click ButtonShop", "wait 1", "click ShakeCoins/ButtonBuy", "wait 0.5", "click ShakeCoins/ButtonBuy", "wait 0.5",
+		// Lives reach their maximum while the shop shows them for sale (as a cloud copy loads them): that buy is refused.
+		string[] s = Map(Prefs(1, "s bonusPref lives;4"), "set GlobalManager GlobalManager numFreeCoinsPerDayUnityAds 8", "set GlobalManager GlobalManager numFreeCoinsPerDayFacebook 8",
+			"click ButtonShop", "wait 1", "call Data BonusManager setItemValueByForce lives 5", "click LivesCoins/ButtonBuy", "wait 0.5",
+			"click ShakeCoins/ButtonBuy", "wait 0.5", "click ShakeCoins/ButtonBuy", "wait 0.5",
 			"click FreebombsCoins/ButtonBuy", "wait 0.5", "click LivesCoins/ButtonBuy", "wait 0.5", "screen",
 			"click CoinsVideo/ButtonBuy", "wait 1", "screen", "click ButtonOk", "wait 1", "screen", "click CoinsInviteFacebook/ButtonBuy", "wait 2",
 			"click ButtonOk", "wait 1", "click CoinsInviteFacebook/ButtonBuy", "wait 2", "click ButtonOk", "wait 1", "screen");
@@ -110,11 +113,11 @@ public class EconomyTests
 		Assert.Contains("Shop/FreebombsCoins/ButtonBuy [ButtonOff]", s[0]);
 		Assert.Contains("Shop/LivesCoins/ButtonBuy [ButtonOff]", s[0]);
 		Assert.Contains("Shop/Lives: 5", s[0]);
-		Assert.Contains("You earned 5 coins!", s[1]);
-		Assert.Contains("Shop/Coins: 5", s[2]);
+		Assert.Contains("You earned 8 coins!", s[1]);
+		Assert.Contains("Shop/Coins: 8", s[2]);
 		Assert.Contains("Shop/CoinsVideo/Limit: 4", s[2]);
 		Assert.Contains("Shop/CoinsInviteFacebook/Limit: 4", s[3]);
-		Assert.Contains("Shop/Coins: 110", s[3]);
+		Assert.Contains("Shop/Coins: 116", s[3]);
 	}
 
 	[Fact]
@@ -146,23 +149,26 @@ public class EconomyTests
 	[Fact]
 	public void NoLifeNoLevelUntilOneIsBought()
 	{
-		string[] s = Map(Prefs(1, "s bonusPref coins;7\\nlives;0"), "click Map00LevelIdx0000", "wait 1", "screen", "click ButtonBuyLife", "wait 1",
-			"click ButtonBuyLife", "wait 1", "click ButtonOk", "wait 1", "click Map00LevelIdx0000", "wait 4", "screen");
+		string[] s = Map(Prefs(1, "s bonusPref coins;7\\nlives;0"), "set GlobalManager GlobalManager numExtraLivesCoins 2", "click Map00LevelIdx0000", "wait 1", "screen",
+			"click ButtonBuyLife", "wait 1", "click ButtonBuyLife", "wait 1", "screen", "click ButtonOk", "wait 1", "click Map00LevelIdx0000", "wait 4", "screen");
 		Assert.StartsWith("scene LevelSelector | page BuyLives", s[0]);
 		Assert.Contains("BuyLives/Lives: 0", s[0]);
 		Assert.Contains("Buy for 5", s[0]);
-		Assert.StartsWith("scene Main2", s[1]);
+		Assert.Contains("You bought 2 life!", s[1]);
+		Assert.Contains("ButtonLives/Count: 2", s[1]);
+		Assert.StartsWith("scene Main2", s[2]);
 	}
 
 	[Fact]
 	public void VideoGivesItsRewardOnlyWhenFinished()
 	{
-		string[] s = Map(Prefs(1, "s bonusPref lives;3"), "ads Skipped", "click ButtonCoins", "wait 1", "click ButtonVideoCoins", "wait 6",
+		string[] s = Map(Prefs(1, "s bonusPref lives;3"), "set GlobalManager GlobalManager numFreeCoinsPerDayUnityAds 8", "set GlobalManager GlobalManager numExtraLivesPerDayUnityAds 2",
+			"ads Skipped", "click ButtonCoins", "wait 1", "click ButtonVideoCoins", "wait 6",
 			"ads Finished", "click ButtonCoins", "wait 1", "click ButtonVideoCoins", "wait 1", "screen", "wait 6",
 			"click ButtonLives", "wait 1", "click ButtonVideoLife", "wait 6", "click ButtonLives", "wait 1", "screen");
-		Assert.Contains("You earned 5 coins!", s[0]);
-		Assert.Contains("ButtonCoins/Count: 105", s[0]);
-		Assert.Contains("BuyLives/Lives: 4", s[1]);
+		Assert.Contains("You earned 8 coins!", s[0]);
+		Assert.Contains("ButtonCoins/Count: 108", s[0]);
+		Assert.Contains("BuyLives/Lives: 5", s[1]);
 		Assert.Contains("ButtonVideoLife/Limit: 2", s[1]);
 	}
 

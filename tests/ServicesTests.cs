@@ -202,6 +202,41 @@ public class ServicesRulesTests
 			Frames(4);
 			Assert.Equal(9, total["ev_fruits"]);
 			Assert.Equal(new[] { "3", "4", "2" }, log.Where(l => l.Contains("Events.increment ev_fruits")).Select(l => l.Split(' ').Last()));
+			// A money counter's first value is spending plus balance too: 20 spent of 50 leaves 30, and 50 is sent.
+			PluginScript.Instance.listEvents.Add(new PluginProps.ServicesEvent { name = "money", idAndroid = "ev_money" });
+			total["ev_money"] = 0;
+			GameObject w = new GameObject("Wallet");
+			PlayerPreferenceTransaction coins = w.AddComponent<Wallet>().coins;
+			coins.val = 50;
+			coins.val = 30;
+			QuestEvents q = w.AddComponent<QuestEvents>();
+			q.propertiesSimple = new List<QuestEvents.Props>();
+			q.propertiesArray = new List<QuestEvents.PropsArray>();
+			q.propertiesTransaction = new List<QuestEvents.PropsMoney> { new QuestEvents.PropsMoney { vnt = "money",
+				pref = new ScriptFieldPlayerPreferenceTransaction { mb = w, ty = "Wallet", field = "coins" } } };
+			Frames(4);
+			Assert.Equal(50, total["ev_money"]);
+		} finally {
+			EngineHost.Log = System.Console.WriteLine;
+		}
+	}
+
+	[Fact]
+	public void LeftBannerPlaceholderSticksToTheLeftEdge()
+	{
+		Start();
+		try {
+			PluginScript.Instance.listAds[0].position = PluginProps.AdUserPos.LEFT;
+			GameObject go = Ui.Rect("Ad", GameObject.Find("Canvas").transform);
+			go.SetActive(false);
+			AdsSprite_Match ad = go.AddComponent<AdsSprite_Match>();
+			ad.canvas = GameObject.Find("Canvas").GetComponent<Canvas>();
+			ad.indexPubPluginScript = 0;
+			ad.resizeWidth = true;
+			go.SetActive(true);
+			Assert.Equal(0f, ad.rectTr.pivot.x);
+			Assert.Equal(0f, ad.rectTr.anchorMin.x);
+			Assert.Equal(0f, ad.rectTr.anchorMax.x);
 		} finally {
 			EngineHost.Log = System.Console.WriteLine;
 		}
@@ -239,4 +274,12 @@ public class ServicesRulesTests
 			EngineHost.Log = System.Console.WriteLine;
 		}
 	}
+}
+
+/// <summary>
+/// A money balance for QuestEvents to follow.
+/// </summary>
+public class Wallet : MonoBehaviour
+{
+	public PlayerPreferenceTransaction coins = new PlayerPreferenceTransaction { key = "wallet" };
 }

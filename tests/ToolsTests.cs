@@ -79,7 +79,7 @@ public class ToolsTests
 		try {
 			h.TakeHiResShot();
 			EngineHost.Step();
-			Assert.True(File.Exists(Path.Combine(dir, "c:\\tmp\\BlobParty\\level0003.png")));
+			Assert.True(File.Exists(Path.Combine(dir, "c:\\tmp\\BlobParty\\level0003.jpg")));
 		} finally {
 			Environment.CurrentDirectory = cwd;
 			Directory.Delete(dir, true);
