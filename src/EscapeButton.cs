@@ -73,9 +73,11 @@ public class EscapeButton : MonoBehaviour {
 
     public void OnClickMe()
     {
-        // Clicks in the first 0.5 s after enable or after a reset are ignored.
+        // Clicks in the first 0.5 s after enable or after a reset are ignored; an ignored one
+        // leaves Escape and auto-close armed.
         if (elaspedTime < timeBeforAllowedClick)
         {
+            clicked = false;
             return;
         }
 
@@ -93,7 +95,10 @@ public class EscapeButton : MonoBehaviour {
             // Once a popup name is set, the click only goes back while that popup is current and
             // is not the go-back target.
             if (myPopupName != UIServerNix.main._currentPage || myPopupName == UIServerNix.main.goBackToPage)
+            {
+                clicked = false;
                 return;
+            }
         }
         
         AudioAssistant.Shot("backClicked");

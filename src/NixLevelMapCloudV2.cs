@@ -28,8 +28,8 @@ public class NixLevelMapCloudV2 : MonoBehaviour
             v2y = v2y * NixLevelSelectorManagerV2.Instance.scrollRect.elasticity;
         }
         else if ( v2y > 1 ) {
-            // E.g. v.y 1.2 with elasticity 0.1 gives 1.2 - 0.12 = 1.08.
-            v2y = v2y - (v2y * NixLevelSelectorManagerV2.Instance.scrollRect.elasticity);
+            // Only the overscroll is damped: v.y 1.2 with elasticity 0.1 gives 1.2 - 0.02 = 1.18.
+            v2y = v2y - ((v2y - 1) * NixLevelSelectorManagerV2.Instance.scrollRect.elasticity);
         }
         
         // Moves up by the cloud's own height times the adjusted position.

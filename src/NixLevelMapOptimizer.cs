@@ -94,6 +94,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 
 		// create the background of each level pack
 		int addOne = 0;
+		int lockedIdx = -1;
 		if(prefabBackgroundLast != null)
 			addOne = 1;
 		
@@ -128,11 +129,10 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 			if(i > -1 && i < levelPacksAmount) {
 				NixLevelMapItem mapItem = tmpBackGO.GetComponent<NixLevelMapItem>();
 
-				int lockedIdx = -1;
 				if(selectorType == NixItemsForManager.enumSelectorType.Levels) {
-					// First pass over this piece's points: finds the highest unlocked level index
-					// so that one button can be marked as the current level. It advances
-					// levelUnlockedCounter in step with levelIdxCounter below.
+					// First pass over this piece's points: raises the map's highest unlocked level
+					// index so far, so that one button can be marked as the current level. It
+					// advances levelUnlockedCounter in step with levelIdxCounter below.
 					for(int j = 0; j < mapItem.levelPoints.Length; j++) {
 						int idx = levelIdxStart + levelUnlockedCounter;
 						if(LevelsManagerPrefab.Instance.getLevelInfo(idx).Unlocked) {
@@ -157,7 +157,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 							// Level point positions are local to the piece, so the piece's own y
 							// is added to place the button in map space.
 							tmpLvlGO.GetComponent<RectTransform>().anchoredPosition = new Vector2(mapItem.levelPoints[j].GetComponent<RectTransform>().anchoredPosition.x, tmpBackGO.GetComponent<RectTransform>().anchoredPosition.y + mapItem.levelPoints[j].GetComponent<RectTransform>().anchoredPosition.y);
-							tmpLvlGO.GetComponent<NixLevelButton>().setLevel(levelIdxStart + levelIdxCounter, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Unlocked, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Stars, levelIdxStart + levelIdxCounter == lockedIdx && !LevelsManagerPrefab.Instance.getLevelInfo(lockedIdx + 1).Unlocked);
+							tmpLvlGO.GetComponent<NixLevelButton>().setLevel(levelIdxStart + levelIdxCounter, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Unlocked, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Stars, levelIdxStart + levelIdxCounter == lockedIdx);
 
 							tmpLvlGO.GetComponent<NixLevelButton>().setType(LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).target);
 						}
@@ -207,6 +207,10 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 		levels.Sort(delegate(NixLevelButton a, NixLevelButton b) {
 			return (int)Mathf.Sign(a.transform.localPosition.y - b.transform.localPosition.y);
 		});
+		// Each piece marked the highest unlocked level so far; now that every piece is read, only
+		// the map's highest keeps the current mark.
+		for(int i = 0; i < levels.Count; i++)
+			levels[i].currentMark.SetActive(levels[i].levelIdx == lockedIdx);
 
 		mapItems = new List<NixLevelMapItem>(GetComponentsInChildren<NixLevelMapItem>());
 		mapItems.Sort(delegate(NixLevelMapItem a, NixLevelMapItem b) {
@@ -264,9 +268,9 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 
 			float part = 1f / (backColors.Length - 1);
 			// t is the fraction inside the current stop span; at exactly 1 the modulo gives 0, so
-			// overscroll above 1 forces t to 1 to keep the last color.
+			// 1 and overscroll above it force t to 1 to keep the last color.
 			float t = ( (scrollRect.verticalNormalizedPosition % part) / part);
-			if(scrollRect.verticalNormalizedPosition > 1) t = 1;
+			if(scrollRect.verticalNormalizedPosition >= 1) t = 1;
 
 			backgroundMaterial.color = Color.Lerp(backColors[pos2], backColors[pos2+1] ,t);
 		}
@@ -280,7 +284,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 
 			float part = 1f / (cloudColors.Length - 1);
 			float t = ( (scrollRect.verticalNormalizedPosition % part) / part);
-			if(scrollRect.verticalNormalizedPosition > 1) t = 1;
+			if(scrollRect.verticalNormalizedPosition >= 1) t = 1;
 
 			cloudMaterial.color = Color.Lerp(cloudColors[pos2], cloudColors[pos2+1], t);
 		}

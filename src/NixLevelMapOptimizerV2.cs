@@ -234,7 +234,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 	{
 		scaleFactor = rtRoot.GetComponent<Canvas>().scaleFactor;
 
-        ScreenHeight = 800;
+        ScreenHeight = rtRoot.rect.height;
         ScreenWidth = 480;
 
         thisRect = GetComponent<RectTransform>();
@@ -335,8 +335,9 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 		// Example with 5 colours: step is 0.25. At position 0.6, val is 2.4 and a is 2, and ratio
 		// is (0.6 % 0.25) / 0.25 = 0.4, so the colour is 40% of the way from colour 2 to colour 3.
 		float ratio = (scrollRect.verticalNormalizedPosition % step) / step;
-		// Overscroll past the top forces the blend to the far colour of the last pair.
-		if (scrollRect.verticalNormalizedPosition > 1) 
+		// The top (where the modulo gives 0) and overscroll past it force the blend to the far
+		// colour of the last pair.
+		if (scrollRect.verticalNormalizedPosition >= 1) 
 		{
 			ratio = 1f;
 		}
@@ -355,7 +356,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 		int a = (int)(val);
 		float step = 1.0f / (cloudColors.Length - 1);
 		float ratio = (scrollRect.verticalNormalizedPosition % step) / step;
-		if (scrollRect.verticalNormalizedPosition > 1) 
+		if (scrollRect.verticalNormalizedPosition >= 1) 
 		{
 			ratio = 1f;
 		}

@@ -19,6 +19,12 @@ public class ScrollRectLinker : MonoBehaviour
         }
     }
  
+    void OnDestroy()
+    {
+        if(controllingScrollRect != null)
+            controllingScrollRect.onValueChanged.RemoveListener(MirrorPos);
+    }
+ 
     private void MirrorPos(Vector2 scrollPos)
     {
         if(clamp)

@@ -35,13 +35,14 @@ public class PagesTests
 	public void EscapeOnHomeOpensQuitEachTimeAndEscapeOnQuitGoesBackOnceAfterHalfASecond()
 	{
 		string o = Menu("key Escape", "wait 1", "screen", "key Escape", "wait 1", "screen", "key Escape", "wait 1", "key Escape", "wait 1", "screen",
-			"key Escape", "wait 0.2", "key Escape", "wait 1", "screen");
+			"key Escape", "wait 0.2", "key Escape", "wait 1", "screen", "key Escape", "wait 1", "screen");
 		string[] s = Host.Screens(o);
 		Assert.StartsWith("scene Menu | page Quit", s[0]);
 		Assert.StartsWith("scene Menu | page Home", s[1]);
 		Assert.StartsWith("scene Menu | page Home", s[2]);
 		Assert.StartsWith("scene Menu | page Quit", s[3]);
-		Assert.Equal(3, o.Split("ShowPage : Home |").Length - 1);
+		Assert.StartsWith("scene Menu | page Home", s[4]);
+		Assert.Equal(4, o.Split("ShowPage : Home |").Length - 1);
 	}
 
 	[Fact]

@@ -85,6 +85,14 @@ public class ProgressTests
 		Assert.NotEqual(clouds[0], clouds[1]);
 		Assert.StartsWith("scene Main2 ", s[2]);
 		Assert.Contains("Play level 1", o);
+		GameHost.Start(GameHost.Options.Parse(new[] { "--prefs", prefs, "--scene", "LevelSelector" }));
+		NixLevelMapOptimizerV2 m = UnityEngine.Object.FindObjectOfType<NixLevelMapOptimizerV2>();
+		m.rtRoot.sizeDelta = new Vector2(480, 1600);
+		m.enabled = false;
+		m.enabled = true;
+		EngineHost.Run(1);
+		Assert.True(m.levels[3].gameObject.activeSelf);
+		Assert.False(m.levels[5].gameObject.activeSelf);
 	}
 
 	[Fact]
