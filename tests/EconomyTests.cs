@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Boosters, inventory and shop, lives, rewarded videos and continues (issue 5).
+/// Boosters, inventory and shop, lives, rewarded videos and continues.
 /// </summary>
 public class EconomyTests
 {

@@ -7,7 +7,7 @@ using Xunit;
 using static InGame;
 
 /// <summary>
-/// The Slide, Same and Link engines, the bot and BotAnalyzer (issue 4) through the host's "Main2" scene and typed
+/// The Slide, Same and Link engines, the bot and BotAnalyzer through the host's "Main2" scene and typed
 /// commands, then the rules they rest on.
 /// </summary>
 [Collection("Engine")]

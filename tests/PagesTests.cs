@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Pages, back button, mute buttons, tutorial pages, backgrounds and the small scene components (issue 8, jobs 1-4, 10).
+/// Pages, back button, mute buttons, tutorial pages, backgrounds and the small scene components.
 /// </summary>
 public class PagesTests
 {

@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Launch, loading, home, the level maps, saved progress, its cloud copy and the Easter 2016 edition (issue 6).
+/// Launch, loading, home, the level maps, saved progress, its cloud copy and the Easter 2016 edition.
 /// </summary>
 public class ProgressTests
 {

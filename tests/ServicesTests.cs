@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Facebook, the plug-in's services, banners, promotion and rating, A/B group and the Amazon layout (issue 7), through the host.
+/// Facebook, the plug-in's services, banners, promotion and rating, A/B group and the Amazon layout, through the host.
 /// </summary>
 public class ServicesTests
 {

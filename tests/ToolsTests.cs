@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Pause counting, screenshots, ColorHsl, SecurePrefsX, the crash list and the store description tool (issue 8),
+/// Pause counting, screenshots, ColorHsl, SecurePrefsX, the crash list and the store description tool,
 /// called in process on a reset engine.
 /// </summary>
 [Collection("Engine")]
