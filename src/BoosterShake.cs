@@ -10,12 +10,12 @@ public class BoosterShake : MonoBehaviour {
 
 	public virtual void BoosterActivate() {
 		if (busy) return;
-		this.StartCoroutine(CreatingBombs());
+		this.StartCoroutine(Shaking());
 	}
 
 	void OnDisable() { busy = false; }
 
-	protected virtual IEnumerator CreatingBombs() {
+	protected virtual IEnumerator Shaking() {
 		busy = true;
 
 		if (GameTypeManager.Instance.isLinkGame ()) {
