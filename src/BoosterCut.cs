@@ -15,11 +15,11 @@ public class BoosterCut : MonoBehaviour {
 		TurnController(true);
 	}
 
-	protected virtual void TurnController(bool b) {
+	protected virtual void TurnController(bool on) {
 		if (ControlAssistant.main == null)
 			return;
 
-		ControlAssistant.main.enabled = b;
+		ControlAssistant.main.enabled = on;
 	}
 
 	protected virtual IEnumerator Cut() {

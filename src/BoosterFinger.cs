@@ -11,11 +11,11 @@ public class BoosterFinger : MonoBehaviour {
 		TurnController(true);
 	}
 
-	protected virtual void TurnController(bool b) {
+	protected virtual void TurnController(bool on) {
 		if (ControlAssistant.main == null)
 			return;
 		
-		ControlAssistant.main.enabled = b;
+		ControlAssistant.main.enabled = on;
 	}
 
 	protected virtual IEnumerator Finger() {
