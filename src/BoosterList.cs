@@ -13,14 +13,14 @@ public class BoosterList : MonoBehaviour
 	}
 
 	protected virtual void Initialize() {
-		foreach (Transform cT in transform)
+		foreach (Transform child in transform)
 		{
-			BoosterButton btn = cT.GetComponent<BoosterButton>();
+			BoosterButton btn = child.GetComponent<BoosterButton>();
 
 			// Every child must carry a BoosterButton or this throws. A button listed under several
 			// limitations appears in several pairs.
 			foreach (var limitation in btn.limitationMask) {
-				limitationPairs.Add(new KeyValuePair<Limitation, Transform>(limitation, cT));
+				limitationPairs.Add(new KeyValuePair<Limitation, Transform>(limitation, child));
 			}
 		}
 	}
@@ -35,9 +35,9 @@ public class BoosterList : MonoBehaviour
 
 		// Hide every button, then show those whose mask holds the level's limitation. With no
 		// LevelProfile the previous visibility stays.
-		foreach (Transform cT in transform)
+		foreach (Transform child in transform)
 		{
-			cT.gameObject.SetActive(false);
+			child.gameObject.SetActive(false);
 		}
 
 		foreach (KeyValuePair<Limitation, Transform> pair in limitationPairs)
