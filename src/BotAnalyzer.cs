@@ -162,20 +162,20 @@ public class BotAnalyzer
     }
 
 
-    public int Sum(params int[] customerssalary)
+    public int Sum(params int[] values)
     {
         int total = 0;
-        for (int i = 0; i < customerssalary.Length; i++)
+        for (int i = 0; i < values.Length; i++)
         {
-            total += customerssalary[i];
+            total += values[i];
         }
         return total;
     }
 
-    public Decimal Average(params int[] customerssalary)
+    public Decimal Average(params int[] values)
     {
-        int total = Sum(customerssalary);
-        decimal averageSal = ((decimal)total / customerssalary.Length);
+        int total = Sum(values);
+        decimal averageSal = ((decimal)total / values.Length);
         return averageSal;
     }
 }
