@@ -175,7 +175,6 @@ public class BotAnalyzer
     public Decimal Average(params int[] values)
     {
         int total = Sum(values);
-        decimal averageSal = ((decimal)total / values.Length);
-        return averageSal;
+        return (decimal)total / values.Length;
     }
 }
