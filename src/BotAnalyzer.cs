@@ -127,7 +127,7 @@ public class BotAnalyzer
 
             // Example: a minimum pre-party score of 1234 and an average of 2567 give targets from
             // 617 (tens) and 2567 (hundreds).
-            firstScorePredict = Common.RoundTenDown(((int)minScoreBeforeParty) / 2);
+            firstScorePredict = Common.RoundTenDown(minScoreBeforeParty / 2);
             secondScorePredict = Common.RoundHundredDown((int)avgScoreBeforeParty);
             thirdScorePredict = Common.RoundHundredDown((int)avgFinalScore);
 
