@@ -135,15 +135,15 @@ public class BotAnalyzer
         }
 
 		// Calcul Ideal move count
-		float tmpIdealPercent = 0f;
+		float cumulativePercent = 0f;
 		// Sums win shares per move count, as fractions of all rows, until idealPercent is reached.
 		for(int i = 0; i <= this.maxMovesCount; i++) {
 
 			if(movesCountWonDistribution.ContainsKey(i)) {
 
-				tmpIdealPercent += (float)movesCountWonDistribution[i] / (float)csv.Count;
+				cumulativePercent += (float)movesCountWonDistribution[i] / (float)csv.Count;
 
-				if(tmpIdealPercent >= this.idealPercent) {
+				if(cumulativePercent >= this.idealPercent) {
 					idealMoveCount = i;
                     Debug.LogWarning("Ideal Move : " + i);
 					break;
