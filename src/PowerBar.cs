@@ -13,8 +13,8 @@ public class PowerBar : MonoBehaviour
 
             // GameObject.Find returns null if the path is missing or inactive; nothing is stored then.
             GameObject bg = GameObject.Find("GameUI/Powerbar/Background");
-            Image a = bg != null ? bg.GetComponent<Image>() : null;
-            if (a != null)
+            Image image = bg != null ? bg.GetComponent<Image>() : null;
+            if (image != null)
             {
                 GameManager.Instance.UIGameBottomBarBack = GameObject.Find("GameUI/Powerbar/Background").GetComponent<Image>();
             }
