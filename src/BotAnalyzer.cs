@@ -127,7 +127,7 @@ public class BotAnalyzer
 
             // Example: a minimum pre-party score of 1234 and an average of 2567 give targets from
             // 617 (tens) and 2567 (hundreds).
-            firstScorePredict = Common.RoundTenDown(((int)minScoreBeforeParty) / 2);
+            firstScorePredict = Common.RoundTenDown(minScoreBeforeParty / 2);
             secondScorePredict = Common.RoundHundredDown((int)avgScoreBeforeParty);
             thirdScorePredict = Common.RoundHundredDown((int)avgFinalScore);
 
@@ -135,15 +135,15 @@ public class BotAnalyzer
         }
 
 		// Calcul Ideal move count
-		float tmpIdealPercent = 0f;
+		float cumulativePercent = 0f;
 		// Sums win shares per move count, as fractions of all rows, until idealPercent is reached.
 		for(int i = 0; i <= this.maxMovesCount; i++) {
 
 			if(movesCountWonDistribution.ContainsKey(i)) {
 
-				tmpIdealPercent += (float)movesCountWonDistribution[i] / (float)csv.Count;
+				cumulativePercent += (float)movesCountWonDistribution[i] / (float)csv.Count;
 
-				if(tmpIdealPercent >= this.idealPercent) {
+				if(cumulativePercent >= this.idealPercent) {
 					idealMoveCount = i;
                     Debug.LogWarning("Ideal Move : " + i);
 					break;
@@ -162,20 +162,19 @@ public class BotAnalyzer
     }
 
 
-    public int Sum(params int[] customerssalary)
+    public int Sum(params int[] values)
     {
         int total = 0;
-        for (int i = 0; i < customerssalary.Length; i++)
+        for (int i = 0; i < values.Length; i++)
         {
-            total += customerssalary[i];
+            total += values[i];
         }
         return total;
     }
 
-    public Decimal Average(params int[] customerssalary)
+    public Decimal Average(params int[] values)
     {
-        int total = Sum(customerssalary);
-        decimal averageSal = ((decimal)total / customerssalary.Length);
-        return averageSal;
+        int total = Sum(values);
+        return (decimal)total / values.Length;
     }
 }
