@@ -29,7 +29,7 @@ public class BackgroundManager : MonoBehaviour
             // Lazy lookup lets callers reach the instance before this component's Awake has run.
             if (instance == null)
             {
-                instance = FindObjectOfType<BackgroundManager>() as BackgroundManager;
+                instance = FindObjectOfType<BackgroundManager>();
             }
 
             return instance;

@@ -103,7 +103,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 		for(int i = -1; i < levelPacksAmount + 1 + addOne; i++)	{
 			GameObject tmpBackGO;
 			if(prefabBackgroundLast != null && i == levelPacksAmount) {
-				tmpBackGO = (GameObject) GameObject.Instantiate(prefabBackgroundLast);
+				tmpBackGO = GameObject.Instantiate(prefabBackgroundLast);
 				tmpBackGO.transform.SetParent(this.transform);
 				tmpBackGO.transform.SetSiblingIndex(0);
 				tmpBackGO.name = "MapLast";
@@ -114,7 +114,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 			} else {
 				// Mathf.Abs keeps the index non-negative for i = -1, where C# % returns -1; with
 				// three prefabs, i = -1 picks prefab 1.
-				tmpBackGO = (GameObject) GameObject.Instantiate(prefabBackground[Mathf.Abs(i % prefabBackground.Length)]);
+				tmpBackGO = GameObject.Instantiate(prefabBackground[Mathf.Abs(i % prefabBackground.Length)]);
 				tmpBackGO.transform.SetParent(this.transform);
 				tmpBackGO.transform.SetSiblingIndex(0);
 				tmpBackGO.name = "Map" + Common.int2String0000(i);
@@ -150,7 +150,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 						// advances so later indexes stay aligned with their points.
 						if(maxItemsAmount > levelIdxCounter) {
 							GameObject tmpLvlGO;
-							tmpLvlGO = (GameObject) GameObject.Instantiate(prefabLevelButton);
+							tmpLvlGO = GameObject.Instantiate(prefabLevelButton);
 							tmpLvlGO.transform.SetParent(this.transform);
 							tmpLvlGO.name = "Map" + Common.int2String00(i) + "LevelIdx" + Common.int2String0000(levelIdxCounter + levelIdxStart);
 							tmpLvlGO.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
@@ -182,7 +182,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 		// create background clouds
 		for(int i = -1; i < cloudsAmount + 1; i++)	{
 			GameObject tmpCloudGO;
-			tmpCloudGO = (GameObject) GameObject.Instantiate(prefabCloud[Mathf.Abs(i % prefabCloud.Length)]);
+			tmpCloudGO = GameObject.Instantiate(prefabCloud[Mathf.Abs(i % prefabCloud.Length)]);
 			tmpCloudGO.transform.SetParent(cloudsRoot.transform);
 			tmpCloudGO.transform.SetSiblingIndex(0);
 			tmpCloudGO.name = "Cloud" + Common.int2String0000(i);

@@ -120,7 +120,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 			GameObject tmpGO;
 			if (prefabBackgroundLast != null && i == levelPacksAmount) 
 			{				
-				tmpGO = (GameObject)GameObject.Instantiate(prefabBackgroundLast);
+				tmpGO = GameObject.Instantiate(prefabBackgroundLast);
 				tmpGO.transform.SetParent (transform);
 				// Each page goes to sibling 0, so every page draws behind all earlier siblings and
 				// the level buttons added later always draw on top of the pages.
@@ -133,7 +133,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 			{
 				// In C# the remainder of a negative number is negative, so Abs is needed for the
 				// extra page at i = -1. With 3 prefabs, -1 % 3 = -1 and the page uses prefab 1.
-				tmpGO = (GameObject)GameObject.Instantiate(prefabBackground[Mathf.Abs(i % prefabBackground.Length)]);
+				tmpGO = GameObject.Instantiate(prefabBackground[Mathf.Abs(i % prefabBackground.Length)]);
 				tmpGO.transform.SetParent (transform);
 				tmpGO.transform.SetSiblingIndex (0);
 				tmpGO.name = "Map" + Common.int2String0000(i);
@@ -166,7 +166,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 						// to their points even when no button is created.
 						if (maxItemsAmount > levelIdxCounter) 
 						{
-							GameObject tmpLevelGO = (GameObject)GameObject.Instantiate (prefabLevelButton);
+							GameObject tmpLevelGO = GameObject.Instantiate (prefabLevelButton);
 							tmpLevelGO.transform.SetParent (transform);
 							tmpLevelGO.name = "Map" + Common.int2String00(i) + "LevelIdx" + Common.int2String0000(levelIdxCounter + levelIdxStart);
 
@@ -201,7 +201,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 		{
 			GameObject tmpGO;
 
-			tmpGO = (GameObject)GameObject.Instantiate(prefabCloud[Mathf.Abs(i % prefabCloud.Length)]);
+			tmpGO = GameObject.Instantiate(prefabCloud[Mathf.Abs(i % prefabCloud.Length)]);
 			tmpGO.transform.SetParent (cloudsRoot.transform);
 			tmpGO.transform.SetSiblingIndex (0);
 			tmpGO.name = "Cloud" + Common.int2String0000(i);

@@ -69,7 +69,7 @@ public class NixLevelSelectorManager : MonoBehaviour
         
         GameObject friendObj;
 
-        friendObj = Instantiate(FacebookManager.Instance.friendPrefab) as GameObject;
+        friendObj = Instantiate(FacebookManager.Instance.friendPrefab);
         friendObj.transform.FindChild("Image").GetComponent<Image>().overrideSprite = FacebookManager.Instance.myFacebook.picture;
         friendObj.transform.parent = this.map.gameObject.transform;
         
@@ -89,7 +89,7 @@ public class NixLevelSelectorManager : MonoBehaviour
             // Out-of-range scores are skipped, so an index into map.levels is always valid.
             if (!alreadyAdded.Contains(FacebookManager.Instance.allFriends[i].score) && FacebookManager.Instance.allFriends[i].score  >= 0  && FacebookManager.Instance.allFriends[i].score < this.map.levels.Count)
             {
-                friendObj = Instantiate(FacebookManager.Instance.friendPrefab) as GameObject;
+                friendObj = Instantiate(FacebookManager.Instance.friendPrefab);
                 friendObj.transform.FindChild("Image").GetComponent<Image>().overrideSprite = FacebookManager.Instance.allFriends[i].picture;
 
                 friendObj.transform.parent = this.map.gameObject.transform;
