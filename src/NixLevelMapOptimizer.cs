@@ -94,7 +94,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 
 		// create the background of each level pack
 		int addOne = 0;
-		int lockedIdx = -1;
+		int highestUnlockedIdx = -1;
 		if(prefabBackgroundLast != null)
 			addOne = 1;
 		
@@ -136,8 +136,8 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 					for(int j = 0; j < mapItem.levelPoints.Length; j++) {
 						int idx = levelIdxStart + levelUnlockedCounter;
 						if(LevelsManagerPrefab.Instance.getLevelInfo(idx).Unlocked) {
-							if(idx > lockedIdx)
-								lockedIdx = idx;
+							if(idx > highestUnlockedIdx)
+								highestUnlockedIdx = idx;
 						}
 						levelUnlockedCounter++;
 					}
@@ -157,7 +157,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 							// Level point positions are local to the piece, so the piece's own y
 							// is added to place the button in map space.
 							tmpLvlGO.GetComponent<RectTransform>().anchoredPosition = new Vector2(mapItem.levelPoints[j].GetComponent<RectTransform>().anchoredPosition.x, tmpBackGO.GetComponent<RectTransform>().anchoredPosition.y + mapItem.levelPoints[j].GetComponent<RectTransform>().anchoredPosition.y);
-							tmpLvlGO.GetComponent<NixLevelButton>().setLevel(levelIdxStart + levelIdxCounter, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Unlocked, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Stars, levelIdxStart + levelIdxCounter == lockedIdx);
+							tmpLvlGO.GetComponent<NixLevelButton>().setLevel(levelIdxStart + levelIdxCounter, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Unlocked, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Stars, levelIdxStart + levelIdxCounter == highestUnlockedIdx);
 
 							tmpLvlGO.GetComponent<NixLevelButton>().setType(LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).target);
 						}
@@ -210,7 +210,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 		// Each piece marked the highest unlocked level so far; now that every piece is read, only
 		// the map's highest keeps the current mark.
 		for(int i = 0; i < levels.Count; i++)
-			levels[i].currentMark.SetActive(levels[i].levelIdx == lockedIdx);
+			levels[i].currentMark.SetActive(levels[i].levelIdx == highestUnlockedIdx);
 
 		mapItems = new List<NixLevelMapItem>(GetComponentsInChildren<NixLevelMapItem>());
 		mapItems.Sort(delegate(NixLevelMapItem a, NixLevelMapItem b) {
