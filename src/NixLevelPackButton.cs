@@ -22,17 +22,17 @@ public class NixLevelPackButton : MonoBehaviour {
 
 			// Centres this button vertically by moving the content by the gap between the button
 			// and mid-screen in screen space.
-			ScrollRect pX = GetComponentInParent<ScrollRect>();
+			ScrollRect scrollRect = GetComponentInParent<ScrollRect>();
 
 
-			RectTransform rT = pX.content;
-			Vector3 pos = rT.transform.position;
+			RectTransform content = scrollRect.content;
+			Vector3 pos = content.transform.position;
 			pos.y += (Screen.height/2) - this.transform.position.y;
 
-			rT.transform.position = pos;
+			content.transform.position = pos;
 			// A small upward velocity makes the ScrollRect settle and clamp the new position into
 			// range.
-			pX.velocity = Vector2.up * 10;
+			scrollRect.velocity = Vector2.up * 10;
 
 	}
 
