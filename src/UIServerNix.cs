@@ -66,13 +66,13 @@ public class UIServerNix : MonoBehaviour {
 
     // Convertit la liste des pages
     foreach( Page page in pages ) {
-      Dictionary<string, bool> pn = new Dictionary<string, bool>();
+      Dictionary<string, bool> pagePanels = new Dictionary<string, bool>();
       for ( int i=0; i<page.panels.Length; i++ ) {
         // A panel name prefixed with "?" marks a panel the page leaves in whatever state it
         // already has.
-        pn.Add(page.panels[i], true);
+        pagePanels.Add(page.panels[i], true);
       }
-      dPages.Add(page.name, pn);
+      dPages.Add(page.name, pagePanels);
     }
 
   }
