@@ -262,9 +262,9 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 			// Maps the scroll position onto the color stops: with 5 colors and position 0.6, pos =
 			// 2.4, so colors 2 and 3 are blended. Needs at least two colors.
 			float pos = scrollRect.verticalNormalizedPosition * (float)(backColors.Length - 1);
-			// Clamping to Length - 2 keeps pos2 + 1 inside the array at position 1 and beyond.
+			// Clamping to Length - 2 keeps colorIdx + 1 inside the array at position 1 and beyond.
 			pos = Mathf.Clamp(pos, 0, backColors.Length-2);
-			int pos2 = (int)pos;
+			int colorIdx = (int)pos;
 
 			float part = 1f / (backColors.Length - 1);
 			// t is the fraction inside the current stop span; at exactly 1 the modulo gives 0, so
@@ -272,7 +272,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 			float t = ( (scrollRect.verticalNormalizedPosition % part) / part);
 			if(scrollRect.verticalNormalizedPosition >= 1) t = 1;
 
-			backgroundMaterial.color = Color.Lerp(backColors[pos2], backColors[pos2+1] ,t);
+			backgroundMaterial.color = Color.Lerp(backColors[colorIdx], backColors[colorIdx+1] ,t);
 		}
 	}
 
@@ -280,13 +280,13 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 		if(cloudMaterial != null) {
 			float pos = scrollRect.verticalNormalizedPosition * (float)(cloudColors.Length - 1);
 			pos = Mathf.Clamp(pos, 0, cloudColors.Length-2);
-			int pos2 = (int)pos;
+			int colorIdx = (int)pos;
 
 			float part = 1f / (cloudColors.Length - 1);
 			float t = ( (scrollRect.verticalNormalizedPosition % part) / part);
 			if(scrollRect.verticalNormalizedPosition >= 1) t = 1;
 
-			cloudMaterial.color = Color.Lerp(cloudColors[pos2], cloudColors[pos2+1], t);
+			cloudMaterial.color = Color.Lerp(cloudColors[colorIdx], cloudColors[colorIdx+1], t);
 		}
 	}
 	// culling and disabling of level buttons

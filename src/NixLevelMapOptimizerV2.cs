@@ -325,15 +325,15 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 
 	void OnScrollLevelBackColor()
 	{
-		// a + 1 is indexed, so at least two colours are needed. Below 0, val clamps to 0, ratio
-		// goes negative and Color.Lerp clamps it to 0.
+		// colorIdx + 1 is indexed, so at least two colours are needed. Below 0, val clamps to 0,
+		// ratio goes negative and Color.Lerp clamps it to 0.
 		float val = scrollRect.verticalNormalizedPosition * (backColors.Length - 1);
 		val = Mathf.Clamp (val, 0, backColors.Length - 2);
 
-		int a = (int)(val);
+		int colorIdx = (int)(val);
 		float step = 1.0f / (backColors.Length - 1);
-		// Example with 5 colours: step is 0.25. At position 0.6, val is 2.4 and a is 2, and ratio
-		// is (0.6 % 0.25) / 0.25 = 0.4, so the colour is 40% of the way from colour 2 to colour 3.
+		// Example with 5 colours: step is 0.25. At position 0.6, val is 2.4 and colorIdx is 2, and
+		// ratio is (0.6 % 0.25) / 0.25 = 0.4, so the colour is 40% of the way from colour 2 to colour 3.
 		float ratio = (scrollRect.verticalNormalizedPosition % step) / step;
 		// The top (where the modulo gives 0) and overscroll past it force the blend to the far
 		// colour of the last pair.
@@ -344,7 +344,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 
 		for (int i = 0; i < mapItems.Count; i++) 
 		{
-			mapItems[i].GetComponent<Image> ().color = Color.Lerp(backColors[a], backColors[a+1], ratio);
+			mapItems[i].GetComponent<Image> ().color = Color.Lerp(backColors[colorIdx], backColors[colorIdx+1], ratio);
 		}
 	}
 
@@ -353,7 +353,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 		float val = scrollRect.verticalNormalizedPosition * (cloudColors.Length - 1);
 		val = Mathf.Clamp (val, 0, cloudColors.Length - 2);
 
-		int a = (int)(val);
+		int colorIdx = (int)(val);
 		float step = 1.0f / (cloudColors.Length - 1);
 		float ratio = (scrollRect.verticalNormalizedPosition % step) / step;
 		if (scrollRect.verticalNormalizedPosition >= 1) 
@@ -363,7 +363,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 
 		for (int i = 0; i < cloudItems.Count; i++) 
 		{
-			cloudItems[i].GetComponent<Image> ().color = Color.Lerp(cloudColors[a], cloudColors[a+1], ratio);
+			cloudItems[i].GetComponent<Image> ().color = Color.Lerp(cloudColors[colorIdx], cloudColors[colorIdx+1], ratio);
 		}
 	}
 
