@@ -94,7 +94,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 
 		// create the background of each level pack
 		int addOne = 0;
-		int lockedIdx = -1;
+		int highestUnlockedIdx = -1;
 		if(prefabBackgroundLast != null)
 			addOne = 1;
 		
@@ -103,7 +103,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 		for(int i = -1; i < levelPacksAmount + 1 + addOne; i++)	{
 			GameObject tmpBackGO;
 			if(prefabBackgroundLast != null && i == levelPacksAmount) {
-				tmpBackGO = (GameObject) GameObject.Instantiate(prefabBackgroundLast);
+				tmpBackGO = GameObject.Instantiate(prefabBackgroundLast);
 				tmpBackGO.transform.SetParent(this.transform);
 				tmpBackGO.transform.SetSiblingIndex(0);
 				tmpBackGO.name = "MapLast";
@@ -114,7 +114,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 			} else {
 				// Mathf.Abs keeps the index non-negative for i = -1, where C# % returns -1; with
 				// three prefabs, i = -1 picks prefab 1.
-				tmpBackGO = (GameObject) GameObject.Instantiate(prefabBackground[Mathf.Abs(i % prefabBackground.Length)]);
+				tmpBackGO = GameObject.Instantiate(prefabBackground[Mathf.Abs(i % prefabBackground.Length)]);
 				tmpBackGO.transform.SetParent(this.transform);
 				tmpBackGO.transform.SetSiblingIndex(0);
 				tmpBackGO.name = "Map" + Common.int2String0000(i);
@@ -136,8 +136,8 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 					for(int j = 0; j < mapItem.levelPoints.Length; j++) {
 						int idx = levelIdxStart + levelUnlockedCounter;
 						if(LevelsManagerPrefab.Instance.getLevelInfo(idx).Unlocked) {
-							if(idx > lockedIdx)
-								lockedIdx = idx;
+							if(idx > highestUnlockedIdx)
+								highestUnlockedIdx = idx;
 						}
 						levelUnlockedCounter++;
 					}
@@ -150,14 +150,14 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 						// advances so later indexes stay aligned with their points.
 						if(maxItemsAmount > levelIdxCounter) {
 							GameObject tmpLvlGO;
-							tmpLvlGO = (GameObject) GameObject.Instantiate(prefabLevelButton);
+							tmpLvlGO = GameObject.Instantiate(prefabLevelButton);
 							tmpLvlGO.transform.SetParent(this.transform);
 							tmpLvlGO.name = "Map" + Common.int2String00(i) + "LevelIdx" + Common.int2String0000(levelIdxCounter + levelIdxStart);
 							tmpLvlGO.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 							// Level point positions are local to the piece, so the piece's own y
 							// is added to place the button in map space.
 							tmpLvlGO.GetComponent<RectTransform>().anchoredPosition = new Vector2(mapItem.levelPoints[j].GetComponent<RectTransform>().anchoredPosition.x, tmpBackGO.GetComponent<RectTransform>().anchoredPosition.y + mapItem.levelPoints[j].GetComponent<RectTransform>().anchoredPosition.y);
-							tmpLvlGO.GetComponent<NixLevelButton>().setLevel(levelIdxStart + levelIdxCounter, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Unlocked, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Stars, levelIdxStart + levelIdxCounter == lockedIdx);
+							tmpLvlGO.GetComponent<NixLevelButton>().setLevel(levelIdxStart + levelIdxCounter, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Unlocked, LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).Stars, levelIdxStart + levelIdxCounter == highestUnlockedIdx);
 
 							tmpLvlGO.GetComponent<NixLevelButton>().setType(LevelsManagerPrefab.Instance.getLevelInfo(levelIdxStart + levelIdxCounter).target);
 						}
@@ -182,7 +182,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 		// create background clouds
 		for(int i = -1; i < cloudsAmount + 1; i++)	{
 			GameObject tmpCloudGO;
-			tmpCloudGO = (GameObject) GameObject.Instantiate(prefabCloud[Mathf.Abs(i % prefabCloud.Length)]);
+			tmpCloudGO = GameObject.Instantiate(prefabCloud[Mathf.Abs(i % prefabCloud.Length)]);
 			tmpCloudGO.transform.SetParent(cloudsRoot.transform);
 			tmpCloudGO.transform.SetSiblingIndex(0);
 			tmpCloudGO.name = "Cloud" + Common.int2String0000(i);
@@ -210,7 +210,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 		// Each piece marked the highest unlocked level so far; now that every piece is read, only
 		// the map's highest keeps the current mark.
 		for(int i = 0; i < levels.Count; i++)
-			levels[i].currentMark.SetActive(levels[i].levelIdx == lockedIdx);
+			levels[i].currentMark.SetActive(levels[i].levelIdx == highestUnlockedIdx);
 
 		mapItems = new List<NixLevelMapItem>(GetComponentsInChildren<NixLevelMapItem>());
 		mapItems.Sort(delegate(NixLevelMapItem a, NixLevelMapItem b) {
@@ -262,9 +262,9 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 			// Maps the scroll position onto the color stops: with 5 colors and position 0.6, pos =
 			// 2.4, so colors 2 and 3 are blended. Needs at least two colors.
 			float pos = scrollRect.verticalNormalizedPosition * (float)(backColors.Length - 1);
-			// Clamping to Length - 2 keeps pos2 + 1 inside the array at position 1 and beyond.
+			// Clamping to Length - 2 keeps colorIdx + 1 inside the array at position 1 and beyond.
 			pos = Mathf.Clamp(pos, 0, backColors.Length-2);
-			int pos2 = (int)pos;
+			int colorIdx = (int)pos;
 
 			float part = 1f / (backColors.Length - 1);
 			// t is the fraction inside the current stop span; at exactly 1 the modulo gives 0, so
@@ -272,7 +272,7 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 			float t = ( (scrollRect.verticalNormalizedPosition % part) / part);
 			if(scrollRect.verticalNormalizedPosition >= 1) t = 1;
 
-			backgroundMaterial.color = Color.Lerp(backColors[pos2], backColors[pos2+1] ,t);
+			backgroundMaterial.color = Color.Lerp(backColors[colorIdx], backColors[colorIdx+1] ,t);
 		}
 	}
 
@@ -280,13 +280,13 @@ public class NixLevelMapOptimizer : MonoBehaviour {
 		if(cloudMaterial != null) {
 			float pos = scrollRect.verticalNormalizedPosition * (float)(cloudColors.Length - 1);
 			pos = Mathf.Clamp(pos, 0, cloudColors.Length-2);
-			int pos2 = (int)pos;
+			int colorIdx = (int)pos;
 
 			float part = 1f / (cloudColors.Length - 1);
 			float t = ( (scrollRect.verticalNormalizedPosition % part) / part);
 			if(scrollRect.verticalNormalizedPosition >= 1) t = 1;
 
-			cloudMaterial.color = Color.Lerp(cloudColors[pos2], cloudColors[pos2+1], t);
+			cloudMaterial.color = Color.Lerp(cloudColors[colorIdx], cloudColors[colorIdx+1], t);
 		}
 	}
 	// culling and disabling of level buttons

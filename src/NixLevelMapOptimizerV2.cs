@@ -120,7 +120,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 			GameObject tmpGO;
 			if (prefabBackgroundLast != null && i == levelPacksAmount) 
 			{				
-				tmpGO = (GameObject)GameObject.Instantiate(prefabBackgroundLast);
+				tmpGO = GameObject.Instantiate(prefabBackgroundLast);
 				tmpGO.transform.SetParent (transform);
 				// Each page goes to sibling 0, so every page draws behind all earlier siblings and
 				// the level buttons added later always draw on top of the pages.
@@ -133,7 +133,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 			{
 				// In C# the remainder of a negative number is negative, so Abs is needed for the
 				// extra page at i = -1. With 3 prefabs, -1 % 3 = -1 and the page uses prefab 1.
-				tmpGO = (GameObject)GameObject.Instantiate(prefabBackground[Mathf.Abs(i % prefabBackground.Length)]);
+				tmpGO = GameObject.Instantiate(prefabBackground[Mathf.Abs(i % prefabBackground.Length)]);
 				tmpGO.transform.SetParent (transform);
 				tmpGO.transform.SetSiblingIndex (0);
 				tmpGO.name = "Map" + Common.int2String0000(i);
@@ -166,7 +166,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 						// to their points even when no button is created.
 						if (maxItemsAmount > levelIdxCounter) 
 						{
-							GameObject tmpLevelGO = (GameObject)GameObject.Instantiate (prefabLevelButton);
+							GameObject tmpLevelGO = GameObject.Instantiate (prefabLevelButton);
 							tmpLevelGO.transform.SetParent (transform);
 							tmpLevelGO.name = "Map" + Common.int2String00(i) + "LevelIdx" + Common.int2String0000(levelIdxCounter + levelIdxStart);
 
@@ -201,7 +201,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 		{
 			GameObject tmpGO;
 
-			tmpGO = (GameObject)GameObject.Instantiate(prefabCloud[Mathf.Abs(i % prefabCloud.Length)]);
+			tmpGO = GameObject.Instantiate(prefabCloud[Mathf.Abs(i % prefabCloud.Length)]);
 			tmpGO.transform.SetParent (cloudsRoot.transform);
 			tmpGO.transform.SetSiblingIndex (0);
 			tmpGO.name = "Cloud" + Common.int2String0000(i);
@@ -325,15 +325,15 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 
 	void OnScrollLevelBackColor()
 	{
-		// a + 1 is indexed, so at least two colours are needed. Below 0, val clamps to 0, ratio
-		// goes negative and Color.Lerp clamps it to 0.
+		// colorIdx + 1 is indexed, so at least two colours are needed. Below 0, val clamps to 0,
+		// ratio goes negative and Color.Lerp clamps it to 0.
 		float val = scrollRect.verticalNormalizedPosition * (backColors.Length - 1);
 		val = Mathf.Clamp (val, 0, backColors.Length - 2);
 
-		int a = (int)(val);
+		int colorIdx = (int)(val);
 		float step = 1.0f / (backColors.Length - 1);
-		// Example with 5 colours: step is 0.25. At position 0.6, val is 2.4 and a is 2, and ratio
-		// is (0.6 % 0.25) / 0.25 = 0.4, so the colour is 40% of the way from colour 2 to colour 3.
+		// Example with 5 colours: step is 0.25. At position 0.6, val is 2.4 and colorIdx is 2, and
+		// ratio is (0.6 % 0.25) / 0.25 = 0.4, so the colour is 40% of the way from colour 2 to colour 3.
 		float ratio = (scrollRect.verticalNormalizedPosition % step) / step;
 		// The top (where the modulo gives 0) and overscroll past it force the blend to the far
 		// colour of the last pair.
@@ -344,7 +344,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 
 		for (int i = 0; i < mapItems.Count; i++) 
 		{
-			mapItems[i].GetComponent<Image> ().color = Color.Lerp(backColors[a], backColors[a+1], ratio);
+			mapItems[i].GetComponent<Image> ().color = Color.Lerp(backColors[colorIdx], backColors[colorIdx+1], ratio);
 		}
 	}
 
@@ -353,7 +353,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 		float val = scrollRect.verticalNormalizedPosition * (cloudColors.Length - 1);
 		val = Mathf.Clamp (val, 0, cloudColors.Length - 2);
 
-		int a = (int)(val);
+		int colorIdx = (int)(val);
 		float step = 1.0f / (cloudColors.Length - 1);
 		float ratio = (scrollRect.verticalNormalizedPosition % step) / step;
 		if (scrollRect.verticalNormalizedPosition >= 1) 
@@ -363,7 +363,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour {
 
 		for (int i = 0; i < cloudItems.Count; i++) 
 		{
-			cloudItems[i].GetComponent<Image> ().color = Color.Lerp(cloudColors[a], cloudColors[a+1], ratio);
+			cloudItems[i].GetComponent<Image> ().color = Color.Lerp(cloudColors[colorIdx], cloudColors[colorIdx+1], ratio);
 		}
 	}
 
