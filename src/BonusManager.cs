@@ -37,7 +37,7 @@ public class BonusManager : Cloud.DataBehaviour
         {
             if (__instance == null)
             {
-                __instance = FindObjectOfType<BonusManager>() as BonusManager;
+                __instance = FindObjectOfType<BonusManager>();
                 // Awake reaches Instance before Unity calls Start, so Start runs early here. The
                 // started flag turns Unity's later Start call into a no-op.
                 __instance.Start();
