@@ -129,9 +129,9 @@ public class BonusManager : Cloud.DataBehaviour
     /// <summary>
     /// Permet de récupérer le bonus depuis le nom en chaine de caractère
     /// </summary>
-    public static enumBonusType GetBonusFromName(string type)
+    public static enumBonusType GetBonusFromName(string name)
     {
-        switch (type)
+        switch (name)
         {
             case "freebombs":
                 return enumBonusType.Freebombs;
@@ -159,7 +159,7 @@ public class BonusManager : Cloud.DataBehaviour
                 return enumBonusType.boosterBomb;
         }
 
-        Debug.LogError("BAD ENUM NAME " + type);
+        Debug.LogError("BAD ENUM NAME " + name);
         return BonusManager.enumBonusType.None;
     }
 
