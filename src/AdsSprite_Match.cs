@@ -62,8 +62,8 @@ public class AdsSprite_Match : MonoBehaviour {
 
 		// Base ad size in density-independent units: 300x250 for SQUARE, otherwise 1024x90 on
 		// tablets or 320x50 on phones.
-		float tmpType00 = (type == PluginProps.AdUserType.SQUARE) ? (300):((Utils.isTablet)?(1024):(320)) ;
-		float tmpType01 = (type == PluginProps.AdUserType.SQUARE) ? (250):((Utils.isTablet)?(90):(50)) ;
+		float adWidth = (type == PluginProps.AdUserType.SQUARE) ? (300):((Utils.isTablet)?(1024):(320)) ;
+		float adHeight = (type == PluginProps.AdUserType.SQUARE) ? (250):((Utils.isTablet)?(90):(50)) ;
 		float tmpDpiX, tmpDpiY ;
 
 		
@@ -90,8 +90,8 @@ public class AdsSprite_Match : MonoBehaviour {
 		tmpDpiY = Core.dpi(160f) ;
 		tmpDpiX = Core.dpi(160f) ;
 		// Scales by dpi/160, so at 320 dpi a 320x50 banner becomes 640x100 pixels before margins.
-		float dpiWidth = tmpType00 * tmpDpiX / 160f ;
-		float dpiHeight = tmpType01 * tmpDpiY / 160f ;
+		float dpiWidth = adWidth * tmpDpiX / 160f ;
+		float dpiHeight = adHeight * tmpDpiY / 160f ;
 
 
 
