@@ -81,7 +81,7 @@ public class AdsSprite_Match : MonoBehaviour {
 
 		// Converts screen pixels back into canvas units; with a reference height of 1920 on a
 		// 960-pixel screen, tmpScale is 0.5 and every size is doubled.
-		float tmpScale = (float)Screen.height / (float)canvas.GetComponent<CanvasScaler>().referenceResolution.y ;
+		float tmpScale = (float)Screen.height / canvas.GetComponent<CanvasScaler>().referenceResolution.y ;
 		// These Screen.dpi fallbacks are overwritten on the next lines, so only the Core.dpi
 		// values take effect.
 		tmpDpiY = (Screen.dpi == 0 ) ? 160f : Screen.dpi ;
