@@ -60,25 +60,25 @@ public class ColorHsl
         float[] rgbVal = {c.r, c.b, c.g};
         float maxRgb = Mathf.Max(rgbVal);
         float minRgb = Mathf.Min(rgbVal);
-        float lum = maxRgb - minRgb;
+        float chroma = maxRgb - minRgb;
         this._l = (maxRgb + minRgb)/2;
         float hue = 0f;
-        if (lum == 0)
+        if (chroma == 0)
         {
             hue = 0f;
         }
         else if (maxRgb == c.r)
         {
             // A negative result here is moved into [0,6) by the check below.
-            hue = ((c.g - c.b)/lum)%6;
+            hue = ((c.g - c.b)/chroma)%6;
         }
         else if (maxRgb == c.g)
         {
-            hue = ((c.b - c.r)/lum) + 2;
+            hue = ((c.b - c.r)/chroma) + 2;
         }
         else if (maxRgb == c.b)
         {
-            hue = ((c.r - c.g)/lum) + 4;
+            hue = ((c.r - c.g)/chroma) + 4;
         }
         if (hue < 0)
         {
@@ -87,14 +87,14 @@ public class ColorHsl
 
         // Hue is truncated to whole degrees; for example 0.999 × 60 gives 59.
         this._h = (int) (60f*hue);
-        if (lum == 0)
+        if (chroma == 0)
         {
             this._s = 0;
         }
         else
         {
             // For pure red (1,0,0): the difference is 1, l is 0.5, so s = 1 / (1 - 0) = 1.
-            this._s = (lum)/(1 - Mathf.Abs((2*_l) - 1));
+            this._s = (chroma)/(1 - Mathf.Abs((2*_l) - 1));
         }
     }
 
