@@ -120,7 +120,7 @@ public class HiResScreenShots : MonoBehaviour {
 		Texture2D result;
 		// The textures array supplies only the base; each later layer is rendered again from
 		// cameras[i], so cameras needs at least textures.Length entries.
-		result = result = textures [0];
+		result = textures [0];
 		for (int i = 1; i < textures.Length; i++) {
 			Texture2D tempTexture = getCameraRenderTexture (cameras [i]);
 			Texture2D previous = result;
