@@ -845,7 +845,7 @@ public class PluginScript : MonoBehaviour {
 
     #region nav web
 
-    [Obsolete("use Application.openURL")]
+    [Obsolete("use Application.OpenURL")]
     public void showWeb(string title, string url)
     {
 
