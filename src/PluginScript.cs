@@ -773,9 +773,8 @@ public class PluginScript : MonoBehaviour {
 			string s = getPName();
 			// Takes the last dot-separated segment of the package name; with no dot the whole name
 			// is used.
-			string r ="http://m.publisher.example/redir.aspx?quid=nl&os=Android&source="
+			return "http://m.publisher.example/redir.aspx?quid=nl&os=Android&source="
 				+s.Substring(s.LastIndexOf(".")+1);
-			return r;
 		}
 	}
     #region Magma
@@ -910,8 +909,7 @@ public class PluginScript : MonoBehaviour {
 
 			// Native side passes the cloud blob as Base64; malformed input throws a
 			// FormatException.
-			byte[] b = Convert.FromBase64String(data);
-			DataCloud(b);
+			DataCloud(Convert.FromBase64String(data));
 
 
     }
