@@ -349,22 +349,22 @@ public class WatchVideoButton : MonoBehaviour
     public void UnityAdsResult(ShowResult result)
     {
         // The tracking label tells which ad source served the video.
-        string targetName = string.Empty;
+        string adSource = string.Empty;
 
         if (VideoReward.Instance != null)
         {
             if (VideoReward.Instance.lastUnity)
             {
-                targetName = "UnityAds";
+                adSource = "UnityAds";
             }
             else
             {
-                targetName = "MediationAds";
+                adSource = "MediationAds";
             }
         }
         else
         {
-            targetName = "UnityAds";
+            adSource = "UnityAds";
         }
 
         Debug.Log("UnityAdsResult : " + result);
@@ -419,7 +419,7 @@ public class WatchVideoButton : MonoBehaviour
                     break;
                 }
 
-                PluginScript.Instance.track(targetName + "/" + this.buttonVideoType + "/Finished");
+                PluginScript.Instance.track(adSource + "/" + this.buttonVideoType + "/Finished");
                 break;
 
             case ShowResult.Skipped:
@@ -449,7 +449,7 @@ public class WatchVideoButton : MonoBehaviour
                         break;
                 }
 
-                PluginScript.Instance.track(targetName + "/" + this.buttonVideoType + "/Skipped");
+                PluginScript.Instance.track(adSource + "/" + this.buttonVideoType + "/Skipped");
                 break;
 
             case ShowResult.Failed:
@@ -478,7 +478,7 @@ public class WatchVideoButton : MonoBehaviour
                         break;
                 }
 
-                PluginScript.Instance.track(targetName + "/" + this.buttonVideoType + "/Failed");
+                PluginScript.Instance.track(adSource + "/" + this.buttonVideoType + "/Failed");
                 break;
 
             default:
