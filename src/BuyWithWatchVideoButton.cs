@@ -78,21 +78,21 @@ public class BuyWithWatchVideoButton : MonoBehaviour {
 	public void UnityAdsResult(ShowResult result)
 	{
         // Analytics label for the ad source. Without VideoReward, the source is always Unity Ads.
-        string AdsDebug = string.Empty;
+        string adSource = string.Empty;
         if (VideoReward.Instance != null)
         {
             if (VideoReward.Instance.lastUnity)
             {
-                AdsDebug = "UnityAds";
+                adSource = "UnityAds";
             }
             else
             {
-                AdsDebug = "MediationAds";
+                adSource = "MediationAds";
             }
         }
         else
         {
-            AdsDebug = "UnityAds";
+            adSource = "UnityAds";
         }
 
         Debug.Log("UnityAdsResult : "+result);
@@ -121,7 +121,7 @@ public class BuyWithWatchVideoButton : MonoBehaviour {
 			UIServerNix.main.ShowPage(UIServerNix.main.defaultPage);
 
 			
-				PluginScript.Instance.track(this.PrefixAnalytics + "GameOver/" +AdsDebug+ "/" + buttonVideoType + "/Finished/" + (GameManager.Instance.currentLevelIdx + 1).ToString("D5"));
+				PluginScript.Instance.track(this.PrefixAnalytics + "GameOver/" +adSource+ "/" + buttonVideoType + "/Finished/" + (GameManager.Instance.currentLevelIdx + 1).ToString("D5"));
 			break;
 		// Skipped and failed views both reopen the lose popup, with no reward and no counter
 		// change.
@@ -129,13 +129,13 @@ public class BuyWithWatchVideoButton : MonoBehaviour {
                 GameManager.Instance.showLosePopup(true);
 
 			
-				PluginScript.Instance.track(this.PrefixAnalytics + "GameOver/" + AdsDebug + "/" + buttonVideoType + "/Skipped/" + (GameManager.Instance.currentLevelIdx + 1).ToString("D5"));
+				PluginScript.Instance.track(this.PrefixAnalytics + "GameOver/" + adSource + "/" + buttonVideoType + "/Skipped/" + (GameManager.Instance.currentLevelIdx + 1).ToString("D5"));
 			break;
 		case ShowResult.Failed:
                 GameManager.Instance.showLosePopup(true);
 				
 			
-				PluginScript.Instance.track(this.PrefixAnalytics + "GameOver/" + AdsDebug + "/" + buttonVideoType + "/Failed/" + (GameManager.Instance.currentLevelIdx + 1).ToString("D5"));
+				PluginScript.Instance.track(this.PrefixAnalytics + "GameOver/" + adSource + "/" + buttonVideoType + "/Failed/" + (GameManager.Instance.currentLevelIdx + 1).ToString("D5"));
 			break;
 		}
 	}
