@@ -155,13 +155,13 @@ public class QuestEvents : MonoBehaviour {
 
 	
 	
-	void onSyncEvents(int code,List<GameServices.Events.Event> li) {
+	void onSyncEvents(int code,List<GameServices.Events.Event> events) {
 		Debug.Log ("Events Loaded");
 		synchronized = true;
 		foreach(PropRoot p in properties) {
-			string evnt = PluginScript.Instance.idandroid_of_event(p.vnt);
-			foreach(GameServices.Events.Event e in li) {
-				if (e.id==evnt)  {	
+			string eventId = PluginScript.Instance.idandroid_of_event(p.vnt);
+			foreach(GameServices.Events.Event e in events) {
+				if (e.id==eventId)  {	
 					p.Sync(e);
 				}
 			}
