@@ -15,17 +15,17 @@ public class AppOfTheDayTexture : MonoBehaviour
 
         // Uses the Button on this object, or else the one on the parent, so a click opens the
         // featured app.
-        Button b = GetComponent<Button>();
-        if (b == null)
-            b = transform.parent.GetComponent<Button>();
-        if (b != null)
-            b.onClick.AddListener(AppOfTheDayU5.Instance.Clicked);
+        Button button = GetComponent<Button>();
+        if (button == null)
+            button = transform.parent.GetComponent<Button>();
+        if (button != null)
+            button.onClick.AddListener(AppOfTheDayU5.Instance.Clicked);
 
-        AdvancedButton e = GetComponent<AdvancedButton>();
-        if (e == null)
-            e = transform.parent.GetComponent<AdvancedButton>();
-        if (e != null)
-            e.onClick.AddListener(AppOfTheDayU5.Instance.Clicked);
+        AdvancedButton advancedButton = GetComponent<AdvancedButton>();
+        if (advancedButton == null)
+            advancedButton = transform.parent.GetComponent<AdvancedButton>();
+        if (advancedButton != null)
+            advancedButton.onClick.AddListener(AppOfTheDayU5.Instance.Clicked);
     }
 
     void OnEnable()
