@@ -312,20 +312,20 @@ public class BonusManager : Cloud.DataBehaviour
         {
             // Each entry has the form "name;count", e.g. "coins;100". Counts are parsed with
             // int.Parse.
-            string[] c = tabbonus[i].Split(new char[] { ';' });
+            string[] nameAndCount = tabbonus[i].Split(new char[] { ';' });
 
-            if (bonus.ContainsKey(GetBonusFromName(c[0])))
+            if (bonus.ContainsKey(GetBonusFromName(nameAndCount[0])))
             {
-                bonus[GetBonusFromName(c[0])] = int.Parse(c[1]);
+                bonus[GetBonusFromName(nameAndCount[0])] = int.Parse(nameAndCount[1]);
             }
             else
             {
-                bonus.Add(GetBonusFromName(c[0]), int.Parse(c[1]));
+                bonus.Add(GetBonusFromName(nameAndCount[0]), int.Parse(nameAndCount[1]));
             }
             // A negative stored count is loaded as 0.
-            if (bonus[GetBonusFromName(c[0])] < 0)
+            if (bonus[GetBonusFromName(nameAndCount[0])] < 0)
             {
-                bonus[GetBonusFromName(c[0])] = 0;
+                bonus[GetBonusFromName(nameAndCount[0])] = 0;
             }
         }
     }
