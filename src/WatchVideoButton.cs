@@ -185,32 +185,32 @@ public class WatchVideoButton : MonoBehaviour
                 
 			    case BonusManager.enumLastVideoRequestType.Live:
                     
-					string live = string.Empty;
+					string livesSpelled = string.Empty;
 
 					// The singular word is used only when the configured amount is exactly 1.
 					if (GlobalManager.Instance.numExtraLivesPerDayUnityAds == 1)
 					{
-						live = TextManager.translate["res_live"];
+						livesSpelled = TextManager.translate["res_live"];
 					}
 					else
 					{
-						live = TextManager.translate["res_lives"];
+						livesSpelled = TextManager.translate["res_lives"];
 					}
 
 					if (GameTypeManager.Instance.isLinkGame())
                     {
-                        text.text = (TextManager.translate["res_watchVideo"] + "\n(+" + GlobalManager.Instance.numExtraLivesPerDayUnityAds + " " + live + ")").ToUpper();
+                        text.text = (TextManager.translate["res_watchVideo"] + "\n(+" + GlobalManager.Instance.numExtraLivesPerDayUnityAds + " " + livesSpelled + ")").ToUpper();
                         text.color = new Color(0, 0, 0, 1f);
 
                     }
                     else if (GameTypeManager.Instance.IsSame)
                     {
-                        text.text = (TextManager.translate["res_watchVideo"] + "\n(+" + GlobalManager.Instance.numExtraLivesPerDayUnityAds + " " + live + ")");
+                        text.text = (TextManager.translate["res_watchVideo"] + "\n(+" + GlobalManager.Instance.numExtraLivesPerDayUnityAds + " " + livesSpelled + ")");
                         text.color = new Color(1f, 0.8352941f, 0f);
                     }
                     else
                     {
-                        text.text = (TextManager.translate["res_watchVideo"] + "\n(+" + GlobalManager.Instance.numExtraLivesPerDayUnityAds + " " + live + ")");
+                        text.text = (TextManager.translate["res_watchVideo"] + "\n(+" + GlobalManager.Instance.numExtraLivesPerDayUnityAds + " " + livesSpelled + ")");
                         text.color = new Color(1f, 1f, 1f, 1f);
                     }
 
