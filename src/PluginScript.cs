@@ -393,25 +393,25 @@ public class PluginScript : MonoBehaviour {
 
 	}
 
-	public void showPub(int idLastPub) {
+	public void showPub(int index) {
 
 		// The shown flag is set even when ads are disabled, unlike hidePub which returns first.
-		listAds [idLastPub].shown = true;
+		listAds [index].shown = true;
 
 		if (!pub)
 			return;
 
-			AndroidPlugin.Adskit.showAds(idLastPub);
+			AndroidPlugin.Adskit.showAds(index);
 	}
 
-	public void hidePub(int idLastPub) {
+	public void hidePub(int index) {
 
 		if (!pub)
 			return;
 
-		listAds [idLastPub].shown = false;
+		listAds [index].shown = false;
 
-			AndroidPlugin.Adskit.hideAds(idLastPub);
+			AndroidPlugin.Adskit.hideAds(index);
 		}
 	
 	#endregion
