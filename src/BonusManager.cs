@@ -37,7 +37,7 @@ public class BonusManager : Cloud.DataBehaviour
         {
             if (__instance == null)
             {
-                __instance = FindObjectOfType<BonusManager>() as BonusManager;
+                __instance = FindObjectOfType<BonusManager>();
                 // Awake reaches Instance before Unity calls Start, so Start runs early here. The
                 // started flag turns Unity's later Start call into a no-op.
                 __instance.Start();
@@ -129,9 +129,9 @@ public class BonusManager : Cloud.DataBehaviour
     /// <summary>
     /// Permet de récupérer le bonus depuis le nom en chaine de caractère
     /// </summary>
-    public static enumBonusType GetBonusFromName(string type)
+    public static enumBonusType GetBonusFromName(string name)
     {
-        switch (type)
+        switch (name)
         {
             case "freebombs":
                 return enumBonusType.Freebombs;
@@ -159,7 +159,7 @@ public class BonusManager : Cloud.DataBehaviour
                 return enumBonusType.boosterBomb;
         }
 
-        Debug.LogError("BAD ENUM NAME " + type);
+        Debug.LogError("BAD ENUM NAME " + name);
         return BonusManager.enumBonusType.None;
     }
 
@@ -312,20 +312,20 @@ public class BonusManager : Cloud.DataBehaviour
         {
             // Each entry has the form "name;count", e.g. "coins;100". Counts are parsed with
             // int.Parse.
-            string[] c = tabbonus[i].Split(new char[] { ';' });
+            string[] nameAndCount = tabbonus[i].Split(new char[] { ';' });
 
-            if (bonus.ContainsKey(GetBonusFromName(c[0])))
+            if (bonus.ContainsKey(GetBonusFromName(nameAndCount[0])))
             {
-                bonus[GetBonusFromName(c[0])] = int.Parse(c[1]);
+                bonus[GetBonusFromName(nameAndCount[0])] = int.Parse(nameAndCount[1]);
             }
             else
             {
-                bonus.Add(GetBonusFromName(c[0]), int.Parse(c[1]));
+                bonus.Add(GetBonusFromName(nameAndCount[0]), int.Parse(nameAndCount[1]));
             }
             // A negative stored count is loaded as 0.
-            if (bonus[GetBonusFromName(c[0])] < 0)
+            if (bonus[GetBonusFromName(nameAndCount[0])] < 0)
             {
-                bonus[GetBonusFromName(c[0])] = 0;
+                bonus[GetBonusFromName(nameAndCount[0])] = 0;
             }
         }
     }

@@ -393,25 +393,25 @@ public class PluginScript : MonoBehaviour {
 
 	}
 
-	public void showPub(int idLastPub) {
+	public void showPub(int index) {
 
 		// The shown flag is set even when ads are disabled, unlike hidePub which returns first.
-		listAds [idLastPub].shown = true;
+		listAds [index].shown = true;
 
 		if (!pub)
 			return;
 
-			AndroidPlugin.Adskit.showAds(idLastPub);
+			AndroidPlugin.Adskit.showAds(index);
 	}
 
-	public void hidePub(int idLastPub) {
+	public void hidePub(int index) {
 
 		if (!pub)
 			return;
 
-		listAds [idLastPub].shown = false;
+		listAds [index].shown = false;
 
-			AndroidPlugin.Adskit.hideAds(idLastPub);
+			AndroidPlugin.Adskit.hideAds(index);
 		}
 	
 	#endregion
@@ -773,9 +773,8 @@ public class PluginScript : MonoBehaviour {
 			string s = getPName();
 			// Takes the last dot-separated segment of the package name; with no dot the whole name
 			// is used.
-			string r ="http://m.publisher.example/redir.aspx?quid=nl&os=Android&source="
+			return "http://m.publisher.example/redir.aspx?quid=nl&os=Android&source="
 				+s.Substring(s.LastIndexOf(".")+1);
-			return r;
 		}
 	}
     #region Magma
@@ -845,7 +844,7 @@ public class PluginScript : MonoBehaviour {
 
     #region nav web
 
-    [Obsolete("use Application.openURL")]
+    [Obsolete("use Application.OpenURL")]
     public void showWeb(string title, string url)
     {
 
@@ -910,8 +909,7 @@ public class PluginScript : MonoBehaviour {
 
 			// Native side passes the cloud blob as Base64; malformed input throws a
 			// FormatException.
-			byte[] b = Convert.FromBase64String(data);
-			DataCloud(b);
+			DataCloud(Convert.FromBase64String(data));
 
 
     }

@@ -185,32 +185,32 @@ public class WatchVideoButton : MonoBehaviour
                 
 			    case BonusManager.enumLastVideoRequestType.Live:
                     
-					string live = string.Empty;
+					string livesSpelled = string.Empty;
 
 					// The singular word is used only when the configured amount is exactly 1.
 					if (GlobalManager.Instance.numExtraLivesPerDayUnityAds == 1)
 					{
-						live = TextManager.translate["res_live"];
+						livesSpelled = TextManager.translate["res_live"];
 					}
 					else
 					{
-						live = TextManager.translate["res_lives"];
+						livesSpelled = TextManager.translate["res_lives"];
 					}
 
 					if (GameTypeManager.Instance.isLinkGame())
                     {
-                        text.text = (TextManager.translate["res_watchVideo"] + "\n(+" + GlobalManager.Instance.numExtraLivesPerDayUnityAds + " " + live + ")").ToUpper();
+                        text.text = (TextManager.translate["res_watchVideo"] + "\n(+" + GlobalManager.Instance.numExtraLivesPerDayUnityAds + " " + livesSpelled + ")").ToUpper();
                         text.color = new Color(0, 0, 0, 1f);
 
                     }
                     else if (GameTypeManager.Instance.IsSame)
                     {
-                        text.text = (TextManager.translate["res_watchVideo"] + "\n(+" + GlobalManager.Instance.numExtraLivesPerDayUnityAds + " " + live + ")");
+                        text.text = (TextManager.translate["res_watchVideo"] + "\n(+" + GlobalManager.Instance.numExtraLivesPerDayUnityAds + " " + livesSpelled + ")");
                         text.color = new Color(1f, 0.8352941f, 0f);
                     }
                     else
                     {
-                        text.text = (TextManager.translate["res_watchVideo"] + "\n(+" + GlobalManager.Instance.numExtraLivesPerDayUnityAds + " " + live + ")");
+                        text.text = (TextManager.translate["res_watchVideo"] + "\n(+" + GlobalManager.Instance.numExtraLivesPerDayUnityAds + " " + livesSpelled + ")");
                         text.color = new Color(1f, 1f, 1f, 1f);
                     }
 
@@ -349,22 +349,22 @@ public class WatchVideoButton : MonoBehaviour
     public void UnityAdsResult(ShowResult result)
     {
         // The tracking label tells which ad source served the video.
-        string targetName = string.Empty;
+        string adSource = string.Empty;
 
         if (VideoReward.Instance != null)
         {
             if (VideoReward.Instance.lastUnity)
             {
-                targetName = "UnityAds";
+                adSource = "UnityAds";
             }
             else
             {
-                targetName = "MediationAds";
+                adSource = "MediationAds";
             }
         }
         else
         {
-            targetName = "UnityAds";
+            adSource = "UnityAds";
         }
 
         Debug.Log("UnityAdsResult : " + result);
@@ -419,7 +419,7 @@ public class WatchVideoButton : MonoBehaviour
                     break;
                 }
 
-                PluginScript.Instance.track(targetName + "/" + this.buttonVideoType + "/Finished");
+                PluginScript.Instance.track(adSource + "/" + this.buttonVideoType + "/Finished");
                 break;
 
             case ShowResult.Skipped:
@@ -449,7 +449,7 @@ public class WatchVideoButton : MonoBehaviour
                         break;
                 }
 
-                PluginScript.Instance.track(targetName + "/" + this.buttonVideoType + "/Skipped");
+                PluginScript.Instance.track(adSource + "/" + this.buttonVideoType + "/Skipped");
                 break;
 
             case ShowResult.Failed:
@@ -478,7 +478,7 @@ public class WatchVideoButton : MonoBehaviour
                         break;
                 }
 
-                PluginScript.Instance.track(targetName + "/" + this.buttonVideoType + "/Failed");
+                PluginScript.Instance.track(adSource + "/" + this.buttonVideoType + "/Failed");
                 break;
 
             default:
