@@ -18,7 +18,7 @@ public class LinkFieldAssistant : FieldAssistant {
     /// qualifies.
     /// </summary>
     public override bool ForceComboOnField() {
-        SimpleChip[] chips = FindObjectsOfType<SimpleChip>() as SimpleChip[];
+        SimpleChip[] chips = FindObjectsOfType<SimpleChip>();
         if (chips.Length == 0) {
             return false;
         }
@@ -169,7 +169,7 @@ public class LinkFieldAssistant : FieldAssistant {
     /// Places the power-up on a random plain tile that is not matching.
     /// </summary>
     public override void AddPowerup(Powerup p) {
-        SimpleChip[] chips = FindObjectsOfType<SimpleChip>() as SimpleChip[];
+        SimpleChip[] chips = FindObjectsOfType<SimpleChip>();
 
         if (chips.Length == 0) {
             return;
