@@ -423,12 +423,12 @@ public class LinkChip : Chip
 			t.SetScore(1);
 			Prefs.Instance.fruitCollected.val++;
 			
-			int _XX = 0;
+			int x = 0;
 			// One failing chip does not stop the rest of the list.
 			try
 			{
-				_XX = t.parentSlot.slot.x;
-				int _YY = t.parentSlot.slot.y;
+				x = t.parentSlot.slot.x;
+				int y = t.parentSlot.slot.y;
 				
 				t.DestroyChip();
 			}
