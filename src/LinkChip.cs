@@ -472,10 +472,10 @@ public class LinkChip : Chip
 			return;
 		
 		// With scoreC = 10: index 0..2 gives 40, 3..5 gives 60, and index 7 gives 40 + 2*20 = 80.
-		int scoreTmp = SessionAssistant.scoreC * 4 + (index/3) * (SessionAssistant.scoreC*2);
-		SessionAssistant.main.score+=scoreTmp;
+		int points = SessionAssistant.scoreC * 4 + (index/3) * (SessionAssistant.scoreC*2);
+		SessionAssistant.main.score+=points;
 		// (index / 3) : scoreC*4 par les 3 premieres, scoreC*6 pour celles d'apres etc.
-		ScoreBubble.Bubbling(scoreTmp, transform, id );
+		ScoreBubble.Bubbling(points, transform, id );
 	}
 
 	public void ForceAlphaTo(bool forcing, float f = 1)
