@@ -478,10 +478,10 @@ public class LinkChip : Chip
 		ScoreBubble.Bubbling(points, transform, id );
 	}
 
-	public void ForceAlphaTo(bool forcing, float f = 1)
+	public void ForceAlphaTo(bool forcing, float alpha = 1)
 	{
 		forcingAlpha = forcing;
-		maxAlpha = f;
+		maxAlpha = alpha;
 	}
 
 	protected override void Awake ()
