@@ -230,13 +230,13 @@ public class LinkChip : Chip
 		foreach (LinkChip i in tas)
 		{
 			i.tmpfuckpicked = true;
-			List<LinkChip> n = pluslongchemin(i, tas, 0);
+			List<LinkChip> path = pluslongchemin(i, tas, 0);
 			i.tmpfuckpicked = false;
 
-			if(max == null || n.Count >= max.Count)
+			if(max == null || path.Count >= max.Count)
 			{
-				n.Add (i);
-				max = n;
+				path.Add (i);
+				max = path;
 			}
 			// A path covering the whole cluster cannot be beaten, so the search stops early.
 			if(max.Count == tas.Count)
