@@ -28,35 +28,35 @@ public class SlotTeleport : MonoBehaviour {
 
 		if(GameTypeManager.Instance.isMatchGame() || GameTypeManager.Instance.IsSlide || GameTypeManager.Instance.IsSame)
 		{
-			GameObject obj = ContentAssistant.main.GetItem("TeleportTop",target.transform.position);
-			obj.name = "TeleportTop";
-			obj.transform.parent = target.transform;
-			obj.transform.localPosition = Vector3.zero;
+			GameObject teleportTop = ContentAssistant.main.GetItem("TeleportTop",target.transform.position);
+			teleportTop.name = "TeleportTop";
+			teleportTop.transform.parent = target.transform;
+			teleportTop.transform.localPosition = Vector3.zero;
 		}
 		if(GameTypeManager.Instance.isLinkGame()){
 
 			if(GameTypeManager.Instance._skintype == GameTypeManager.GameSkinType.Easter ||
 			   GameTypeManager.Instance._skintype == GameTypeManager.GameSkinType.Valentine)
 			{
-				GameObject obj2 = ContentAssistant.main.GetItem("TeleportBottom", target.transform.position);
-				obj2.name = "TeleportBottom";
-				obj2.transform.parent = slot.transform;
-				obj2.transform.localPosition = Vector3.zero;
-				GameObject obj = ContentAssistant.main.GetItem("TeleportTop", target.transform.position);
-				obj.name = "TeleportTop";
-				obj.transform.parent = target.transform;
-				obj.transform.localPosition = Vector3.zero;
+				GameObject teleportBottom = ContentAssistant.main.GetItem("TeleportBottom", target.transform.position);
+				teleportBottom.name = "TeleportBottom";
+				teleportBottom.transform.parent = slot.transform;
+				teleportBottom.transform.localPosition = Vector3.zero;
+				GameObject teleportTop = ContentAssistant.main.GetItem("TeleportTop", target.transform.position);
+				teleportTop.name = "TeleportTop";
+				teleportTop.transform.parent = target.transform;
+				teleportTop.transform.localPosition = Vector3.zero;
 			}
 			else
 			{
-			GameObject obj = ContentAssistant.main.GetItem("Teleport",target.transform.position);
-			obj.name = "Teleport";
-			obj.transform.parent = slot.transform;
-			obj.transform.localPosition = Vector3.zero;
-			GameObject  obj1 = ContentAssistant.main.GetItem("Teleport",target.transform.position);
-			obj1.name = "Teleport";
-			obj1.transform.parent = target.transform;
-			obj1.transform.localPosition = Vector3.zero;
+			GameObject slotTeleport = ContentAssistant.main.GetItem("Teleport",target.transform.position);
+			slotTeleport.name = "Teleport";
+			slotTeleport.transform.parent = slot.transform;
+			slotTeleport.transform.localPosition = Vector3.zero;
+			GameObject  targetTeleport = ContentAssistant.main.GetItem("Teleport",target.transform.position);
+			targetTeleport.name = "Teleport";
+			targetTeleport.transform.parent = target.transform;
+			targetTeleport.transform.localPosition = Vector3.zero;
 			}
 		}
 	}
