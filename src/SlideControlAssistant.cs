@@ -48,7 +48,7 @@ public class SlideControlAssistant : ControlAssistant
                 if (!c || c.id == -1 || c.move || !c.parentSlot || !c.parentSlot.slot) return;
                 if (!SlideSessionAssistant.isMovable(c)) return;
 
-                Vector2 pvt = new Vector2(c.parentSlot.slot.x - pressedChip.parentSlot.slot.x, c.parentSlot.slot.y - pressedChip.parentSlot.slot.y);
+                Vector2 offset = new Vector2(c.parentSlot.slot.x - pressedChip.parentSlot.slot.x, c.parentSlot.slot.y - pressedChip.parentSlot.slot.y);
                 if (c != pressedChip)
                 {
                     foreach (Side s in Utils.straightSides)
@@ -59,7 +59,7 @@ public class SlideControlAssistant : ControlAssistant
                         {
                             // A tolerance of 1 degree accepts only cells lying straight along a
                             // side, so a diagonal hover never picks a side.
-                            if (Vector2.Angle(pvt, Utils.SideOffsetX(s) * Vector2.right + Utils.SideOffsetY(s) * Vector2.up) <= 1)
+                            if (Vector2.Angle(offset, Utils.SideOffsetX(s) * Vector2.right + Utils.SideOffsetY(s) * Vector2.up) <= 1)
                             {
                                 if (!pressedChip.parentSlot) return;
                                 // The crossing that fixes the axis does not shift the board. Only
