@@ -291,13 +291,13 @@ public class SlideControlAssistant : ControlAssistant
         Chip[] line = NewLine(y, direction);
         // The unshifted layout gives each chip's previous index, which Move needs to detect a
         // wrap.
-        Chip[] line2 = NewLine(y, 0);
+        Chip[] oldLine = NewLine(y, 0);
         
         for (int x = 0; x < width; x++)
         {
             if (line[x])
             {
-                int index = System.Array.IndexOf(line2, line[x]);
+                int index = System.Array.IndexOf(oldLine, line[x]);
                 Move(x, index, line[x], FieldAssistant.main.GetSlot(x, y));
             }
         }
@@ -307,12 +307,12 @@ public class SlideControlAssistant : ControlAssistant
     {
         int heigth = LevelProfile.main.height;
         Chip[] colone = NewCol(x, direction);
-        Chip[] colone2 = NewCol(x, 0);
+        Chip[] oldColone = NewCol(x, 0);
         for (int y = 0; y < heigth; y++)
         {
             if (colone[y])
             {
-                int index = System.Array.IndexOf(colone2, colone[y]);
+                int index = System.Array.IndexOf(oldColone, colone[y]);
                 Move(y, index, colone[y], FieldAssistant.main.GetSlot(x, y));
             }
         }
