@@ -292,18 +292,18 @@ public class SameGameSessionAssistant : SessionAssistant {
 			if ( SessionAssistant.main.isBurningEndLevel ) return false;
 		}
 
-		IEnumerable<SameGameMove> movesrr = FindMovesSame( BadAssBot.ins.isBotActive );
+		IEnumerable<SameGameMove> foundMoves = FindMovesSame( BadAssBot.ins.isBotActive );
 
 		if ( BadAssBot.ins.isBotActive ) {
 			List<SameGameMove> moves = new List<SameGameMove>();
-			moves.AddRange( movesrr );
+			moves.AddRange( foundMoves );
 			// Descending by score.
 			moves.Sort( ( a , b ) => b.score.CompareTo( a.score ) );
 			SelectBestBotPlay( moves );
 		} else {
 			if( tutorialSameMove == null ){
 				List<SameGameMove> moves = new List<SameGameMove>();
-				IEnumerator<SameGameMove> e =  movesrr.GetEnumerator();
+				IEnumerator<SameGameMove> e =  foundMoves.GetEnumerator();
 				// Only up to three groups are enumerated; because the search is lazy, the rest of
 				// the board is not scanned.
 				for(int i=0;i<3 && e.MoveNext();i++){
@@ -321,8 +321,8 @@ public class SameGameSessionAssistant : SessionAssistant {
 	/// </summary>
 	public bool canMove {
 		get {
-			IEnumerable<SameGameMove> movesrr = FindMovesSame( false );
-			IEnumerator ienum = movesrr.GetEnumerator();
+			IEnumerable<SameGameMove> foundMoves = FindMovesSame( false );
+			IEnumerator ienum = foundMoves.GetEnumerator();
 			return ienum.MoveNext();
 		}
 	}
