@@ -282,8 +282,8 @@ public class SameGameSessionAssistant : SessionAssistant {
 			if ( SessionAssistant.main.gravity > 0 ) return false;
 			if ( SessionAssistant.main.animate > 0 ) return false;
 
-			if ( ( int ) _sessionType == 0 ) {
-				// For session type 0, the bot keeps playing after the target until the third-star
+			if ( _sessionType == FieldTarget.SCORE ) {
+				// In score mode, the bot keeps playing after the target until the third-star
 				// score is reached.
 				if ( SessionAssistant.main.reachedTheTarget && score >= LevelProfile.main.thirdStarScore ) return false;
 			} else {
