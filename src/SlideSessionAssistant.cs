@@ -384,7 +384,7 @@ public class SlideSessionAssistant : SessionAssistant
 			if(SessionAssistant.main.animate > 0 )
 				return false;
 			
-			if ((int)_sessionType == (int)FieldTarget.SCORE)
+			if (_sessionType == FieldTarget.SCORE)
 			{
 				// In score mode the bot keeps playing past the target until the third star is
 				// reached.
