@@ -233,11 +233,11 @@ public class SameGameSessionAssistant : SessionAssistant {
 	public int checkSlideAligns( SameGameMove m, Chip[] chips )
 	{
 		int addedSlices = 0;
-		for ( int detailed = 1, t = chips.Length; detailed < ( t - 1 ); detailed++ ) {
-			if ( chips[detailed] != null && chips[detailed - 1] != null && chips[detailed + 1] != null && chips[detailed].id == chips[detailed - 1].id && chips[detailed].id == chips[detailed + 1].id ) {
+		for ( int x = 1, t = chips.Length; x < ( t - 1 ); x++ ) {
+			if ( chips[x] != null && chips[x - 1] != null && chips[x + 1] != null && chips[x].id == chips[x - 1].id && chips[x].id == chips[x + 1].id ) {
 				for ( int i = -1; i <= 1; i++ ) {
-					if ( !m.flashed.Contains( chips[detailed + i] ) ) {
-						m.flashed.Add( chips[detailed + i] );
+					if ( !m.flashed.Contains( chips[x + i] ) ) {
+						m.flashed.Add( chips[x + i] );
 						addedSlices++;
 					}
 				}
