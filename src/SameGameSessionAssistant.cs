@@ -232,18 +232,18 @@ public class SameGameSessionAssistant : SessionAssistant {
 	/// </summary>
 	public int checkSlideAligns( SameGameMove m, Chip[] chips )
 	{
-		int addedSlices = 0;
+		int addedChips = 0;
 		for ( int x = 1, t = chips.Length; x < ( t - 1 ); x++ ) {
 			if ( chips[x] != null && chips[x - 1] != null && chips[x + 1] != null && chips[x].id == chips[x - 1].id && chips[x].id == chips[x + 1].id ) {
 				for ( int i = -1; i <= 1; i++ ) {
 					if ( !m.flashed.Contains( chips[x + i] ) ) {
 						m.flashed.Add( chips[x + i] );
-						addedSlices++;
+						addedChips++;
 					}
 				}
 			}
 		}
-		return addedSlices;
+		return addedChips;
 	}
 
 	void SelectBestBotPlay( List<SameGameMove> moves )
