@@ -216,12 +216,12 @@ public class SameGameSessionAssistant : SessionAssistant {
 				if ( ch.id == -1 ) continue;
 				if ( history.Contains( ch ) ) continue;
 
-				SameGameMove smg = new SameGameMove( x, y );
-				if ( !smg.valid ) continue;
-				foreach ( Chip chp in smg.flashed ) {
+				SameGameMove move = new SameGameMove( x, y );
+				if ( !move.valid ) continue;
+				foreach ( Chip chp in move.flashed ) {
 					history.Add( chp );
 				}
-				yield return smg;
+				yield return move;
 			}
 		}
 	}
