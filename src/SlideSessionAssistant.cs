@@ -550,7 +550,7 @@ public class SlideSessionAssistant : SessionAssistant
 
         int fromX = _move.x;
         int fromY = _move.y;
-        Slot startX = null;
+        Slot startSlot = null;
         do
         {
             fromX += _move.dx != 0 ? 1 : 0;
@@ -563,11 +563,11 @@ public class SlideSessionAssistant : SessionAssistant
                 fromY = 0;
             GameObject sl = GameObject.Find("Slot_" + fromX + "x" + fromY);
             if (sl != null)
-                startX = sl.GetComponent<Slot>();
-        } while (startX == null || startX.GetChip () == null || ! _move.flashed.Contains (startX.GetChip ()));
+                startSlot = sl.GetComponent<Slot>();
+        } while (startSlot == null || startSlot.GetChip () == null || ! _move.flashed.Contains (startSlot.GetChip ()));
         List<Chip> whiten = new List<Chip> ();
         List<Chip> blacken = new List<Chip> (); 
-        Chip start = startX.GetChip ();
+        Chip start = startSlot.GetChip ();
         int tx = _move.newX (start);
         int ty = _move.newY (start);
         for (int x = 0; x < FieldAssistant.main.field.width; ++x) {
@@ -576,7 +576,7 @@ public class SlideSessionAssistant : SessionAssistant
                 if (s) {
                     Chip c = s.GetChip ();
                     if (c) {
-                        if (startX == s || (_move.flashed.Contains (c) && ((s.x == tx && _move.dy == 0 && s.y != ty) || (s.y == ty && _move.dx == 0 && s.x != tx)))) {
+                        if (startSlot == s || (_move.flashed.Contains (c) && ((s.x == tx && _move.dy == 0 && s.y != ty) || (s.y == ty && _move.dx == 0 && s.x != tx)))) {
                             whiten.Add (c);
                         } else {
                             blacken.Add (c);
@@ -599,7 +599,7 @@ public class SlideSessionAssistant : SessionAssistant
 		tutorialSlideMoveTx=tx;
 		tutorialSlideMoveTy=ty;
 		eventCount ++;
-		TutorialManager.Instance.StartMatchHandAnim(startX.x,startX.y,tx,ty);
+		TutorialManager.Instance.StartMatchHandAnim(startSlot.x,startSlot.y,tx,ty);
     }
 	public int tutorialSlideMoveTx,tutorialSlideMoveTy;
 	public SlideMove tutorialSlideMove;
