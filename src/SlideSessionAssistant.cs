@@ -399,10 +399,10 @@ public class SlideSessionAssistant : SessionAssistant
 			if(SessionAssistant.main.isBurningEndLevel)
 				return false;
 		}
-		IEnumerable<SlideMove> watcher = FindMovesSlide (BadAssBot.ins.isBotActive);
+		IEnumerable<SlideMove> foundMoves = FindMovesSlide (BadAssBot.ins.isBotActive);
 		if(BadAssBot.ins.isBotActive){
 			List<SlideMove> moves = new List<SlideMove>();
-			moves.AddRange(watcher);
+			moves.AddRange(foundMoves);
 			// Descending by score; ties compare equal, so their order is not fixed.
 			moves.Sort(delegate(SlideMove a, SlideMove b) {
 				return b.score.CompareTo(a.score);
@@ -415,11 +415,11 @@ public class SlideSessionAssistant : SessionAssistant
 			if (tutorialSlideMove == null)
 			{
                 List<SlideMove> moves = new List<SlideMove>();
-                IEnumerator<SlideMove> watche = watcher.GetEnumerator();
+                IEnumerator<SlideMove> e = foundMoves.GetEnumerator();
                 // Only the first three found moves are picked from, so hints favour early columns.
-                for (var i = 0; i < 3 && watche.MoveNext(); i++ )
+                for (var i = 0; i < 3 && e.MoveNext(); i++ )
                 {
-                    moves.Add(watche.Current);
+                    moves.Add(e.Current);
                 }
                 if (moves.Count > 0)
                     moves[UnityEngine.Random.Range(0, moves.Count)].flash();
@@ -433,9 +433,9 @@ public class SlideSessionAssistant : SessionAssistant
 	/// </summary>
 	public bool canMove {
 		get{
-			IEnumerable<SlideMove> watcher = FindMovesSlide (false);
+			IEnumerable<SlideMove> foundMoves = FindMovesSlide (false);
 			
-			IEnumerator enumerator = watcher.GetEnumerator();
+			IEnumerator enumerator = foundMoves.GetEnumerator();
 			return enumerator.MoveNext();
 		}
 	}
