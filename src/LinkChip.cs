@@ -230,13 +230,13 @@ public class LinkChip : Chip
 		foreach (LinkChip i in tas)
 		{
 			i.tmpfuckpicked = true;
-			List<LinkChip> n = pluslongchemin(i, tas, 0);
+			List<LinkChip> path = pluslongchemin(i, tas, 0);
 			i.tmpfuckpicked = false;
 
-			if(max == null || n.Count >= max.Count)
+			if(max == null || path.Count >= max.Count)
 			{
-				n.Add (i);
-				max = n;
+				path.Add (i);
+				max = path;
 			}
 			// A path covering the whole cluster cannot be beaten, so the search stops early.
 			if(max.Count == tas.Count)
@@ -423,12 +423,12 @@ public class LinkChip : Chip
 			t.SetScore(1);
 			Prefs.Instance.fruitCollected.val++;
 			
-			int _XX = 0;
+			int x = 0;
 			// One failing chip does not stop the rest of the list.
 			try
 			{
-				_XX = t.parentSlot.slot.x;
-				int _YY = t.parentSlot.slot.y;
+				x = t.parentSlot.slot.x;
+				int y = t.parentSlot.slot.y;
 				
 				t.DestroyChip();
 			}
@@ -472,16 +472,16 @@ public class LinkChip : Chip
 			return;
 		
 		// With scoreC = 10: index 0..2 gives 40, 3..5 gives 60, and index 7 gives 40 + 2*20 = 80.
-		int scoreTmp = SessionAssistant.scoreC * 4 + (index/3) * (SessionAssistant.scoreC*2);
-		SessionAssistant.main.score+=scoreTmp;
+		int points = SessionAssistant.scoreC * 4 + (index/3) * (SessionAssistant.scoreC*2);
+		SessionAssistant.main.score+=points;
 		// (index / 3) : scoreC*4 par les 3 premieres, scoreC*6 pour celles d'apres etc.
-		ScoreBubble.Bubbling(scoreTmp, transform, id );
+		ScoreBubble.Bubbling(points, transform, id );
 	}
 
-	public void ForceAlphaTo(bool forcing, float f = 1)
+	public void ForceAlphaTo(bool forcing, float alpha = 1)
 	{
 		forcingAlpha = forcing;
-		maxAlpha = f;
+		maxAlpha = alpha;
 	}
 
 	protected override void Awake ()

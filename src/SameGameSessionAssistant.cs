@@ -216,12 +216,12 @@ public class SameGameSessionAssistant : SessionAssistant {
 				if ( ch.id == -1 ) continue;
 				if ( history.Contains( ch ) ) continue;
 
-				SameGameMove smg = new SameGameMove( x, y );
-				if ( !smg.valid ) continue;
-				foreach ( Chip chp in smg.flashed ) {
+				SameGameMove move = new SameGameMove( x, y );
+				if ( !move.valid ) continue;
+				foreach ( Chip chp in move.flashed ) {
 					history.Add( chp );
 				}
-				yield return smg;
+				yield return move;
 			}
 		}
 	}
@@ -232,18 +232,18 @@ public class SameGameSessionAssistant : SessionAssistant {
 	/// </summary>
 	public int checkSlideAligns( SameGameMove m, Chip[] chips )
 	{
-		int addedSlices = 0;
-		for ( int detailed = 1, t = chips.Length; detailed < ( t - 1 ); detailed++ ) {
-			if ( chips[detailed] != null && chips[detailed - 1] != null && chips[detailed + 1] != null && chips[detailed].id == chips[detailed - 1].id && chips[detailed].id == chips[detailed + 1].id ) {
+		int addedChips = 0;
+		for ( int x = 1, t = chips.Length; x < ( t - 1 ); x++ ) {
+			if ( chips[x] != null && chips[x - 1] != null && chips[x + 1] != null && chips[x].id == chips[x - 1].id && chips[x].id == chips[x + 1].id ) {
 				for ( int i = -1; i <= 1; i++ ) {
-					if ( !m.flashed.Contains( chips[detailed + i] ) ) {
-						m.flashed.Add( chips[detailed + i] );
-						addedSlices++;
+					if ( !m.flashed.Contains( chips[x + i] ) ) {
+						m.flashed.Add( chips[x + i] );
+						addedChips++;
 					}
 				}
 			}
 		}
-		return addedSlices;
+		return addedChips;
 	}
 
 	void SelectBestBotPlay( List<SameGameMove> moves )
@@ -282,8 +282,8 @@ public class SameGameSessionAssistant : SessionAssistant {
 			if ( SessionAssistant.main.gravity > 0 ) return false;
 			if ( SessionAssistant.main.animate > 0 ) return false;
 
-			if ( ( int ) _sessionType == 0 ) {
-				// For session type 0, the bot keeps playing after the target until the third-star
+			if ( _sessionType == FieldTarget.SCORE ) {
+				// In score mode, the bot keeps playing after the target until the third-star
 				// score is reached.
 				if ( SessionAssistant.main.reachedTheTarget && score >= LevelProfile.main.thirdStarScore ) return false;
 			} else {
@@ -292,18 +292,18 @@ public class SameGameSessionAssistant : SessionAssistant {
 			if ( SessionAssistant.main.isBurningEndLevel ) return false;
 		}
 
-		IEnumerable<SameGameMove> movesrr = FindMovesSame( BadAssBot.ins.isBotActive );
+		IEnumerable<SameGameMove> foundMoves = FindMovesSame( BadAssBot.ins.isBotActive );
 
 		if ( BadAssBot.ins.isBotActive ) {
 			List<SameGameMove> moves = new List<SameGameMove>();
-			moves.AddRange( movesrr );
+			moves.AddRange( foundMoves );
 			// Descending by score.
 			moves.Sort( ( a , b ) => b.score.CompareTo( a.score ) );
 			SelectBestBotPlay( moves );
 		} else {
 			if( tutorialSameMove == null ){
 				List<SameGameMove> moves = new List<SameGameMove>();
-				IEnumerator<SameGameMove> e =  movesrr.GetEnumerator();
+				IEnumerator<SameGameMove> e =  foundMoves.GetEnumerator();
 				// Only up to three groups are enumerated; because the search is lazy, the rest of
 				// the board is not scanned.
 				for(int i=0;i<3 && e.MoveNext();i++){
@@ -321,8 +321,8 @@ public class SameGameSessionAssistant : SessionAssistant {
 	/// </summary>
 	public bool canMove {
 		get {
-			IEnumerable<SameGameMove> movesrr = FindMovesSame( false );
-			IEnumerator ienum = movesrr.GetEnumerator();
+			IEnumerable<SameGameMove> foundMoves = FindMovesSame( false );
+			IEnumerator ienum = foundMoves.GetEnumerator();
 			return ienum.MoveNext();
 		}
 	}

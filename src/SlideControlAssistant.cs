@@ -48,7 +48,7 @@ public class SlideControlAssistant : ControlAssistant
                 if (!c || c.id == -1 || c.move || !c.parentSlot || !c.parentSlot.slot) return;
                 if (!SlideSessionAssistant.isMovable(c)) return;
 
-                Vector2 pvt = new Vector2(c.parentSlot.slot.x - pressedChip.parentSlot.slot.x, c.parentSlot.slot.y - pressedChip.parentSlot.slot.y);
+                Vector2 offset = new Vector2(c.parentSlot.slot.x - pressedChip.parentSlot.slot.x, c.parentSlot.slot.y - pressedChip.parentSlot.slot.y);
                 if (c != pressedChip)
                 {
                     foreach (Side s in Utils.straightSides)
@@ -59,7 +59,7 @@ public class SlideControlAssistant : ControlAssistant
                         {
                             // A tolerance of 1 degree accepts only cells lying straight along a
                             // side, so a diagonal hover never picks a side.
-                            if (Vector2.Angle(pvt, Utils.SideOffsetX(s) * Vector2.right + Utils.SideOffsetY(s) * Vector2.up) <= 1)
+                            if (Vector2.Angle(offset, Utils.SideOffsetX(s) * Vector2.right + Utils.SideOffsetY(s) * Vector2.up) <= 1)
                             {
                                 if (!pressedChip.parentSlot) return;
                                 // The crossing that fixes the axis does not shift the board. Only
@@ -291,13 +291,13 @@ public class SlideControlAssistant : ControlAssistant
         Chip[] line = NewLine(y, direction);
         // The unshifted layout gives each chip's previous index, which Move needs to detect a
         // wrap.
-        Chip[] line2 = NewLine(y, 0);
+        Chip[] oldLine = NewLine(y, 0);
         
         for (int x = 0; x < width; x++)
         {
             if (line[x])
             {
-                int index = System.Array.IndexOf(line2, line[x]);
+                int index = System.Array.IndexOf(oldLine, line[x]);
                 Move(x, index, line[x], FieldAssistant.main.GetSlot(x, y));
             }
         }
@@ -307,12 +307,12 @@ public class SlideControlAssistant : ControlAssistant
     {
         int heigth = LevelProfile.main.height;
         Chip[] colone = NewCol(x, direction);
-        Chip[] colone2 = NewCol(x, 0);
+        Chip[] oldColone = NewCol(x, 0);
         for (int y = 0; y < heigth; y++)
         {
             if (colone[y])
             {
-                int index = System.Array.IndexOf(colone2, colone[y]);
+                int index = System.Array.IndexOf(oldColone, colone[y]);
                 Move(y, index, colone[y], FieldAssistant.main.GetSlot(x, y));
             }
         }

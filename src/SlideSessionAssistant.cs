@@ -384,7 +384,7 @@ public class SlideSessionAssistant : SessionAssistant
 			if(SessionAssistant.main.animate > 0 )
 				return false;
 			
-			if ((int)_sessionType == (int)FieldTarget.SCORE)
+			if (_sessionType == FieldTarget.SCORE)
 			{
 				// In score mode the bot keeps playing past the target until the third star is
 				// reached.
@@ -399,10 +399,10 @@ public class SlideSessionAssistant : SessionAssistant
 			if(SessionAssistant.main.isBurningEndLevel)
 				return false;
 		}
-		IEnumerable<SlideMove> watcher = FindMovesSlide (BadAssBot.ins.isBotActive);
+		IEnumerable<SlideMove> foundMoves = FindMovesSlide (BadAssBot.ins.isBotActive);
 		if(BadAssBot.ins.isBotActive){
 			List<SlideMove> moves = new List<SlideMove>();
-			moves.AddRange(watcher);
+			moves.AddRange(foundMoves);
 			// Descending by score; ties compare equal, so their order is not fixed.
 			moves.Sort(delegate(SlideMove a, SlideMove b) {
 				return b.score.CompareTo(a.score);
@@ -415,11 +415,11 @@ public class SlideSessionAssistant : SessionAssistant
 			if (tutorialSlideMove == null)
 			{
                 List<SlideMove> moves = new List<SlideMove>();
-                IEnumerator<SlideMove> watche = watcher.GetEnumerator();
+                IEnumerator<SlideMove> e = foundMoves.GetEnumerator();
                 // Only the first three found moves are picked from, so hints favour early columns.
-                for (var i = 0; i < 3 && watche.MoveNext(); i++ )
+                for (var i = 0; i < 3 && e.MoveNext(); i++ )
                 {
-                    moves.Add(watche.Current);
+                    moves.Add(e.Current);
                 }
                 if (moves.Count > 0)
                     moves[UnityEngine.Random.Range(0, moves.Count)].flash();
@@ -433,9 +433,9 @@ public class SlideSessionAssistant : SessionAssistant
 	/// </summary>
 	public bool canMove {
 		get{
-			IEnumerable<SlideMove> watcher = FindMovesSlide (false);
+			IEnumerable<SlideMove> foundMoves = FindMovesSlide (false);
 			
-			IEnumerator enumerator = watcher.GetEnumerator();
+			IEnumerator enumerator = foundMoves.GetEnumerator();
 			return enumerator.MoveNext();
 		}
 	}
@@ -550,7 +550,7 @@ public class SlideSessionAssistant : SessionAssistant
 
         int fromX = _move.x;
         int fromY = _move.y;
-        Slot startX = null;
+        Slot startSlot = null;
         do
         {
             fromX += _move.dx != 0 ? 1 : 0;
@@ -563,11 +563,11 @@ public class SlideSessionAssistant : SessionAssistant
                 fromY = 0;
             GameObject sl = GameObject.Find("Slot_" + fromX + "x" + fromY);
             if (sl != null)
-                startX = sl.GetComponent<Slot>();
-        } while (startX == null || startX.GetChip () == null || ! _move.flashed.Contains (startX.GetChip ()));
+                startSlot = sl.GetComponent<Slot>();
+        } while (startSlot == null || startSlot.GetChip () == null || ! _move.flashed.Contains (startSlot.GetChip ()));
         List<Chip> whiten = new List<Chip> ();
         List<Chip> blacken = new List<Chip> (); 
-        Chip start = startX.GetChip ();
+        Chip start = startSlot.GetChip ();
         int tx = _move.newX (start);
         int ty = _move.newY (start);
         for (int x = 0; x < FieldAssistant.main.field.width; ++x) {
@@ -576,7 +576,7 @@ public class SlideSessionAssistant : SessionAssistant
                 if (s) {
                     Chip c = s.GetChip ();
                     if (c) {
-                        if (startX == s || (_move.flashed.Contains (c) && ((s.x == tx && _move.dy == 0 && s.y != ty) || (s.y == ty && _move.dx == 0 && s.x != tx)))) {
+                        if (startSlot == s || (_move.flashed.Contains (c) && ((s.x == tx && _move.dy == 0 && s.y != ty) || (s.y == ty && _move.dx == 0 && s.x != tx)))) {
                             whiten.Add (c);
                         } else {
                             blacken.Add (c);
@@ -599,7 +599,7 @@ public class SlideSessionAssistant : SessionAssistant
 		tutorialSlideMoveTx=tx;
 		tutorialSlideMoveTy=ty;
 		eventCount ++;
-		TutorialManager.Instance.StartMatchHandAnim(startX.x,startX.y,tx,ty);
+		TutorialManager.Instance.StartMatchHandAnim(startSlot.x,startSlot.y,tx,ty);
     }
 	public int tutorialSlideMoveTx,tutorialSlideMoveTy;
 	public SlideMove tutorialSlideMove;
